@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Belrador.System.API
+{
+	/// <summary>
+	/// The payload is kept as an untyped object, with no fields read by the client.
+	/// </summary>
+	public class DebugSetWeaponsLvResponse
+		: Belrador.System.API.Internal.APIResponse
+	{
+		public object data;
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour yet.
+/// </summary>
+public class HomeCharacterUnitMain : MonoBehaviour 
+{
+
+	void Start () 
+	{
+
+	}
+}

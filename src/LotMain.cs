@@ -1,0 +1,10 @@
+using UnityEngine;
+using MiniJSON;
+using Belrador.System.API;
+
+/// <summary>
+/// An empty scene controller. All behavior comes from BelradorUIMain.
+/// </summary>
+public class LotMain : BelradorUIMain
+{
+}

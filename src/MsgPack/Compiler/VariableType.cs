@@ -1,0 +1,8 @@
+namespace MsgPack.Compiler
+{
+	public enum VariableType
+	{
+		Local,
+		Arg
+	}
+}

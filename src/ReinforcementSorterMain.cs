@@ -1,0 +1,6 @@
+/// <summary>
+/// Ties ReinforcementSorter and its field component to the shared sorter UI.
+/// </summary>
+public class ReinforcementSorterMain : SorterMainBase<Reinforcement, ReinforcementSorter, ReinforcementSortField>
+{
+}

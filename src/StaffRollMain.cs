@@ -1,0 +1,12 @@
+using UnityEngine;
+using Belrador.JsonApi;
+using Belrador.System.API;
+
+/// <summary>
+/// Screen with no behaviour of its own beyond BelradorUIMain.
+/// </summary>
+public class StaffRollMain : BelradorUIMain
+{
+
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// ユニット一覧のソートダイアログ
+public class UnitSorterMain : SorterMainBase<Unit, UnitSorter, UnitSortField> {
+}
