@@ -3,6 +3,9 @@
 /// </summary>
 public class AIPatten
 {
+	// Slots of the AI wait timers, as DefineList.AI_PATTEN_LIST.
+	public enum TYPE { NORMAL, SEACH, ATTACK, HELP, DEFENCE, EVASION, HEAL, SP_SKILL }
+
 	private string	m_Code;
 	private int	m_Normal;
 	private int	m_Seach;

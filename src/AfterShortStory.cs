@@ -23,7 +23,7 @@ public class AfterShortStory : BelradorUIMain
 
     protected override IEnumerator Start()
     {
-        var shortStory = Belrador.System.API.MstShortStory.FindByCode(BattleData.GetBattleInfo().AfterShortStoryCode);
+        var shortStory = MstShortStory.FindByCode(BattleData.GetBattleInfo().AfterShortStoryCode);
         // The story object is turned on before the base Start fade so it is already in place when
         // the screen fades in.
         m_ShortStory = PersistentAssetLoader.GetShortStory<ShortStory>(shortStory.BundleName);

@@ -1,11 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-using Belrador.Core;
-using Belrador.Core.Model;
-using Belrador.Client.UI;
 
-using Belrador.Unity.Extensions;
 
 public class AnnouncementsMain : BelradorUIMain
 {

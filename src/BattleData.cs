@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class BattleData:MonoBehaviour
 {
+    public static class LOOK_DIRECTION { public const Status.LOOK LEFT = Status.LOOK.LEFT; }
+
     private static int m_CharacterUnitJoinMax;
     private static float m_FrameSecond;
     private static bool m_Restart;
@@ -144,13 +146,13 @@ public class BattleData:MonoBehaviour
         m_HelperUnit.SetParam(Unit.UNIT.PLAYER);
         resultUnit[m_CharacterUnitJoinMax-1] = m_HelperUnit;
 
-        // Null enemy entries are skipped. An enemy whose Attribute.Kind is BOSS gets BOSS
+        // Null enemy entries are skipped. An enemy whose Attribute.Type is BOSS gets BOSS
         // parameters, and every other enemy gets ENEMY parameters.
         foreach (Unit unit in m_Enemy)
         {
             if (unit != null)
             {
-                if (unit.Attribute.Kind == Unit.ENEMY_TYPE.BOSS)
+                if (unit.Attribute.Type == Unit.ENEMY_TYPE.BOSS)
                 {
                     unit.SetParam(Unit.UNIT.BOSS);
                 }
@@ -472,6 +474,7 @@ public class BattleData:MonoBehaviour
             }
 
             // Only the text before the first marker is parsed, so "30%abc" gives 30.
+            pk = new string[] { val };
             if (0 <= val.IndexOf('#'))
             {
                 // 固定値
@@ -506,9 +509,9 @@ public class BattleData:MonoBehaviour
             sk.Name,sk.Code,  sk.Description, sk.Level, sk.EffectType,
             sk.AddEffectType,
             sk.MstSkillSpecialCode,
-            sk.Duration,
-            sk.Probability,
-            sk.Target, sk.CondWho, sk.CondWhat, sk.CondValue, sk.CondCompare, 0,
+            (float)sk.Duration,
+            (float)sk.Probability,
+            sk.Target, sk.CondWho, sk.CondWhat, (float)sk.CondValue, sk.CondCompare, 0,
 
             sk.ParamType1, paramValue[0], paramType[0],
             sk.ParamType2, paramValue[1], paramType[1],
@@ -585,6 +588,7 @@ public class BattleData:MonoBehaviour
                 continue;
             }
 
+            pk = new string[] { val };
             if (0 <= val.IndexOf('#'))
             {
                 // 固定値

@@ -243,7 +243,7 @@ public class BattleDataLoader:MonoBehaviour
                                         s_r.Attack,
                                         s_r.Defense,
                                         s_r.Hp,
-                                        s_r.Speed,
+                                        (float)s_r.Speed,
                                         s_r.MstUnit.SpGauge);
 
         //属性データ
@@ -305,7 +305,7 @@ public class BattleDataLoader:MonoBehaviour
                                             rd_e.EnemyParameters.Attack,
                                             rd_e.EnemyParameters.Defense,
                                             rd_e.EnemyParameters.Hp,
-                                            rd_e.EnemyParameters.Speed,
+                                            (float)rd_e.EnemyParameters.Speed,
                                             0);
 
             //属性データ

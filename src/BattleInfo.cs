@@ -73,6 +73,7 @@ public class BattleInfo
 		SUPPORT,
 		HEAL,
 		MAX,
+		NON = NORMAL,
 	}
 	
 	private ORDER_TYPE m_Order;

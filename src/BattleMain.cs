@@ -3057,15 +3057,15 @@ public class BattleMain : UnityEngine.MonoBehaviour
     
     private void SetCameraPostion() 
     {
-        if (Option.CAMERA_MODE.SHORT == Options.Battle.CameraView) 
+        if ((int)CAMERA_MODE.SHORT == Options.Battle.CameraView) 
         {
             UnityEngine.Camera.main.transform.parent.transform.localPosition = new UnityEngine.Vector3(UnityEngine.Camera.main.transform.parent.transform.localPosition.x, 7.5f, -23.0f);
         }
-        else if (Option.CAMERA_MODE.MIDLE == Options.Battle.CameraView) 
+        else if ((int)CAMERA_MODE.MIDDLE == Options.Battle.CameraView) 
         {
             UnityEngine.Camera.main.transform.parent.transform.localPosition = new UnityEngine.Vector3(UnityEngine.Camera.main.transform.parent.transform.localPosition.x, 8.3f, -26.0f);
         }
-        else if (Option.CAMERA_MODE.LONG == Options.Battle.CameraView) 
+        else if ((int)CAMERA_MODE.LONG == Options.Battle.CameraView) 
         {
             UnityEngine.Camera.main.transform.parent.transform.localPosition = new UnityEngine.Vector3(UnityEngine.Camera.main.transform.parent.transform.localPosition.x, 11.0f, -31.5f);
         }
@@ -3276,6 +3276,7 @@ public class BattleMain : UnityEngine.MonoBehaviour
             total += f;
             count++;
         }
+        if (0 == count) return;
         total /= count;
 
         if (0.25f> total) 
@@ -3667,11 +3668,6 @@ public class BattleMain : UnityEngine.MonoBehaviour
 
         if (0.0f < this.m_DoubleLeaderSkillWaitTime)
         {
-            this.m_DoubleLeaderSkillWaitTime -= DeltaTime();
-            if (0.0f > this.m_DoubleLeaderSkillWaitTime)
-            {
-                this.m_DoubleLeaderSkillWaitTime = 0.0f;
-            }
             return false;
         }
 

@@ -61,9 +61,8 @@ public class BattleMath : MonoBehaviour
         float rand = UnityEngine.Random.Range(0f, 100f);
         if (critical_damage_num > rand)
         {
-            // If the skill has no case-12 slot this stays 0, and a critical hit then multiplies
-            // the damage by 0.
-            float damage_ratio = 0;
+            // With no case-12 slot the unit's own CriticalDamage is the multiplier.
+            float damage_ratio = p1.NowStatus.CriticalDamage;
             for (int i = 0; i < Skill.PARAM_MAX; i++)
             {
                 if (sk.GetParamCase(i) == 12)
@@ -368,7 +367,7 @@ public class BattleMath : MonoBehaviour
         battle_type_over *= UnityEngine.Random.Range(decade, floor);
 
         // Element matchups only boost damage from player units. AttributeMath returns at least 1.
-        if (p1.NowStatus.Type == UnitData.TYPE.PLAYER)
+        if (p1.NowStatus.Type == Status.TYPE.PLAYER)
         {
             float attribute_num = AttributeMath(p1, p2);
             battle_type_over *= attribute_num;
@@ -412,7 +411,7 @@ public class BattleMath : MonoBehaviour
 
         // Special moves scale by the unit's SpDamage after the skill's own case-16 step, but
         // before the effect-based case-16 steps.
-        if (p1sk.SkillType == (int)Skill.SKILLTYPE.SPECIALMOVE)
+        if (p1sk.SkillType == (int)Skill.SKILL_TYPE.SPECIAL)
         {
             battle_type_over *= p1.NowStatus.SpDamage;
         }

@@ -2,6 +2,8 @@ using UnityEngine;
 
 [System.Serializable]
 public class BattleSaveData {
+	// Indices of UnitData.EntrySkill, as EntrySkill keeps them.
+	public static class ENTRY_SKILL { public const int ATTACK = 0, ATTACK_COMBO = 1, ATTACK_RUN = 2, DEFENSE = 3, DEFENSERECOVER = 4, JOB = 5, LEADER = 6; }
 	
 	/// <summary>
 	/// バトル中のデータ管理

@@ -80,7 +80,7 @@ public class BattleSpeech
 		lines = strFile.Split('\n');
 		
 		//メモリ確保
-		m_WordData = new WordData[lines.Length - 1];
+		m_WordData = new WordData[lines.Length];
 		
 		//抜き出し
 		foreach (string line in lines)
@@ -115,7 +115,7 @@ public class BattleSpeech
 		lines = strFile.Split('\n');
 		
 		//メモリ確保
-		m_WordData = new WordData[lines.Length - 1];
+		m_WordData = new WordData[lines.Length];
 		
 		//抜き出し
 		foreach (string line in lines)
@@ -152,7 +152,7 @@ public class BattleSpeech
 		// instead of trying later entries of the same type.
 		foreach (WordData data in m_WordData)
 		{
-			if (no == data.Type)
+			if (null != data && no == data.Type)
 			{
 				//そのタイプが見つかったら確率の計算する
 				float num = UnityEngine.Random.Range(0, 100);

@@ -40,6 +40,8 @@ public class ClientInfo {
   /// reassigned.
   /// </summary>
   public static PlayerDeviceType DeviceType = new PlayerDeviceType(DEVICE.ANDROID);
+  public const int DEVICE_iOS = (int)DEVICE.IPHONE;
+  public const int DEVICE_ANDROID = (int)DEVICE.ANDROID;
 
   public static Belrador.System.AppConfig<string> ClientId = new Belrador.System.AppConfig<string>(
     "ClientInfo.ClientId", string.Empty, "クライアントID");

@@ -171,7 +171,7 @@ public class CommonUIMain : BelradorUI
 
 	public static void GotoNextScene(string sceneName, 
 	                                 bool notReturnToCurrentScene = false, 
-	                                 System.Object parameter = null, 
+	                                 System.Object param = null, 
 	                                 Action<BelradorUIMain> afterBack = null)
 	{
 		// The current screen can veto leaving; when it reports failure nothing is loaded and no
@@ -181,13 +181,13 @@ public class CommonUIMain : BelradorUI
 			UIMain.BeforeExitScene((isSuccess) =>
 			{
 				if (isSuccess) {
-					GotoNextScene_Impl(sceneName, notReturnToCurrentScene, parameter, afterBack);
+					GotoNextScene_Impl(sceneName, notReturnToCurrentScene, param, afterBack);
 				}
 			}, false);
 		}
 		else
 		{
-			GotoNextScene_Impl(sceneName, notReturnToCurrentScene, parameter, afterBack);
+			GotoNextScene_Impl(sceneName, notReturnToCurrentScene, param, afterBack);
 		}
 	}
 
@@ -978,7 +978,7 @@ public class CommonUIMain : BelradorUI
 			if( currentValue != newText )
 			{
 				target.text = newText;
-				TweenManager.PlayTween(target.gameObject, TweenManager.TWEEN_UPDATE_NUMBER_WHITE);
+				TweenManager.PlayTween(target.gameObject, TweenManager.TWEEN_UPDATE_NUMBER_WHITE, true, false);
 			}
 		}
 		else
@@ -1065,7 +1065,7 @@ public class CommonUIMain : BelradorUI
 		}
 	}
 
-	public void ShowCommonUI(bool showFooter, bool showStatus, bool showBackButton, bool showSysMenuButton)
+	public void ShowCommonUI(bool showFooter, bool showStatus, bool showBackButton, bool showSysMenuButton = false)
 	{
 		m_footerMenu.gameObject.SetActive(showFooter);
 		m_statusPanel.gameObject.SetActive(showStatus);

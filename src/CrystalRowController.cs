@@ -1,7 +1,4 @@
 using UnityEngine;
-using Belrador.Core;
-using Belrador.Core.Model;
-using Belrador.Client.UI;
 
 /// <summary>
 /// クリスタル商品の行

@@ -2,11 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Belrador.Core;
-using Belrador.Core.Model;
-using Belrador.Client.UI;
 
-using Belrador.Unity.Extensions;
 using Belrador.Extensions;
 
 /// <summary>

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Belrador.System.API;
+using Belrador.System.API.Common;
 using Belrador.System.Exception;
 using Belrador.Extensions;
 

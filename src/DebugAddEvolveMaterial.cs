@@ -1,7 +1,5 @@
-using UnityEagle;
 using Belrador.System.API;
 using Belrador.System.API.Common;
-using RPG.Model;
 using UnityEngine;
 using System.Collections;
 using System;

@@ -1,6 +1,4 @@
-using UnityEagle;
 using Belrador.System.API;
-using RPG.Model;
 using UnityEngine;
 using System.Linq;
 using System.Collections;

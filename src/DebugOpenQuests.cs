@@ -1,9 +1,5 @@
 using UnityEngine;
-using RPG.Model;
-using Belrador.System.Database;
 using Belrador.System.API;
-using UnityEagle;
-using RPG.Common;
 
 /// <summary>
 /// Debug screen that unlocks quests on the server; the number passed to DebugOpenAllQuests selects

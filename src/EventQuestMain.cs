@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using Belrador.System.API;
-using Belrador.Exception;
-using ProtoTypeWebAPI2.System.API;
 
 /// <summary>
 /// Fetches the event quest list once on Start and fills a grid with one row per sub-section.

@@ -53,7 +53,7 @@ static class Extensions
     /// 文字列を配列のように連結する
     /// ex) new string[]{"a","b","c"}.Join(",") => "a,b,c"
     /// </summary>
-    public static string Join(this string[] stringArray, string separator = ",")
+    public static string Join(this IEnumerable<string> stringArray, string separator = ",")
     {
         return string.Join(separator,stringArray);
     }

@@ -3,6 +3,26 @@ using Belrador.System.Exception;
 
 public class Gacha
 {
+	/// <summary>
+	/// Number of draws chosen: one or a chain.
+	/// </summary>
+	public enum GachaType
+	{
+		Single = 1,
+		Continuity = 2,
+	}
+
+	/// <summary>
+	/// Normal and Event are values of MstGacha.GachaType (FRIEND, EVENT); Alld is the price-down
+	/// value of MstGachaCampaign.GachaCampaignType.
+	/// </summary>
+	public enum GachaCampaignType
+	{
+		Normal = MstGacha.GachaTypeEnum.FRIEND,
+		Event = MstGacha.GachaTypeEnum.EVENT,
+		Alld = 2,
+	}
+
 	MstGacha m_mstGacha;
 	
 	public Gacha(MstGacha mst)

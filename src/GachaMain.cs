@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Belrador.System.API;
-using Message;
 
 public class GachaMain : BelradorUIMain, ICustomBack
 {

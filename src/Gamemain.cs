@@ -3,6 +3,7 @@ using System.Collections;
 using System.Security.Cryptography;
 using Belrador.System.API;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 using System;
 
 //! ゲームメインのクラス

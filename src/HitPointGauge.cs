@@ -12,6 +12,9 @@ public class HitPointGauge : MonoBehaviour
 		RIGHT			= 1,
 	}
 
+	// Bar kinds, indexing length.
+	public enum HPTYPE { CHARACTER, ENEMY01, ENEMY02 }
+
 	private int m_LengthType;
 	private GameObject m_BarObj;
 	private GameObject m_GaugeObj;

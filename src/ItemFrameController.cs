@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Belrador.Client.UI;
-using Belrador.Core.Model;
 
 public class ItemFrameController : MonoBehaviour
 {

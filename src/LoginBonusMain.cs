@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Belrador.System.API;
-using Belrador.System.Client;
 
 /// <summary>
 /// Login bonus screen: a chain of per-frame states that loads data, stamps the calendar and shows

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Belrador.JsonApi;
-using Belrador.JsonApi.Schemes;
 using Belrador.System.API;
 
 /// <summary>

@@ -128,7 +128,7 @@ public class MstBattleAI
                          mstBattleAi.NormalType,
                          mstBattleAi.SearchType,
                          mstBattleAi.AttackType,
-                         mstBattleAi.HealType,
+                         mstBattleAi.HelpType,
                          mstBattleAi.DefenseType,
                          mstBattleAi.EvasionalType,
                          mstBattleAi.HealType,

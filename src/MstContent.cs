@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Belrador.SQLite;
 using Belrador.System.Exception;
-using Belrador.Unity.Logging;
-using Cute;
 
 /// <summary>
 /// One downloadable asset bundle row: the base holds category, name, version and URL, this class

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Belrador.SQLite;
-using Cute;
 
 /// <summary>
 /// One enemy's master data plus the asset bundle holding its resources.

@@ -212,7 +212,7 @@ public class MstGacha {
         // Values are written by position and must follow the column list order, with Order going
         // into sort_order last.
         m_table.ImportTable(masterData, mst => new object[] { 
-			mst.Code, mst.Name, mst.GachaType, mst.LotteryType, mst.Price, mst.ChainPrice, mst.ChainCount, mst.TradeItemCode, mst.TradeItemNum, mst.SaleStartAt, mst.SaleEndAt, mst.FreeOnceDay, mst.Order,
+			mst.Code, mst.Name, mst.GachaType, mst.LotteryType, mst.Price, mst.ChainPrice, mst.ChainCount, mst.TradeItemCode, mst.TradeItemNum, mst.SaleStartAt, mst.SaleEndAt, SQLiteTableUtil<MstGacha>.BoolToInt(mst.FreeOnceDay), mst.Order,
 		}, progressFunc, false);
     }
 

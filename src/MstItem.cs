@@ -68,6 +68,15 @@ public class MstItem : UnityAssetBundleBase, INamable, IIconSource, IIconTexture
     {
         HairStyle = 1, // 髪型
         Dress = 2, // ドレス
+        Hair = HairStyle,
+        Clothes = Dress,
+    }
+
+    public enum ItemTypeEnum
+    {
+        Ooparts = Type.Ooparts,
+        Accessory = Type.Accessory,
+        ClothesCategory = Type.PrincessParts,
     }
 
     /// <summary>

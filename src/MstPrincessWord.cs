@@ -28,6 +28,20 @@ public class MstPrincessWord
 	private int curator;
 	private string mst_skill_code;
 
+    /// <summary>
+    /// Motion numbers of the SD model, in the order of MstPrincess.SDMotions.
+    /// </summary>
+    public enum MotionIndexEnum
+    {
+        SD_IDLE_00 = 1,
+        SD_WIN_00,
+        SD_ANGER_00,
+        SD_SAD_00,
+        SD_FIND_00,
+        SD_WALK_00,
+        SD_CRY_00,
+    }
+
     #region 振り返り設定
     /// <summary>
     /// 会話タイプ

@@ -174,6 +174,15 @@ public class MstQuest
 		get { return clear_condition_type; }
 	}
 
+	/// <summary>
+	/// Values of QuestType.
+	/// </summary>
+	public static class Kind {
+		public const int ストーリー = 1;
+		public const int ゲリラ = 2;
+		public const int イベント = 3;
+	}
+
 	public enum ClearCondition {
 		DefeatAll = 1,
 		DefeatFixed = 2,

@@ -7,6 +7,16 @@ using System;
 public class MstSkill : UnityAssetBundleBase
 {
 	public static readonly string PluralName = "MstSkills";
+
+	/// <summary>
+	/// Slots of EntrySkill.
+	/// </summary>
+	public static class EntryPosition
+	{
+		public const int JOB = 5;
+		public const int LEADER = 6;
+	}
+
 	string code;
 	string name;
 	string description;

@@ -1,5 +1,4 @@
 using Belrador.System.API;
-using Belrador.System.Data;
 using System;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using ProtoTypeWebAPI2.System.API;
 using Belrador.System.API;
 
 /// <summary>

@@ -82,15 +82,15 @@ public class OperationPanel : MonoBehaviour {
             return;
         }
 
-        // Units under the command-disabled bad status are excluded both from the forced guard and
-        // from the button highlight.
+        // Down units take no commands: they are excluded both from the forced guard and from the
+        // button highlight.
         for (int cnt = 0; cnt < m_UnitMain.Length; cnt++)
         {
             if (null == m_UnitMain[cnt])
             {
                 continue;
             }
-            if(m_UnitMain[cnt].Unit.NowStatus.GetBadState((int)JobSkill.BadBtnID.CommandUnuse))
+            if(m_UnitMain[cnt].Unit.NowStatus.GetBadState(Status.BADDTATUS.DOWN))
             {
                 continue;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using UnityEngine;
 using Belrador.System;
 using Belrador.System.Exception;
 using Belrador.System.API;

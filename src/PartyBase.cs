@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using ProtoTypeWebAPI2.System.API;
 
 /// <summary>
 /// Shows party member icons in widget slots 0 to n-1 and always puts the helper in slot 3.

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DebugUtils = Belrador.Common.DebugUtils;
-using UnitUtils = Belrador.Common.UnitUtils;
 using Belrador.System.API;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 using Belrador.System.API;
-using Belrador.System.Core;
+using UnityEngine;
 
 /// <summary>
 /// Singleton that handles the time-limited master tables as a group through reflection; each listed

@@ -3,7 +3,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using Belrador.System.API.Common.Rewards;
+using static Belrador.System.API.Common.Rewards;
 using Belrador.System.API;
 
 /// <summary>

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using Belrador.System.API;
-using ProtoTypeWebAPI2.System.API;
-using Live2D;
 
 // プリンセスの部屋
 public class PrincessRoomMain : BelradorUIMain

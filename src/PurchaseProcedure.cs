@@ -1,11 +1,6 @@
 using UnityEngine;
 using System;
-using Belrador.Logging;
-using Belrador.Core;
-using Belrador.Core.Model;
 using Belrador.System.API;
-using Belrador.Client.UI;
-using Belrador.Unity.Extensions;
 using Belrador.Extensions;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 internal static class QuestExtensions
 {

@@ -1,8 +1,6 @@
 using System.Collections;
 using Belrador.System.API;
-using Belrador.Support;
 using UnityEngine;
-using Rumor = Belrador.Rumor;
 
 
 /// <summary>

@@ -404,26 +404,26 @@ public class Reinforcement : ISortable
         // ユニットIDは、援軍となった時点で割り振られる数値で、援軍1体ごとに一意となる。
 
         // 所持スキルのうちわけ
-        EntrySkill skill = new EntrySkill(attack_normal:MstUnit.AttackSkillCodes.Default,
-                                          attack_combo: MstUnit.AttackSkillCodes.Combo,
-                                          attack_run: MstUnit.AttackSkillCodes.Run,
-                                          defense_normal: MstUnit.DefenseSkillCodes.Default,
-                                          defense_cure: MstUnit.DefenseSkillCodes.Cure,
-                                          job: job_skill_code,
-                                          leader: leader_skill_code);
+        EntrySkill skill = new EntrySkill(MstUnit.AttackSkillCodes.Default,
+                                          MstUnit.AttackSkillCodes.Combo,
+                                          MstUnit.AttackSkillCodes.Run,
+                                          MstUnit.DefenseSkillCodes.Default,
+                                          MstUnit.DefenseSkillCodes.Cure,
+                                          job_skill_code,
+                                          leader_skill_code);
 
         // Unit.MaxExp的な値が無いのでとりあえず０
         int exp = 0;
 
         // Cost and SP gauge come from the master unit, but the combat stats are the copied values
         // from the other player.
-        var param = new Parameter(lv: unit_lv,
-                                  cost: MstUnit.Cost,
-                                  attack: attack,
-                                  defence: defense,
-                                  hp: hp,
-                                  speed: (float) speed,
-                                  sp_gauge: (float) MstUnit.SpGauge);
+        var param = new Parameter(unit_lv,
+                                  MstUnit.Cost,
+                                  attack,
+                                  defense,
+                                  hp,
+                                  (float) speed,
+                                  (float) MstUnit.SpGauge);
 
         // Job type and size are fixed as Nothing and Medium here, not taken from the master unit.
         var attribute = new AttributeData((int)MstUnit.MstJob.Id,
@@ -435,19 +435,19 @@ public class Reinforcement : ISortable
                                           1);
         
         int unit_id_ = unit_id;
-        var unit = new Unit(FirstName: MstUnit.FirstName,
-                            LastName : MstUnit.LastName,
-                            ResourceName: MstUnit.BundleUrl,
-                            MstCode: MstUnitCode,
-                            WeaponCode: WeaponInfo.MstItemCode,
-                            AICode : MstUnit.BattleAICode,
-                            skill : skill,
-                            param : param,
-                            attr : attribute,
-                            id : unit_id_,
-                            isUseSP : false,
-                            unitLvMax : real_max_lv,
-                            extLvCount : ext_lv_count);
+        var unit = new Unit(MstUnit.FirstName,
+                            MstUnit.LastName,
+                            MstUnit.BundleUrl,
+                            MstUnitCode,
+                            WeaponInfo.MstItemCode,
+                            MstUnit.BattleAICode,
+                            skill,
+                            param,
+                            attribute,
+                            unit_id_,
+                            false,
+                            real_max_lv,
+                            ext_lv_count);
 
         unit.Exp = exp;
         unit.PartyIndex = party_index;

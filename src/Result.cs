@@ -3,7 +3,7 @@ using System.Collections;
 
 using System.Collections.Generic;
 
-using Belrador.System.API.Common.LevelUps;
+using static Belrador.System.API.Common.LevelUps;
 
 
 /// <summary>

@@ -1,4 +1,4 @@
-using Belrador.System.API.Common.Rewards;
+using static Belrador.System.API.Common.Rewards;
 using UnityEngine;
 
 /// <summary>
@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class ResultData : MonoBehaviour
 {
+    // Drop kinds, as BattleCommon.DROP_TYPE (boxes counted gold, silver, copper).
+    public enum ITEM_GET { BOX_N = 1, BOX_R, BOX_UR, MONEY = 5 }
+
     int m_Id = 0;
 
     bool m_BonusSpeed = false;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Belrador.System.API.Common.Rewards;
+using static Belrador.System.API.Common.Rewards;
 
 /// <summary>ドロップ獲得アイコン.</summary>
 public class ResultIcon : MonoBehaviour {

@@ -287,7 +287,7 @@ public class SQLiteTableUtil<T>
 	/// <returns>true/false</returns>
 	public bool IsTableExists ()
 	{
-		return SQLiteUtil.IsExists (string.Empty);
+		return SQLiteUtil.IsExists ("SELECT name FROM sqlite_master WHERE type = 'table' AND name = ?", m_tableName);
 	}
 
 	/// <summary>

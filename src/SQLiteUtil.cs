@@ -48,7 +48,7 @@ public class SQLiteUtil
 	/// <summary>
 	/// SQL文を実行する
 	/// </summary>
-	public static void Execute (string sqlStatement, object[] bindings = null)
+	public static void Execute (string sqlStatement, params object[] bindings)
 	{
 		OpenDB ((db) => {
 			Execute (db, sqlStatement, bindings);
@@ -95,7 +95,7 @@ public class SQLiteUtil
 	/// <summary>
 	/// データが存在するかを調査する
 	/// </summary>
-	public static bool IsExists (string sqlStatement, object[] bindings = null)
+	public static bool IsExists (string sqlStatement, params object[] bindings)
 	{
 		var isExists = false;
 		OpenDB ((db) => {
@@ -113,7 +113,7 @@ public class SQLiteUtil
 	/// <summary>
 	/// データが存在しないか調査する
 	/// </summary>
-	public static bool IsNotExists (string sqlStatement, object[] bindings = null)
+	public static bool IsNotExists (string sqlStatement, params object[] bindings)
 	{
 		return !IsExists (sqlStatement, bindings);
 	}

@@ -1,6 +1,5 @@
 using System;
 using Belrador.System.API;
-using SimpleJSON;
 using UnityEngine;
 using Belrador.System.Devices;
 

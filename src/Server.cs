@@ -1,6 +1,5 @@
 using Belrador.System.API;
 using Belrador.System.API.Internal;
-using Belrador.System.Constants;
 using Belrador.System.Crypt;
 using Belrador.System.ServerStatus;
 using MsgPack;

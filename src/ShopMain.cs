@@ -1,11 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Belrador.JsonApi;
-using Belrador.JsonApi.Schemes;
 using Belrador.System.API;
-using Belrador.System.Client;
-using Belrador.System.Server;
 
 /// <summary>
 /// Shop screen. Each expansion button opens a yes/no dialog whose text is built from the

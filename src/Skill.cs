@@ -37,6 +37,15 @@ public class Skill
 	/// leaves the extra slots at zero.
 	/// </summary>
 	public static int PARAM_MAX = 6;
+	// Param patterns as BattleData parses them ('#', '%', '&'), as DefineList.PARAMETER_PATTEN_LIST.
+	public const int PARAM_PATTEN_AMOUNT = 0, PARAM_PATTEN_NORMAL = 1, PARAM_PATTEN_ENTUBE = 2;
+	// Param cases, as DefineList.PARAMETER_LIST (Flip, FlipDirecttion).
+	public static class Case { public const int SKILL_PUSH_VALUE = 7, SKILL_MULTI = 8; }
+	// Target values, as DefineList.TARGET_LIST.
+	public static class TARGET
+	{
+		public const int ONESELF = 0, ENEMY_SINGLE = 1, PLAYER_SINGLE = 2, ENEMY_AREA = 3, ALL_SINGLE = 4, ENEMY_WIDE = 5, GIMMICK = 6, FRIEND_WIDE = 7;
+	}
 	/// <summary>
 	/// These three arrays run in parallel: index n of case, param and patten together form one
 	/// parameter entry.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Belrador.JsonApi;
 using Belrador.System.API;
 
 /// <summary>

@@ -18,7 +18,14 @@ public class Status
         CHARACTER_UNIT,
         ENEMY,
         GIMMICK,
+        PLAYER = CHARACTER_UNIT,
+        CHARACTER = CHARACTER_UNIT,
     }
+
+    // Indices of m_BadState / m_GoodState, as DefineList.BAD_STATE_LIST and GOOD_STATE_LIST.
+    public enum BADDTATUS { POIZON = 1, STUN, PARALYSIS, SLEEP, STOP, FREEZ, INVERSION, FRICT_LOW, DOWN, ANGER, SLOW }
+    public enum GOODDTATUS { REGEN = 1, RIES, SP_GAIN, STRONGBODY, SP_HOLY, HAPPINESS, REVENGEBLADE, ABSORPTION, WING }
+    public enum UNIT_STATUS_FLAG { STEALTH = BADDTATUS.DOWN }
 
     /// <summary>
     /// Number of status-change slots. SetStatusChangeAdd fails once all 30 are occupied, so a 31st
@@ -441,9 +448,7 @@ public class Status
             Attack -= (int)m_StatusChangeValue[no];
             break;
         case 27:                                //!< ステータス変化 サポートスキル 復讐攻撃.
-            // RevengeDamage is a float but the removal is truncated to int, so a fractional value
-            // such as 0.5 is subtracted as 0 and not fully reversed.
-            RevengeDamage -= (int)m_StatusChangeValue[no];
+            RevengeDamage -= m_StatusChangeValue[no];
             break;
         case 29:                                //!< ステータス変化 サポートスキル ポイズン攻撃.
             PosionHp -= (int)m_StatusChangeValue[no];
@@ -533,6 +538,14 @@ public class Status
     //! 悪い状態時間設定.
     public void SetBadStateTime   ( int no, float time   ) { m_BadStateTime    [no] = time;   }
     public float GetBadStateTime  ( int no           ) { return m_BadStateTime [no];         }
+    public void SetGoodState(GOODDTATUS no, bool sw) { SetGoodState((int)no, sw); }
+    public bool GetGoodState(GOODDTATUS no) { return GetGoodState((int)no); }
+    public void SetBadState(BADDTATUS no, bool sw) { SetBadState((int)no, sw); }
+    public bool GetBadState(BADDTATUS no) { return GetBadState((int)no); }
+    public void SetGoodStateTime(GOODDTATUS no, float time) { SetGoodStateTime((int)no, time); }
+    public float GetGoodStateTime(GOODDTATUS no) { return GetGoodStateTime((int)no); }
+    public void SetBadStateTime(BADDTATUS no, float time) { SetBadStateTime((int)no, time); }
+    public float GetBadStateTime(BADDTATUS no) { return GetBadStateTime((int)no); }
 
     //! ゲーム中の中間の異常回復すべてリセット.
     public void ResetBadStatus()

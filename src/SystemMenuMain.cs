@@ -1,5 +1,4 @@
 using UnityEngine;
-using Belrador.System.Client;
 
 /// <summary>
 /// System menu: two pages of buttons, scene links and cache clearing.

@@ -3,7 +3,6 @@ using Belrador.System;
 using System.Collections;
 using System.Collections.Generic;
 using Belrador.System.API;
-using LitJson;
 using live2d;
 using Belrador.System.ServerStatus;
 using Belrador.System.Crypt;

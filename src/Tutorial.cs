@@ -1,4 +1,3 @@
-using Belrador.Models;
 using UnityEngine;
 
 /// <summary>

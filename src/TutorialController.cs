@@ -158,12 +158,12 @@ public class TutorialController : BelradorUIPopup
 	}
 
 	/// <summary>
-	/// With tutorialflag false the page is shown even if already seen. The code is marked seen as
+	/// With isBattle false the page is shown even if already seen. The code is marked seen as
 	/// soon as it opens, so closing early still counts as viewed.
 	/// </summary>
-	public static void ShowTutorial( string code, Action onTutorialFinishedFunc, bool tutorialflag = true ){
+	public static void ShowTutorial( string code, Action onTutorialFinishedFunc, bool isBattle = true ){
 		//シリアルコードとチュートリアルフラグを満たしていない場合のみ実行
-		if (tutorialflag && TutorialStatus.IsFinished(code)) {
+		if (isBattle && TutorialStatus.IsFinished(code)) {
 			return;
 		}
 

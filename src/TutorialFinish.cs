@@ -1,7 +1,5 @@
 using UnityEngine;
 using Belrador.System.API;
-using Belrador.System.API.Extension;
-using Belrador.System.Data;
 
 
 public class TutorialFinish : TutorialPanel {

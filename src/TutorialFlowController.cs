@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Belrador.System.Data;
 
 // チュートリアル用のポップアップ
 // DungeonClear 用に分離させる必要がある。

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Belrador.System.API;
-using Belrador.System.API.Extension;
 
 
 public class TutorialOpenLoginBonus : TutorialPanel {

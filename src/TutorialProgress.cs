@@ -19,6 +19,11 @@ public class TutorialProgress
     public static AppConfig<int> CurrentPhaseNo = new AppConfig<int>(
         "TutorialProgress.CurrentPhase", 1, "チュートリアルの進行状況");
 
+    public enum PhaseNo
+    {
+        FireStrangeSelected = Tutorial.Phase.No11_MemberPiceStrange,
+    }
+
 
     /// <summary>
     /// 現在進行中のチュートリアルを終了し次のチュートリアルフェーズに移行します

@@ -66,7 +66,7 @@ public class TweenManager:MonoBehaviour
   /// <param name="inactiveTarget">アニメーション再生後に非アクティブにするフラグ</param>
   /// <param name="callback">Tween全ての再生終了時に呼ばれるコールバック</param>
   /// <param name="dontReset">アニメーション再生後に値を元に戻すのを抑止するフラグ</param>
-  public static void PlayTween(GameObject target, GameObject tweenSource, bool forward, bool inactiveTarget, Action callback = null, bool dontReset = false)
+  public static void PlayTween(GameObject target, GameObject tweenSource, bool forward, bool inactiveTarget = false, Action onFinished = null, bool dontReset = false)
   {
     // Every UITweener on the source is copied onto the target, and the copies are played there and
     // destroyed when each finishes.
@@ -90,9 +90,9 @@ public class TweenManager:MonoBehaviour
       copyTween.SetOnFinished(() => {
                 // The caller's callback runs when the first copied tween finishes, not the last
                 // one, and it is guarded so it runs only once.
-                if (callback != null && !isCallbackFinished) 
+                if (onFinished != null && !isCallbackFinished) 
                 {
-                    callback();
+                    onFinished();
                     isCallbackFinished = true;
                 }
 

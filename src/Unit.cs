@@ -7,6 +7,20 @@ using UnityEngine;
 /// </summary>
 public class Unit : IEnhanceable, IIconSource, IIconTexture, ISortable
 {
+    // SetParam types (bosses are Status.TYPE.ENEMY too) and the AttributeData values the battle compares.
+    public static class UNIT { public const int PLAYER = (int)Status.TYPE.PLAYER, ENEMY = (int)Status.TYPE.ENEMY, BOSS = ENEMY; }
+    public static class ENEMY_TYPE { public const int BOSS = (int)AttributeData.ENEMY_TYPE.BOSS; }
+    public static class ATTRIBUTE
+    {
+        public const int ENEMY = (int)AttributeData.ENEMY_TYPE.NORMAL, BOSS = (int)AttributeData.ENEMY_TYPE.MID_BOSS, BOSS2 = (int)AttributeData.ENEMY_TYPE.BOSS;
+    }
+    public static class JOB { public const int SHIORI = (int)DefineList.JOB_LIST.ARCHER; }
+    public enum KIND { OBJECT = 9 }
+    public static class KIND_MAX { public const int PC = 0; }
+    public static class RACE_MAX { public const int NORMAL = 0; }
+    public static class JOB_MAX { public const int NONE = 0; }
+    public static class RARE { public const int NULL = 0; }
+
     /// <summary>
     /// These short constructors leave m_NowStatus and m_EntrySkill null. SetParam must not be
     /// called on such a unit until both are set.
@@ -63,9 +77,9 @@ public class Unit : IEnhanceable, IIconSource, IIconTexture, ISortable
         ,Parameter para
         ,AttributeData attr
         ,string placementCode
-        ,bool locked
-        ,int levelMax
-        ,int extLevelCount
+        ,bool locked = false
+        ,int levelMax = 0
+        ,int extLevelCount = 0
     ) : this(
         first
         ,last
@@ -97,9 +111,9 @@ public class Unit : IEnhanceable, IIconSource, IIconTexture, ISortable
         ,Parameter  para
         ,AttributeData attr
         ,int id
-        ,bool locked
-        ,int levelMax
-        ,int extLevelCount
+        ,bool locked = false
+        ,int levelMax = 0
+        ,int extLevelCount = 0
         )
     {
         m_FirstName     = first;

@@ -94,7 +94,7 @@ public class UnitAttackSeachCollsion : MonoBehaviour {
 		if ( null == motion.UnitMain )return;
 		if ( motion.UnitMain.Unit == null ) return;
 		
-		if ( motion.UnitMain.Unit.NowStatus.GetBadState( UnitState.Cast.DEAD ) ){
+		if ( motion.UnitMain.Unit.NowStatus.GetBadState( Status.BADDTATUS.DOWN ) ){
 			return;
 		}
 		// Gimmicks are kept apart so that a random pick never selects them, though they can still

@@ -26,7 +26,7 @@ public class UnitGimmickSeachCollsion : MonoBehaviour {
 		//カバー状態解除処理
 		if( null != m_UnitMain.CoverObject ){
 			UnitMain chkObj = m_UnitMain.CoverObject.GetComponent<UnitMain>();
-			if( !chkObj.Unit.NowStatus.GetGoodState( UnitState.Cast.COVER ) || chkObj.Unit.NowStatus.GetBadState( UnitState.Cast.DEAD ) ){
+			if( !chkObj.Unit.NowStatus.GetGoodState( Status.GOODDTATUS.WING ) || chkObj.Unit.NowStatus.GetBadState( Status.BADDTATUS.DOWN ) ){
 				m_UnitMain.CoverObject = null;
 			}
 		}
@@ -41,9 +41,9 @@ public class UnitGimmickSeachCollsion : MonoBehaviour {
 		if( !this.gameObject.CompareTag( other.tag ))return;
 		//自分が死んでいたら処理しない
 		if ( m_UnitMain.Unit == null )return;
-		if ( m_UnitMain.Unit.NowStatus.GetBadState( UnitState.Cast.DEAD ) )return;
+		if ( m_UnitMain.Unit.NowStatus.GetBadState( Status.BADDTATUS.DOWN ) )return;
 		// Only a living unit in the cover state shields others.
-		if ( !m_UnitMain.Unit.NowStatus.GetGoodState( UnitState.Cast.COVER ) ){
+		if ( !m_UnitMain.Unit.NowStatus.GetGoodState( Status.GOODDTATUS.WING ) ){
 			return;
 		}
 		

@@ -2716,7 +2716,7 @@ public class UnitMain : MonoBehaviour {
                 {
                     r = UnityEngine.Random.Range(210, 330);
                 }
-                r *= MyMath.DEGREE2RADIAN;
+                r *= Mathf.Deg2Rad;
                 float n = (float)Math.Sin(r) * m_Unit.NowStatus.MoveSpeed;
                 float n1 = (float)Math.Cos(r) * m_Unit.NowStatus.MoveSpeed;
                 m_VecterMove.Set(n, 0.0f, n1);
@@ -2724,7 +2724,7 @@ public class UnitMain : MonoBehaviour {
             case 3:
                 {
                     r = UnityEngine.Random.Range(0, 360);
-                    r *= MyMath.DEGREE2RADIAN;
+                    r *= Mathf.Deg2Rad;
                     n = (float)Math.Sin(r) * m_Unit.NowStatus.MoveSpeed;
                     n1 = (float)Math.Cos(r) * m_Unit.NowStatus.MoveSpeed;
                     m_VecterMove.Set(n, 0.0f, n1);

@@ -1,5 +1,4 @@
 using Belrador.System.API;
-using Belrador.Models;
 using System;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Belrador.System.Exception;
-using Belrador.Config;
 
 public class WeaponDetail : BelradorUIPopup
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Belrador.Core;
-using Belrador.Core.Model;
-using Belrador.Client.UI;
 
 /// <summary>
 /// WebViewController

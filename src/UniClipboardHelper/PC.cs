@@ -1,3 +1,4 @@
+global using ClipboradHelper = UniClipboardHelper.PC;
 using System;
 using UnityEngine;
 using System.Reflection;

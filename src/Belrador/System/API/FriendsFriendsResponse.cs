@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using Reinforcement = Belrador.System.API.Common.Reinforcement;
 
 namespace Belrador.System.API
 {
+	using Reinforcement = Belrador.System.API.Common.Reinforcement;
 	/// <summary>
 	/// Response listing the current friends, one entry per friend.
 	/// </summary>

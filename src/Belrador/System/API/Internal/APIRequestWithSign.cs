@@ -30,7 +30,7 @@ namespace Belrador.System.API.Internal
         {
             ObjectPacker packer = new ObjectPacker(true);
             byte[] postData = packer.PackExceptField(this, "signature");
-            byte[] appendix = global::System.Text.Encoding.UTF8.GetBytes(UnityCommon.ClientInfo.UserToken.Value);
+            byte[] appendix = global::System.Text.Encoding.UTF8.GetBytes(ClientInfo.UserToken.Value);
 
             byte[] bigData = new byte[postData.Length + appendix.Length];
             global::System.Array.Copy(postData, bigData, postData.Length);

@@ -9,7 +9,7 @@ namespace Belrador.System.API.Internal
 
     internal static class APIResponseDataExtensions {
         public static string[] ToStrings(this APIResponseData[] data) {
-            return Extensions.ToStrings(data);
+            return global::Extensions.ToStrings(data);
         }
     }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a type that a SorterBase can sort.
+/// </summary>
+public interface ISortable
+{
+}

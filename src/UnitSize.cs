@@ -1,0 +1,9 @@
+/// <summary>
+/// Body size of a unit.
+/// </summary>
+public enum UnitSize
+{
+    Small,
+    Medium,
+    Large,
+}

@@ -1,0 +1,3 @@
+// 武器一覧のソートダイアログ
+public class WeaponSorterMain : SorterMainBase<Weapon, WeaponSorter, WeaponSortField> {
+}

@@ -1,0 +1,50 @@
+// Stand-in for Unity's AssetBundle and Caching: a bundle holds its file's bytes and gives them out as a TextAsset.
+using System;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        readonly byte[] m_Bytes;
+
+        internal AssetBundle(byte[] bytes)
+        {
+            m_Bytes = bytes;
+        }
+
+        public static AssetBundle CreateFromFile(string path)
+        {
+            return File.Exists(path) ? new AssetBundle(File.ReadAllBytes(path)) { name = Path.GetFileNameWithoutExtension(path) } : null;
+        }
+
+        public Object mainAsset
+        {
+            get { return Load(name, typeof(Object)); }
+        }
+
+        public Object Load(string name)
+        {
+            return Load(name, typeof(Object));
+        }
+
+        public Object Load(string name, Type type)
+        {
+            TextAsset asset = new TextAsset(Encoding.UTF8.GetString(m_Bytes), m_Bytes) { name = name };
+            return type.IsInstanceOfType(asset) ? asset : null;
+        }
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+        }
+    }
+
+    public static class Caching
+    {
+        public static bool ready
+        {
+            get { return true; }
+        }
+    }
+}

@@ -1,0 +1,113 @@
+// Stand-in for Unity's Vector2 and Vector4: real arithmetic.
+using System;
+
+namespace UnityEngine
+{
+    public struct Vector2 : IEquatable<Vector2>
+    {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public static Vector2 zero
+        {
+            get { return new Vector2(0f, 0f); }
+        }
+
+        public static Vector2 one
+        {
+            get { return new Vector2(1f, 1f); }
+        }
+
+        public float magnitude
+        {
+            get { return (float)Math.Sqrt(x * x + y * y); }
+        }
+
+        public static float Distance(Vector2 a, Vector2 b)
+        {
+            return (a - b).magnitude;
+        }
+
+        public static Vector2 operator +(Vector2 a, Vector2 b)
+        {
+            return new Vector2(a.x + b.x, a.y + b.y);
+        }
+
+        public static Vector2 operator -(Vector2 a, Vector2 b)
+        {
+            return new Vector2(a.x - b.x, a.y - b.y);
+        }
+
+        public static Vector2 operator *(Vector2 a, float d)
+        {
+            return new Vector2(a.x * d, a.y * d);
+        }
+
+        public static Vector2 operator /(Vector2 a, float d)
+        {
+            return new Vector2(a.x / d, a.y / d);
+        }
+
+        public static bool operator ==(Vector2 a, Vector2 b)
+        {
+            return (a - b).magnitude < 1E-05f;
+        }
+
+        public static bool operator !=(Vector2 a, Vector2 b)
+        {
+            return !(a == b);
+        }
+
+        public bool Equals(Vector2 other)
+        {
+            return x == other.x && y == other.y;
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Vector2 v && Equals(v);
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(x, y);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("({0:F1}, {1:F1})", x, y);
+        }
+    }
+
+    public struct Vector4
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static implicit operator Vector4(Vector3 v)
+        {
+            return new Vector4(v.x, v.y, v.z, 0f);
+        }
+
+        public static implicit operator Vector3(Vector4 v)
+        {
+            return new Vector3(v.x, v.y, v.z);
+        }
+    }
+}
