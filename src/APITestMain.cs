@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityCommon;
 
 public class APITestMain : BelradorUIMain 
 {

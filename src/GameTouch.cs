@@ -64,7 +64,7 @@ public class GameTouch : MonoBehaviour {
     //	arumentri1 ..... Detection details = 0: Start, 1: End, 2: Continue, 3: Move
     // Return value ·········· false: Not touched or not detected, true: Detected
     //===========================================
-    public static bool GetTouch( int type )
+    public static bool GetTouch( int type = 1 )
 	{
         if( m_TouchFalg )
         {

@@ -116,7 +116,7 @@ public class ItemShopMain : BelradorUIMain
 				shopItem.SoldOut = true;
 			}
 			m_listController.Initialize(items, ShowItemList);
-			CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: true, isFooter: true);
+			CommonUIMain.Instance.ShowCommonUI();
 		},
 		delegate
 		{
@@ -163,7 +163,7 @@ public class ItemShopMain : BelradorUIMain
 			OkDialog.Open(gameObject, "アイテム購入", "選択したアイテムの販売期限が過ぎています。\n一覧を再度読み込みます。",
 				delegate
 				{
-					CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: true, isFooter: true);
+					CommonUIMain.Instance.ShowCommonUI();
 					m_currentState = State_LoadShopItems;
 				});
 			return;
@@ -174,7 +174,7 @@ public class ItemShopMain : BelradorUIMain
 			OkDialog.Open(gameObject, "アイテム購入", "選択したアイテムの割引期限が過ぎています。\n一覧を再度読み込みます。",
 				delegate
 				{
-					CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: true, isFooter: true);
+					CommonUIMain.Instance.ShowCommonUI();
 					m_currentState = State_LoadShopItems;
 				});
 			return;
@@ -188,7 +188,7 @@ public class ItemShopMain : BelradorUIMain
 			YesNoDialog.Open(gameObject, "クリスタル不足", "クリスタルが足りません。\nクリスタルを購入しますか？",
 				delegate
 				{
-					CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: true, isFooter: true);
+					CommonUIMain.Instance.ShowCommonUI();
 					CommonUIMain.GotoNextScene("Crystalshop",
 					false,
 					null,
@@ -204,7 +204,7 @@ public class ItemShopMain : BelradorUIMain
 				},
 				delegate
 				{
-					CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: true, isFooter: true);
+					CommonUIMain.Instance.ShowCommonUI();
 				});
 			return;
 		}
@@ -224,7 +224,7 @@ public class ItemShopMain : BelradorUIMain
 						var item = itemFrame.Item as ShopItem;
 						item.SoldOut = true;
 						itemFrame.Item = item;
-						CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: true, isFooter: true);
+						CommonUIMain.Instance.ShowCommonUI();
 					});
 				});
 			}
@@ -232,7 +232,7 @@ public class ItemShopMain : BelradorUIMain
 		m_purchaseDialog.SetNoClicked(
 			delegate
 			{
-				CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: true, isFooter: true);
+				CommonUIMain.Instance.ShowCommonUI();
 			}
 		);
 		m_purchaseDialog.Show();

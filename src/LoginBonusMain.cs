@@ -92,7 +92,7 @@ public class LoginBonusMain : BelradorUIMain
 			ClientInfo.LoginBonusReceivedAt.Value = ServerDate.Now;
 
 			// ログインボーナスリストを一旦全部とってくる
-			var bonuses = MstLoginBonus.FindAllBonus(type: 1);
+			var bonuses = MstLoginBonus.FindAllBonus(1);
 			// Assumes the type 1 bonus list has at least as many entries as there are frames.
 			for(int i = 0; i < m_stampController.Length; i++) {
 				var otherItem = bonuses[i].ToOtherItem();
@@ -213,10 +213,10 @@ public class LoginBonusMain : BelradorUIMain
 		if(TutorialProgress.IsFinished) {
 			// チュートリアルを終えた普通のプレイヤー
 			// 次のシーンを開く
-			CommonUIMain.GotoNextScene("DailyWord", noAnim : true);
+			CommonUIMain.GotoNextScene("DailyWord", true);
 		}else{
 			TutorialProgress.FinishCurrentPhase();
-			CommonUIMain.GotoNextScene("Home", noAnim : true);
+			CommonUIMain.GotoNextScene("Home", true);
 		}
 
 		m_currentState = null;

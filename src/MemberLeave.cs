@@ -101,7 +101,7 @@ public class MemberLeave : BelradorUIMain {
 				m_SaleNumber.text = "0";
 
 				DispDispUnitIcon();
-				CommonUIMain.Instance.ShowCommonUI(show_common_ui: true, show_alert: true, show_info_menu: true);
+				CommonUIMain.Instance.ShowCommonUI();
 			},
 			() => CommonUIMain.GotoNextScene("Home"));
 		},
@@ -149,7 +149,7 @@ public class MemberLeave : BelradorUIMain {
 			m_DispUnit.Add(m_UnitList[i]);
 		}
 
-		GameObject[] icon = UnitIcon.CreateInstance(unitData: m_DispUnit.ToArray(), iconCamera: null, parent: gameObject);
+		GameObject[] icon = UnitIcon.CreateInstance(m_DispUnit.ToArray(), null, gameObject);
 		for(int i = 0; i < icon.Length; i++) {
 			m_Grid.AddChild(icon[i].transform);
 			icon[i].transform.localScale = Vector3.one;
@@ -216,7 +216,7 @@ public class MemberLeave : BelradorUIMain {
 	/// </summary>
 	public void OpenSortDialog() {
 		SoundManager.Instance.PlaySE(SoundManager.SE_02);
-		CommonUIMain.OpenUnitSortWindow(dialog_data: gameObject, data: m_UnitList.ToArray(), callback: (sortField, sortDir, sorted) => {
+		CommonUIMain.OpenUnitSortWindow(gameObject, m_UnitList.ToArray(), (sortField, sortDir, sorted) => {
 			m_SortLabel.text = string.Format("{0} / {1}", sortField, sortDir);
 			m_UnitList.Clear();
 			foreach (var item in sorted) {
@@ -237,9 +237,9 @@ public class MemberLeave : BelradorUIMain {
 
 		/// 保護されているキャラの売却は出来ない
 		if(icon.UnitData.IsProtected) {
-			CommonUIMain.Instance.HideCommonUI(hide_common_ui: true, hide_alert: true, hide_info_menu: true, hide_other: true);
-			OkDialog.Open(dialog_data: this.gameObject
-			, title: "エラー", message: "保護されている団員は売却出来ません。", cancel: () => CommonUIMain.Instance.ShowCommonUI(show_common_ui: true, show_alert: true, show_info_menu: true));
+			CommonUIMain.Instance.HideCommonUI(true, true, true, true);
+			OkDialog.Open(this.gameObject
+			, "エラー", "保護されている団員は売却出来ません。", () => CommonUIMain.Instance.ShowCommonUI());
 				return;
 		}
 
@@ -330,9 +330,9 @@ public class MemberLeave : BelradorUIMain {
 		}
 
 		SoundManager.Instance.PlaySE(SoundManager.SE_02);
-		CommonUIMain.Instance.HideCommonUI(hide_common_ui: true, hide_alert: true, hide_info_menu: true, hide_other: true);
-		YesNoDialog.Open(dialog_data: this.gameObject
-			, title: "確認", message: "選択した団員を退団させます。", yes: () => OnDialogYesButton(), no: () => OnDialogNoButton());
+		CommonUIMain.Instance.HideCommonUI(true, true, true, true);
+		YesNoDialog.Open(this.gameObject
+			, "確認", "選択した団員を退団させます。", () => OnDialogYesButton(), () => OnDialogNoButton());
 	}
 
 	/// <summary>
@@ -353,13 +353,13 @@ public class MemberLeave : BelradorUIMain {
 		}
 		// The total sent is read back from the sale label, so GetSaleGold must have run after the
 		// last change to the selection.
-		Server.Instance.UnitRetire(sendID: sendID, total_gold: m_SaleNumber.text.ToInteger()
-			, callback: (res) => {
+		Server.Instance.UnitRetire(sendID, m_SaleNumber.text.ToInteger()
+			, (res) => {
 				Debug.Log(res);
-				OkDialog.Open(dialog_data: gameObject, title: "退団完了", message: string.Format("選択した団員が退団しました。\n\nR.A.C財団から{0}ゴールドを\n支給されました。", res.Data.Total_gold),
-					cancel: () => DialogSellEnd());
-			}, error: () => {
-				CommonUIMain.Instance.ShowCommonUI(show_common_ui: true, show_alert: true, show_info_menu: true);
+				OkDialog.Open(gameObject, "退団完了", string.Format("選択した団員が退団しました。\n\nR.A.C財団から{0}ゴールドを\n支給されました。", res.Data.Total_gold),
+					() => DialogSellEnd());
+			}, () => {
+				CommonUIMain.Instance.ShowCommonUI();
 			});
 	}
 
@@ -374,14 +374,14 @@ public class MemberLeave : BelradorUIMain {
 		/// ユーザー情報を最新の状態にする
 		CommonUIMain.Instance.ReloadUserStatus(callback: (user) => {
 			StateInitialize();
-		}, showErrorDialog: false);
+		}, false);
 	}
 
 	/// <summary>
 	/// DialogのNoボタンを押した際の終了処理
 	/// </summary>
 	private void OnDialogNoButton() {
-		CommonUIMain.Instance.ShowCommonUI(show_common_ui: true, show_alert: true, show_info_menu: true);
+		CommonUIMain.Instance.ShowCommonUI();
 	}
 
 	/// <summary>

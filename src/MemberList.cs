@@ -43,7 +43,7 @@ public class MemberList : BelradorUIMain {
 			}
 
 			DispDispUnitIcon();
-			CommonUI.ShowCommonUI(show_common_ui: true, show_alert: true, show_info_menu: true);
+			CommonUI.ShowCommonUI();
 		},
 		() => CommonUIMain.GotoNextScene("Home"));
 	}
@@ -81,7 +81,7 @@ public class MemberList : BelradorUIMain {
 			m_DispUnit.Add(m_UnitList[i]);
 		}
 
-		GameObject[] icon = UnitIcon.CreateInstance(unitData: m_DispUnit.ToArray(), iconCamera: null, parent: gameObject);
+		GameObject[] icon = UnitIcon.CreateInstance(m_DispUnit.ToArray(), null, gameObject);
 		for(int i = 0; i < icon.Length; i++) {
 			m_Grid.AddChild(icon[i].transform);
 			icon[i].transform.localScale = Vector3.one;
@@ -131,7 +131,7 @@ public class MemberList : BelradorUIMain {
 		SoundManager.Instance.PlaySE(SoundManager.SE_02);
 		// Sorting keeps the same units, so the page count still holds. The view jumps back to page
 		// one.
-		CommonUIMain.OpenUnitSortWindow(dialog_data: this.gameObject, data: m_UnitList, callback: (sortField, sortDir, sorted) => {
+		CommonUIMain.OpenUnitSortWindow(this.gameObject, m_UnitList, (sortField, sortDir, sorted) => {
 			m_SortLabel.text = string.Format("{0} / {1}", sortField, sortDir);
 			m_UnitList = sorted;
 			m_Page = 0;

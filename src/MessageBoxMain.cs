@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using Belrador.System.API;
-using MiniJSON;
 
 /// <summary>
 /// メッセージボックスの

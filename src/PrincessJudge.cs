@@ -111,7 +111,7 @@ public class PrincessJudge : BelradorUIMain
         else if (Drop.RewardType.Item == m_Drop[m_BoxCount].reward_type)
         {
             prefab = Resources.Load("UI/Result/Othereffect");
-            texture = Belrador.System.API.MstItem.FindByCode(m_Drop[m_BoxCount].code).Image;
+            texture = MstItem.FindByCode(m_Drop[m_BoxCount].code).Image;
         }
         else if (Drop.RewardType.Magic == m_Drop[m_BoxCount].reward_type)
         {
@@ -141,7 +141,7 @@ public class PrincessJudge : BelradorUIMain
         else if (Drop.RewardType.JobItem == m_Drop[m_BoxCount].reward_type)
         {
             prefab = Resources.Load("UI/Result/Othereffect");
-            texture = Belrador.System.API.MstItem.FindByCode(m_Drop[m_BoxCount].code).Image;
+            texture = MstItem.FindByCode(m_Drop[m_BoxCount].code).Image;
         }
         else if (Drop.RewardType.Oopart == m_Drop[m_BoxCount].reward_type)
         {

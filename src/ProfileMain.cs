@@ -64,7 +64,7 @@ public class ProfileMain : BelradorUIMain
 				                    { return u.ID == m_user.ReinforcementUnitId; });
 
 				DrawProfile();
-				CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: false, isFooter: true);
+				CommonUIMain.Instance.ShowCommonUI();
 			},
 			delegate { CommonUIMain.GotoNextScene("Home"); });
 	}
@@ -142,7 +142,7 @@ public class ProfileMain : BelradorUIMain
 			// does not draw over it, and turned back on when it is closed.
 			m_SDCamera.enabled = false;
 			OkDialog.Open(gameObject, "プロフィール", "騎士団長名を入力してください。",
-				delegate { m_SDCamera.enabled = true; CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: false, isFooter: true); });
+				delegate { m_SDCamera.enabled = true; CommonUIMain.Instance.ShowCommonUI(); });
 			// Leaving is refused while the name or the comment is empty; neither is sent to the
 			// server then.
 			canClose(false);
@@ -151,7 +151,7 @@ public class ProfileMain : BelradorUIMain
 		{
 			m_SDCamera.enabled = false;
 			OkDialog.Open(gameObject, "プロフィール", "紹介文を入力してください。",
-				delegate { m_SDCamera.enabled = true; CommonUIMain.Instance.ShowCommonUI(isScrollView: false, isMenu: false, isFooter: true); });
+				delegate { m_SDCamera.enabled = true; CommonUIMain.Instance.ShowCommonUI(); });
 			canClose(false);
 		}
 		else

@@ -117,7 +117,7 @@ public class SystemMenuMain : BelradorUIMain
 			DataManager.Instance.ClearCacheTables();
 			ClientInfo.Reset(false, false);
 			
-			OkDialog.Open(gameObject, "Clear Cache", "キャッシュを消去しました。 \nタイトルに戻ります。", () => CommonUIMain.GotoNextScene("Title", noAnim : true));
+			OkDialog.Open(gameObject, "Clear Cache", "キャッシュを消去しました。 \nタイトルに戻ります。", () => CommonUIMain.GotoNextScene("Title", true));
 		});
 	}
 

@@ -202,7 +202,7 @@ public class TutorialPhaseController : MonoBehaviour
     /// <summary>
     /// OnClick イベントをオーバーライドし、チュートリアルと紐づけます。
     /// </summary>
-    public virtual void OverrideEvent<T>( T ownerClass, UIButton target ) where T : MonoBehaviour
+    public virtual void OverrideEvent<T>( T ownerClass, UIButton target = null ) where T : MonoBehaviour
     {
         var phaseInfo = CurrentPhase;
         // The event component is made once per phase entry and cached in the static table, so it

@@ -161,7 +161,7 @@ public class WeaponPieceSelect : MonoBehaviour {
 		SoundManager.Instance.PlaySE(SoundManager.SE_02);
 		// The common UI is hidden while the dialog is open. Every exit path (yes, no, server
 		// failure) must call ShowCommonUI again.
-		CommonUIMain.Instance.HideCommonUI(disp_currency_label: true, disp_resource_label: true, disp_menu_bar: true, disp_title_bar: true);
+		CommonUIMain.Instance.HideCommonUI(true, true, true, true);
 		YesNoDialog.Open(gameObject, "確認", string.Format("かけらを使って\n{0}を\n強化します。", m_WeaponPiece.BaseWeapon.Name),
 			() => OnDialogYesButton(),
 			() => OnDialogNoButton());

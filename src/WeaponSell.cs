@@ -91,7 +91,7 @@ public class WeaponSell : BelradorUIMain
 				//武器アイコン表示
 				DispWeaponIconSort();
 
-				CommonUIMain.Instance.ShowCommonUI(disp_currency_label: true, disp_resource_label: true, disp_menu_bar: true);
+				CommonUIMain.Instance.ShowCommonUI();
 			}
 		);
 		m_state = null;
@@ -277,7 +277,7 @@ public class WeaponSell : BelradorUIMain
 		}
 
 		SoundManager.Instance.PlaySE( SoundManager.SE_02 );
-		CommonUIMain.Instance.HideCommonUI(disp_currency_label: true, disp_resource_label: true, disp_menu_bar: true, disp_title_bar: true);
+		CommonUIMain.Instance.HideCommonUI(true, true, true, true);
 		YesNoDialog.Open(gameObject, "確認", "選択した武器を売却します。",
 			() => OnDialogYesButton(),
 			() => OnDialogNoButton());

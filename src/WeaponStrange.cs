@@ -45,7 +45,7 @@ public class WeaponStrange : BelradorUIMain
 		m_BaseSelect.StartActive(
 			()=>
 			{
-				CommonUI.ShowCommonUI(disp_currency_label: true, disp_resource_label: true, disp_menu_bar: true);
+				CommonUI.ShowCommonUI();
 			});
 		// The screen always opens on base selection, with the fragment panel hidden.
 		m_WeaponSelect.SetActive(false);

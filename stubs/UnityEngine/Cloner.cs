@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null)
             {
@@ -34,7 +34,6 @@ namespace UnityEngine
                     CopyFields(c, c.GetType(), map);
                 }
             }
-            clone.transform.SetParent(parent, worldSpace);
             if (position.HasValue)
             {
                 clone.transform.position = position.Value;

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component and Behaviour: attached to a GameObject, forwarding to it; the enabled state.
-using System;
 
 namespace UnityEngine
 {
@@ -35,11 +34,6 @@ namespace UnityEngine
             return m_GameObject.CompareTag(tag);
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
@@ -50,24 +44,9 @@ namespace UnityEngine
             return m_GameObject.GetComponents<T>();
         }
 
-        public Component[] GetComponents(Type type)
+        public T GetComponentInChildren<T>()
         {
-            return m_GameObject.GetComponents(type);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren(type, includeInactive);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(type, includeInactive);
+            return m_GameObject.GetComponentInChildren<T>();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -75,19 +54,9 @@ namespace UnityEngine
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            return m_GameObject.GetComponentInParent(type);
-        }
-
         public T GetComponentInParent<T>()
         {
             return m_GameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInParent<T>(includeInactive);
         }
 
         public void SendMessage(string methodName, object value = null)

@@ -1,15 +1,11 @@
-// Stand-in for Unity's yield instructions: Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation.
+// Stand-in for Unity's yield instructions: Coroutine (run by FrameLoop), WaitForSeconds, WaitForEndOfFrame, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
@@ -19,15 +15,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Root;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal float m_WakeTime;
@@ -97,15 +92,8 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
-        internal Func<bool> m_IsDone;
-        bool m_Done;
-
-        public bool isDone
-        {
-            get { return m_Done || (m_Done = m_IsDone != null && m_IsDone()); }
-            internal set { m_Done = value; }
-        }
+        public bool isDone { get; internal set; }
     }
 }

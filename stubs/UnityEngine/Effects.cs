@@ -35,7 +35,7 @@ namespace UnityEngine
 
         public float speed = 1f;
 
-        public void Play(string stateName)
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
         {
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player's main loop: steps frames, running Start, Update, coroutines, Invoke,
+// Stand-in for the Unity player's main loop: steps frames, running Start, Update, coroutines,
 // LateUpdate, end of frame, scene loads and pending destroys. The start and the tests drive it.
 using System;
 using System.Collections;
@@ -8,19 +8,10 @@ namespace UnityEngine
 {
     public static class FrameLoop
     {
-        class Invocation
-        {
-            public MonoBehaviour Target;
-            public string Method;
-            public float Due;
-            public float Rate;
-        }
-
         public static float FrameTime = 1f / 30f;
 
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<Invocation> s_Invokes = new List<Invocation>();
-        static readonly List<(Object obj, float due)> s_Destroys = new List<(Object, float)>();
+        internal static readonly List<Object> s_Destroys = new List<Object>();
         internal static Action s_PendingSceneLoad;
         internal static bool s_Quit;
         static bool s_QuitSent;
@@ -45,36 +36,18 @@ namespace UnityEngine
                 }
             }
             Message("Update");
-            foreach (Invocation inv in s_Invokes.ToArray())
-            {
-                if (inv.Due <= Time.time && s_Invokes.Contains(inv))
-                {
-                    if (inv.Rate < 0)
-                    {
-                        s_Invokes.Remove(inv);
-                    }
-                    inv.Due += Math.Max(inv.Rate, 0.0001f);
-                    if (!inv.Target.m_Destroyed)
-                    {
-                        Lifecycle.InvokeMessage(inv.Target, inv.Method, null);
-                    }
-                }
-            }
             ResumeCoroutines(false);
             Message("LateUpdate");
             Action load = s_PendingSceneLoad;
             s_PendingSceneLoad = null;
             load?.Invoke();
             ResumeCoroutines(true);
-            foreach (var d in s_Destroys.ToArray())
+            Object[] destroys = s_Destroys.ToArray();
+            s_Destroys.Clear();
+            foreach (Object o in destroys)
             {
-                if (d.due <= Time.time)
-                {
-                    s_Destroys.Remove(d);
-                    d.obj.DestroyNow();
-                }
+                o.DestroyNow();
             }
-            s_Invokes.RemoveAll(i => i.Target.m_Destroyed);
             if (s_Quit && !s_QuitSent)
             {
                 s_QuitSent = true;
@@ -120,7 +93,6 @@ namespace UnityEngine
             }
             GameObject.s_All.Clear();
             s_Coroutines.Clear();
-            s_Invokes.Clear();
             s_Destroys.Clear();
             s_PendingSceneLoad = null;
             s_Quit = s_QuitSent = false;
@@ -174,7 +146,7 @@ namespace UnityEngine
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -182,10 +154,10 @@ namespace UnityEngine
             }
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            Coroutine c = new Coroutine { m_Owner = owner, m_Root = routine };
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             c.Resume();
@@ -206,26 +178,6 @@ namespace UnityEngine
         internal static void StopAll(MonoBehaviour owner)
         {
             StopCoroutines(owner, c => true);
-        }
-
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float rate)
-        {
-            s_Invokes.Add(new Invocation { Target = target, Method = method, Due = Time.time + time, Rate = rate });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            s_Invokes.RemoveAll(i => i.Target == (object)target && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Exists(i => i.Target == (object)target && (method == null || i.Method == method));
-        }
-
-        internal static void ScheduleDestroy(Object obj, float delay)
-        {
-            s_Destroys.Add((obj, Time.time + delay));
         }
     }
 }

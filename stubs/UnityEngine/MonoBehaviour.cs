@@ -1,4 +1,4 @@
-// Stand-in for Unity's MonoBehaviour: coroutines, Invoke, and lifecycle messages found by reflection.
+// Stand-in for Unity's MonoBehaviour: coroutines and lifecycle messages found by reflection.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,29 +12,24 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return FrameLoop.StartCoroutine(this, routine, null);
+            return FrameLoop.StartCoroutine(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             MethodInfo m = Lifecycle.Find(GetType(), methodName);
-            object r = m?.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return r is IEnumerator e ? FrameLoop.StartCoroutine(this, e, methodName) : null;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            FrameLoop.StopCoroutines(this, c => c.m_Root == routine);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            FrameLoop.AddInvoke(this, methodName, time, -1f);
+            object r = m == null ? null : Lifecycle.Run(this, m, m.GetParameters().Length == 0 ? null : new[] { value });
+            return r is IEnumerator e ? FrameLoop.StartCoroutine(this, e) : null;
         }
 
         public static void print(object message)
         {
             Debug.Log(message);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            FrameLoop.StopCoroutines(this, c => c.m_Root == routine);
         }
     }
 

@@ -70,20 +70,20 @@ namespace UnityEngine
             return o;
         }
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void Destroy(Object obj)
         {
             if (!IsNull(obj))
             {
-                FrameLoop.ScheduleDestroy(obj, t);
+                FrameLoop.s_Destroys.Add(obj);
             }
         }
 
-        public static void DestroyObject(Object obj, float t = 0f)
+        public static void DestroyObject(Object obj)
         {
-            Destroy(obj, t);
+            Destroy(obj);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
+        public static void DestroyImmediate(Object obj)
         {
             if (!IsNull(obj))
             {
@@ -102,22 +102,12 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Cloner.Clone(original, null, false, null, null);
+            return Cloner.Clone(original, null, null);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return Cloner.Clone(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace = false)
-        {
-            return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original);
+            return Cloner.Clone(original, position, rotation);
         }
 
         public static Object FindObjectOfType(Type type)
@@ -131,7 +121,7 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
-        public static Object[] FindObjectsOfType(Type type)
+        internal static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();
             foreach (GameObject go in GameObject.s_All.ToArray())

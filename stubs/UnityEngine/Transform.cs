@@ -108,7 +108,7 @@ namespace UnityEngine
             set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); }
         }
@@ -140,13 +140,13 @@ namespace UnityEngine
             get { return rotation * Vector3.right; }
         }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, p);
             return m_Parent == null ? v : m_Parent.TransformPoint(v);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 v = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
             return Vector3.Scale(Inv(localScale), Quaternion.Inverse(localRotation) * (v - localPosition));

@@ -24,7 +24,7 @@ namespace UnityEngine
             get { return new Vector2(1f, 1f); }
         }
 
-        public float magnitude
+        internal float magnitude
         {
             get { return (float)Math.Sqrt(x * x + y * y); }
         }
@@ -92,7 +92,7 @@ namespace UnityEngine
         public float z;
         public float w;
 
-        public Vector4(float x, float y, float z, float w)
+        internal Vector4(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;

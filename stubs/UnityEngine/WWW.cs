@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             m_Task = Fetch(url, postData, headers);
             s_InFlight.Add(m_Task);
         }
@@ -35,8 +34,6 @@ namespace UnityEngine
             Task.WaitAll(s_InFlight.ToArray());
             s_InFlight.Clear();
         }
-
-        public string url { get; }
 
         async Task Fetch(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -102,11 +99,6 @@ namespace UnityEngine
         public byte[] bytes
         {
             get { return isDone ? m_Bytes : new byte[0]; }
-        }
-
-        public string text
-        {
-            get { return System.Text.Encoding.UTF8.GetString(bytes); }
         }
 
         public AssetBundle assetBundle
