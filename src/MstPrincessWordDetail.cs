@@ -101,7 +101,7 @@ public class MstPrincessWordDetail {
 	/// first returned row is used, and an empty result throws rather than returning NULL.
 	/// </summary>
 	public static MstPrincessWordDetail FindByCode (string code) {
-		return m_table.FindByCode(code, (qr) => {
+		return m_table.FindByCode(code, "mst_princess_word_code", (qr) => {
 			return new MstPrincessWordDetail(
 				SQLiteTableUtil<MstPrincessWordDetail>.GetString(qr, "mst_princess_word_code"),
 				SQLiteTableUtil<MstPrincessWordDetail>.GetString(qr, "mst_princess_code"),

@@ -81,7 +81,7 @@ static partial class GameServer
         { "/api/reinforcements/set.mpac", d => { FindUnit(I(d, "unit_id")); User["reinforcement_unit_id"] = I(d, "unit_id"); return null; } },
         { "/api/reinforcements/protect.mpac", d => ProtectOthers(d, "support_user_id") },
         // weapons
-        { "/api/weapons/list.mpac", d => D("weapons", Weapons) },
+        { "/api/weapons/list.mpac", d => D("weapons", Weapons.FindAll(w => (int)w["unit_id"] == 0)) },
         { "/api/weapons/equipped_list.mpac", d => D("weapons", Weapons.FindAll(w => (int)w["unit_id"] > 0)) },
         { "/api/weapons/enhance.mpac", WeaponEnhance },
         { "/api/weapons/sell.mpac", d => { int gold = 0; foreach (var id in Ints(d, "weapon_ids")) { var w = FindWeapon(id); gold += ItemGold((string)w["mst_item_code"]); Weapons.Remove(w); } User["gold"] = (int)User["gold"] + gold; return D("total_gold", gold); } },

@@ -117,7 +117,7 @@ static partial class GameServer
                 {
                     throw Fail(401, "unknown user token");
                 }
-                data = handler(req["data"] as IDictionary ?? new Dictionary<object, object>());
+                data = handler(req.GetValueOrDefault("data") as IDictionary ?? new Dictionary<object, object>());
             }
             catch (ApiError e)
             {

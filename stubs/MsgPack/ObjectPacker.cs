@@ -1,11 +1,11 @@
 // Stand-in for the msgpack library's ObjectPacker (old msgpack format, bytes from TypePrefixes):
 // objects go as maps of field name -> value over every instance field of the class chain, public
 // or not; arrays and lists as arrays, dictionaries as maps, enums as integers, strings and byte[]
-// as raw. Unpack converts numbers to the field's type, skips unknown keys and leaves missing
-// fields at their defaults. The constructor's flag is true for the server's data and false for
+// as raw. Unpack makes objects without running their constructors (a request's constructor reads
+// the device), converts numbers to the field's type, skips unknown keys and leaves missing fields
+// at their type's default. The constructor's flag is true for the server's data and false for
 // local saves; both need this same format, so it changes nothing here.
 using System;
-using System.Buffers.Binary;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -411,9 +411,7 @@ namespace MsgPack
                 }
                 return d;
             }
-            object o = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null || t.IsValueType
-                ? Activator.CreateInstance(t, true)
-                : RuntimeHelpers.GetUninitializedObject(t);
+            object o = RuntimeHelpers.GetUninitializedObject(t);
             var fields = Fields(t);
             foreach (var e in map)
             {

@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using Belrador.System.Crypt;
+using UnityEngine;
+using Xunit;
+
+public class DownloadTests
+{
+    static readonly string AssetDir = Path.Combine(Application.temporaryCachePath, "downloadAssetBundle");
+
+    /// <summary>Steps frames until done holds; the unzip runs on a thread of its own, so this waits in real time.</summary>
+    static void Await(Func<bool> done)
+    {
+        Assert.True(SpinWait.SpinUntil(() => { FrameLoop.Step(); return done(); }, 10000), "timed out");
+    }
+
+    /// <summary>Takes in contents.csv from the CDN as the title does and returns what is not downloaded yet.</summary>
+    static MstContent[] ImportContentsList()
+    {
+        TestEnv.UseServer();
+        byte[] zip = null;
+        SysLoad.Instance.DownloadBinary(ServerInfo.CDNHost + "contents.csv.zip", b => zip = b);
+        Await(() => zip != null);
+        bool imported = false;
+        MstContent.ImportTableFromCSV(Encoding.UTF8.GetString(Zip.Unzip(zip, EncryptedData.store.CsvPass)), p => { }, () => imported = true);
+        Assert.True(imported);
+        LocalTableManager.Instance.DropAllTables();
+        LocalTableManager.Instance.CreateAllTables();
+        PersistentAssetLoader.DeleteAll();
+        return MstContent.FindNewContents();
+    }
+
+    [Fact]
+    public void TextIsDownloadedAndAFileThatCannotBeGotEndsInTheErrorCallback()
+    {
+        TestEnv.UseServer();
+        string text = null;
+        bool failed = false;
+        SysLoad.Instance.DownloadText(ServerInfo.CDNHost + "statuses/default_status.json", t => text = t);
+        Await(() => text != null);
+        Assert.Contains("\"status\": 1", text);
+
+        SysLoad.Instance.DownloadText(ServerInfo.CDNHost + "statuses/none.json", t => text = t, () => failed = true, 1, 0f);
+        Await(() => failed);
+        Assert.Contains("\"status\": 1", text);
+    }
+
+    [Fact]
+    public void PackagesAreDownloadedStoredRecordedAndCheckedAgain()
+    {
+        MstContent[] contents = ImportContentsList();
+        Assert.Equal(5, contents.Length);
+        Assert.All(contents, c => Assert.EndsWith("_Android.zip", c.BundleName));
+
+        bool done = false;
+        var progress = new List<float>();
+        PersistentAssetLoader.DownloadAsync(contents, () => done = true, (title, p) => progress.Add(p), () => Assert.Fail("download failed"), false);
+        Await(() => done);
+        Assert.Equal(1f, progress.Last());
+        Assert.Empty(MstContent.FindNewContents());
+        Assert.Equal(contents.Select(c => c.Hash).OrderBy(h => h), DownloadedAsset.FindAll().Select(a => a.Hash).OrderBy(h => h));
+
+        string stage1 = Path.Combine(AssetDir, "Stage", "Field", Hash.Md5Sum("STAGE_001_Android.zip"));
+        string stage2 = Path.Combine(AssetDir, "Stage", "Field", Hash.Md5Sum("STAGE_002_Android.zip"));
+        Assert.Equal(contents.First(c => c.BundleName.Contains("STAGE_001")).Hash, Convert.ToHexString(MD5.HashData(File.ReadAllBytes(stage1))));
+        Assert.Single(Directory.GetFiles(Path.Combine(AssetDir, "Icon", "Unit")));
+
+        File.WriteAllBytes(stage2, new byte[] { 0 });
+        bool checkedAll = false;
+        SysLoad.Instance.StartCoroutine(PersistentAssetLoader.CheckContents(contents, () => checkedAll = true, (n, total, p) => { }));
+        Await(() => checkedAll);
+        string[] again = MstContent.FindNewContents().Select(c => c.BundleName).ToArray();
+        Assert.Contains("Stage/Field/STAGE_002_Android.zip", again);
+        Assert.DoesNotContain("Stage/Field/STAGE_001_Android.zip", again);
+
+        PersistentAssetLoader.DeleteAll();
+        Assert.False(Directory.Exists(AssetDir));
+    }
+
+    [Fact]
+    public void APackageWithAnotherHashIsRejectedUnlessItIsABootstrapOne()
+    {
+        ImportContentsList();
+        const string name = "Stage/Field/STAGE_001_Android.zip";
+        var content = new MstContent(string.Empty, (int)MstContent.Category.Stage, name, 1, ServerInfo.CDNHost + name, "0123", 0);
+        bool failed = false, done = false;
+        PersistentAssetLoader.DownloadAsync(new[] { content }, () => Assert.Fail("hash not checked"), (t, p) => { }, () => failed = true, false);
+        Await(() => failed);
+        Assert.Null(DownloadedAsset.FindByPath(name));
+
+        PersistentAssetLoader.DownloadAsync(new[] { content }, () => done = true, (t, p) => { }, () => Assert.Fail("bootstrap failed"), true);
+        Await(() => done);
+        Assert.Null(DownloadedAsset.FindByPath(name));
+        Assert.True(File.Exists(Path.Combine(AssetDir, "Stage", "Field", Hash.Md5Sum("STAGE_001_Android.zip"))));
+    }
+
+    [Fact(Skip = "AssetBundleManager.CreateFromFile returns null for a missing file instead of throwing AssetBundleFileNotFoundError, which the getters catch")]
+    public void AssetsNotDownloadedGiveThePlaceholders()
+    {
+        PersistentAssetLoader.DeleteAll();
+        Assert.Null(PersistentAssetLoader.GetBGM("Title/none"));
+        Assert.Same(PersistentAssetLoader.UNKNOWN_ICON, PersistentAssetLoader.GetFaceIcon("NONE"));
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+using Belrador.System.API;
+using Belrador.System.API.Common;
+using Xunit;
+
+public class QuestTests
+{
+    static QuestStartResponse Start(string code)
+    {
+        return Login.Call<QuestStartResponse>(cb => Server.Instance.QuestsStart(code, 1, 2001, cb, null));
+    }
+
+    static QuestEndResponse End(int battleHistoryId)
+    {
+        return Login.Call<QuestEndResponse>(cb => Server.Instance.QuestsEnd(battleHistoryId, true, true, false, false, 60, new string[0], cb));
+    }
+
+    static QuestSection[] Sections()
+    {
+        return Login.Call<QuestSection[]>(cb => DataManager.Instance.GetRumorQuestSectionList(cb));
+    }
+
+    [Fact]
+    public void StoryQuestsStartEndOpenTheNextAndCompleteTheSection()
+    {
+        Login.Player();
+        QuestSection section = Assert.Single(Sections());
+        Assert.Equal(1, section.Section);
+        Assert.True(section.IsNew);
+        Assert.False(section.IsCompleted);
+        Assert.Equal("Q_1_1_1", Assert.Single(section.SubSections).Quests[0].MstQuestCode);
+
+        QuestStartResponse start = Start("Q_1_1_1");
+        Assert.Equal(25, start.Data.Stamina);
+        Assert.Equal(3, start.Data.PartyMembers.Length);
+        Assert.Equal(2001, start.Data.Reinforcement.UserId);
+        QuestStatusResponse status = Login.Call<QuestStatusResponse>(cb => Server.Instance.QuestsStatus(cb));
+        Assert.True(status.Data.Status);
+        Assert.Equal(start.Data.BattleHistoryId, status.Data.BattleHistoryId);
+        QuestEndResponse end = End(start.Data.BattleHistoryId);
+        Assert.Equal(100, end.data.rewards.total_gold);
+        Assert.Equal(5, Assert.Single(end.data.rewards.specials).crystal);
+        Assert.Empty(Login.Call<QuestsSectionCompleteResponse>(cb => Server.Instance.QuestsSectionComplete(cb)).Data);
+
+        section = Assert.Single(Sections());
+        Assert.Equal(2, section.SubSections.Length);
+        Assert.True(section.SubSections[1].IsCleared);
+        End(Start("Q_1_1_2").Data.BattleHistoryId);
+        QuestsSectionCompleteResponse.ResponseData done = Assert.Single(Login.Call<QuestsSectionCompleteResponse>(cb => Server.Instance.QuestsSectionComplete(cb)).Data);
+        Assert.Equal(1, done.Capter);
+        Assert.Equal(1, done.Section);
+        QuestSection[] sections = Sections();
+        Assert.True(sections[0].IsCompleted);
+        Assert.Equal(2, sections[1].Section);
+        Assert.True(sections[1].SubSections[0].Boss);
+    }
+
+    [Fact]
+    public void EventQuestsGroupByBindCodeWithTheUnopenedModeAndAreAvailable()
+    {
+        Login.Player();
+        Login.Call<PeriodMasterResponse>(cb => Server.Instance.PeriodMaster(() => { }, cb));
+        QuestSubSection[] subSections = Login.Call<QuestSubSection[]>(cb => DataManager.Instance.GetEventQuestList(cb));
+        Assert.Equal(2, subSections.Length);
+        QuestSubSection festival = Array.Find(subSections, s => s.BindQuestCode == "Q_EVENT_01");
+        Assert.True(festival.IsOpened);
+        Assert.True(festival.Fresh);
+        Assert.False(festival.IsCompleted);
+        Quest normal = Array.Find(festival.Quests, q => q.IsOpened);
+        Quest hard = Array.Find(festival.Quests, q => !q.IsOpened);
+        Assert.Equal("Q_EVENT_01", normal.MstQuestCode);
+        Assert.Equal("Q_EVENT_02", hard.MstQuestCode);
+        Assert.True(normal.IsAvailable);
+        Assert.StartsWith("あと", normal.RemainTime);
+        Quest guerrilla = Array.Find(subSections, s => s.BindQuestCode == "Q_RUMOR_01").Quests[0];
+        Assert.Equal(ServerDate.OffsetWday == 0, guerrilla.IsAvailable);
+    }
+
+    [Fact]
+    public void BattleHistoryCallsResumeContinueResetRetireLoseAndAbort()
+    {
+        Login.Player();
+        int id = Start("Q_1_1_1").Data.BattleHistoryId;
+        Assert.True(Login.Call<QuestsContinueResponse>(cb => Server.Instance.QuestsResume(id, cb)).Data);
+        Assert.True(Login.Call<QuestsContinueResponse>(cb => Server.Instance.QuestsContinue(id, cb, null)).Data);
+        QuestsResetResponse reset = Login.Call<QuestsResetResponse>(cb => Server.Instance.QuestsReset(id, cb));
+        Assert.NotEqual(id, reset.Data.BattleHistoryId);
+        Assert.Equal(1, reset.Data.Party_index);
+        QuestsRetireResponse retire = Login.Call<QuestsRetireResponse>(cb => Server.Instance.QuestsRetire(reset.Data.BattleHistoryId, false, cb));
+        Assert.Equal("Q_1_1_1", retire.data.mst_quest_code);
+        Assert.Equal(0, retire.data.rewards.total_gold);
+
+        QuestsLoseResponse lose = Login.Call<QuestsLoseResponse>(cb => Server.Instance.QuestsLose(Start("Q_1_1_1").Data.BattleHistoryId, cb));
+        Assert.Equal(0, lose.data.rewards.total_user_exp);
+        Start("Q_1_1_1");
+        Login.Call<EmptyResponse>(cb => Server.Instance.QuestsAbort(cb));
+        Assert.False(Login.Call<QuestStatusResponse>(cb => Server.Instance.QuestsStatus(cb)).Data.Status);
+        User user = Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
+        Assert.Equal(45, user.Crystal);
+        Assert.Equal(10, user.Stamina);
+    }
+
+    [Fact]
+    public void NoStaminaAndNoCrystalsReachTheirCallbacks()
+    {
+        Login.Player();
+        int id = Start("Q_1_1_1").Data.BattleHistoryId;
+        Login.Call<DebugUpdateUserResponse>(cb => Server.Instance.DebugUpdateUser(10000, 1, 0, 0, 0, 0, 0, cb));
+        bool noCrystal = false, noStamina = false;
+        Server.Instance.QuestsContinue(id, res => Assert.Fail("continued"), () => noCrystal = true);
+        Server.Instance.QuestsStart("Q_1_1_1", 1, 0, res => Assert.Fail("started"), () => noStamina = true);
+        Login.Wait(() => noCrystal && noStamina);
+    }
+}
