@@ -113,7 +113,7 @@ static partial class GameServer
         // shops
         { "/api/shops/list.mpac", d => Table("mst_shops") },
         { "/api/shops/purchase.mpac", ShopPurchase },
-        { "/api/shops/prepare_payment.mpac", d => { var shop = Shop(S(d, "mst_shop_code")); if (I(d, "age") < 20 && (int)shop["price"] > 5000) throw Fail(610, "purchase limit reached"); return D("result", true, "payment_log_id", ++NextId); } },
+        { "/api/shops/prepare_payment.mpac", d => { var shop = Shop(S(d, "mst_shop_code")); if (I(d, "age") != 3 && Convert.ToInt32(shop["price"]) > 5000) throw Fail(610, "purchase limit reached"); return D("result", true, "payment_log_id", ++NextId); } },
         { "/api/shops/after_payment.mpac", AfterPayment },
         // transfers and options
         { "/api/transfers/info.mpac", d => D("transfer_code", TransferCode, "expired_at", TransferExpires, "exists", TransferCode != null) },

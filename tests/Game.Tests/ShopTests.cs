@@ -38,7 +38,7 @@ public class ShopTests
         return allowed.Value;
     }
 
-    [Fact(Skip = "stand-in: prepare_payment casts the Int64 price to int (500), reads age as years, and no shop row is over the limit")]
+    [Fact]
     public void PreparePaymentAllowsAnAdultAndRefusesAMinorOverTheLimit()
     {
         Login.Player();
