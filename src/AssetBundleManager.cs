@@ -1,8 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
+using Belrador.System.Exception;
 using UnityEngine;
 
 /// <summary>
 /// Keeps each loaded AssetBundle by path, since a bundle can be loaded only once at a time.
+/// A file that is not there throws AssetBundleFileNotFoundError, which the asset getters catch.
 /// </summary>
 public static class AssetBundleManager
 {
@@ -13,6 +16,10 @@ public static class AssetBundleManager
 		AssetBundle bundle;
 		if (!m_bundles.TryGetValue(path, out bundle) || bundle == null)
 		{
+			if (!File.Exists(path))
+			{
+				throw new AssetBundleFileNotFoundError(path);
+			}
 			bundle = AssetBundle.CreateFromFile(path);
 			if (bundle != null)
 			{

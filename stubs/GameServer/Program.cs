@@ -7,6 +7,7 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using ICSharpCode.SharpZipLib.Zip;
 using MsgPack;
 
@@ -223,7 +224,7 @@ static partial class GameServer
             byte[] zip;
             if (!Assets.TryGetValue(path, out zip))
             {
-                zip = Assets[path] = ZipOne(Path.GetFileNameWithoutExtension(path), new byte[0], null);
+                zip = Assets[path] = ZipOne(Regex.Replace(Path.GetFileNameWithoutExtension(path), "_(Android|iPhone)$", "") + ".unity3d", new byte[0], null);
             }
             return zip;
         }

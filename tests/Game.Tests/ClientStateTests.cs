@@ -127,7 +127,7 @@ public class ClientStateTests
     }
 
     [Fact]
-    public void SignedRequestCarriesMd5OfItsFieldsAndTheUserTokenAndAnEncryptedClientId()
+    public void SignedRequestCarriesMd5OfItsFieldsAndTheUserToken()
     {
         StartGame();
         string token = ClientInfo.UserToken.Value;

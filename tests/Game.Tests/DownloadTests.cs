@@ -19,19 +19,19 @@ public class DownloadTests
         Assert.True(SpinWait.SpinUntil(() => { FrameLoop.Step(); return done(); }, 10000), "timed out");
     }
 
-    /// <summary>Takes in contents.csv from the CDN as the title does and returns what is not downloaded yet.</summary>
+    /// <summary>Clears the downloads, then takes in contents.csv from the CDN as the title does (after the startup made the tables).</summary>
     static MstContent[] ImportContentsList()
     {
         TestEnv.UseServer();
+        LocalTableManager.Instance.DropAllTables();
+        LocalTableManager.Instance.CreateAllTables();
+        PersistentAssetLoader.DeleteAll();
         byte[] zip = null;
         SysLoad.Instance.DownloadBinary(ServerInfo.CDNHost + "contents.csv.zip", b => zip = b);
         Await(() => zip != null);
         bool imported = false;
         MstContent.ImportTableFromCSV(Encoding.UTF8.GetString(Zip.Unzip(zip, EncryptedData.store.CsvPass)), p => { }, () => imported = true);
         Assert.True(imported);
-        LocalTableManager.Instance.DropAllTables();
-        LocalTableManager.Instance.CreateAllTables();
-        PersistentAssetLoader.DeleteAll();
         return MstContent.FindNewContents();
     }
 
@@ -99,7 +99,7 @@ public class DownloadTests
         Assert.True(File.Exists(Path.Combine(AssetDir, "Stage", "Field", Hash.Md5Sum("STAGE_001_Android.zip"))));
     }
 
-    [Fact(Skip = "AssetBundleManager.CreateFromFile returns null for a missing file instead of throwing AssetBundleFileNotFoundError, which the getters catch")]
+    [Fact]
     public void AssetsNotDownloadedGiveThePlaceholders()
     {
         PersistentAssetLoader.DeleteAll();
