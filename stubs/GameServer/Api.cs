@@ -1,3 +1,5 @@
+// Stand-in for the game's own server, its API table: one handler a path, over the one player kept in
+// memory (see Program.cs). Not the game's real rules.
 using System.Collections;
 using System.Security.Cryptography;
 using System.Text;

@@ -1,4 +1,5 @@
-// Stand-in for the Android app-info plug-in: the version comes from Resources/Config/AppVersion.
+// Stand-in for the Android app-info plug-in: the version comes from the setting shipped in
+// Resources/Config/AppVersion.
 using UnityEngine;
 
 public static class AndroidAppInfo
@@ -7,8 +8,7 @@ public static class AndroidAppInfo
 	{
 		get
 		{
-			var asset = Resources.Load<TextAsset>("Config/AppVersion");
-			return asset != null ? asset.text.Trim() : "1.0.0";
+			return Resources.Load<TextAsset>("Config/AppVersion").text.Trim();
 		}
 	}
 }
