@@ -71,8 +71,7 @@ public class CommonListController<T> {
     }
 
     public void Initialize(T[] allList, Func<int, T[], IEnumerator> pageChangedCallback) {
-        // Each call adds another swipe handler; DetachEventHandler removes only the last one
-        // stored.
+        Gesture.onSwipeEndE -= m_wrappedHandler;
         m_wrappedHandler = m_exclusive.WrapSwipeHandler(OnSwipeEnd);
         Gesture.onSwipeEndE += m_wrappedHandler;
 

@@ -906,7 +906,7 @@ public class CommonUIMain : BelradorUI
 			return;
 		}
 
-		GotoNextScene("CrystalShop");
+		GotoNextScene(SCENE_CRYSTAL_SHOP);
 	}
 	
 	#endregion

@@ -354,8 +354,7 @@ public class DataManager : MonoBehaviour
     {
         if (m_weaponListCache == null)
         {
-            // Inventory weapons come first and equipped weapons second. A failure in the first
-            // request is not reported to abortFunc.
+            // Inventory weapons come first and equipped weapons second.
             Server.Instance.WeaponsList(
                     (res) =>
                     {
@@ -383,7 +382,7 @@ public class DataManager : MonoBehaviour
                             }, abortFunc
                         );
                     }
-                    , (null)
+                    , abortFunc
                     );
         }
         else

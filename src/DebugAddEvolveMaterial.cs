@@ -59,7 +59,7 @@ public class DebugAddEvolveMaterial : MonoBehaviour {
 		
 		// The template is only destroyed after every clone is made, since each Instantiate copies
 		// it.
-		UnityEngine.Object.DestroyObject(m_itemLabelTemplate);
+		UnityEngine.Object.DestroyObject(m_itemLabelTemplate.gameObject);
 		m_materialGrid.Reposition();
 	}
 

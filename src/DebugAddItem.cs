@@ -53,7 +53,7 @@ public class DebugAddItem : MonoBehaviour {
 			yield return null;
 		}
 		
-		UnityEngine.Object.DestroyObject(m_itemLabelTemplate);
+		UnityEngine.Object.DestroyObject(m_itemLabelTemplate.gameObject);
 		m_unitGrid.Reposition();
 	}
 

@@ -149,9 +149,9 @@ public class DebugAddUnit : MonoBehaviour {
             yield return null;
         }
 
-        UnityEngine.Object.DestroyObject(m_unitLabelTemplate);
-        UnityEngine.Object.DestroyObject(m_unitLabelTemplate2);
-        UnityEngine.Object.DestroyObject(m_checkMarkTemplate);
+        UnityEngine.Object.DestroyObject(m_unitLabelTemplate.gameObject);
+        UnityEngine.Object.DestroyObject(m_unitLabelTemplate2.gameObject);
+        UnityEngine.Object.DestroyObject(m_checkMarkTemplate.gameObject);
 
         // Loads owned units only after all master rows exist, since matching against them needs
         // m_unitObj to be complete.

@@ -79,8 +79,7 @@ public class DebugUpdateUnit : MonoBehaviour {
 					listItemObj.SetActive( true );
 
 					m_grid.AddChild(listItemObj.transform);
-					// Vector2.one widens to (1,1,0), so the row gets a z scale of 0.
-					listItemObj.transform.localScale = Vector2.one;
+					listItemObj.transform.localScale = Vector3.one;
 
 					var listItemLabel = listItemObj.GetComponent<UILabel>();
 					listItemLabel.text = string.Format("[{0}] {1}={2} (Lv.{3})", unit.MstUnitCode, unit.MstUnit.FirstName, unit.MstUnit.LastName, unit.Lv);

@@ -87,7 +87,7 @@ public class DebugUpdateWeapon : MonoBehaviour {
 			listItemObj.SetActive( true );
 
 			m_grid.AddChild(listItemObj.transform);
-			listItemObj.transform.localScale = Vector2.one;
+			listItemObj.transform.localScale = Vector3.one;
 
 			var listItemLabel = listItemObj.GetComponent<UILabel>();
 			// The row shows ItemLv, while the detail panel and the level input use WeaponLv.

@@ -567,7 +567,7 @@ public class DressupPanelMain: BelradorUIPanel {
       // Add to grid
       m_itemGrid.AddChild(instance.transform);
       instance.transform.localPosition = Vector2.zero;
-      instance.transform.localScale = Vector2.one;
+      instance.transform.localScale = Vector3.one;
 
       if(item.GetType() != typeof(AccessoryCategory)) {
         frame.IsSelected = m_equippedItems.Contains(item);

@@ -187,8 +187,7 @@ public class ItemListMain : BelradorUIMain
 
         GameObjectUtil.ClearGrid(m_grid);
 
-        // Every entry is shown on each page; m_page changes only the label and buttons.
-        foreach (var i in m_items)
+        foreach (var i in m_items.Paginate(ITEMS_PER_PAGE, m_page))
         {
             var frame = (GameObject) Instantiate(m_itemFramePrefab);
             m_grid.AddChild(frame.transform);

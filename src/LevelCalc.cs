@@ -24,8 +24,7 @@ public class LevelCalc
 
     public double CurrentExp
     {
-        // The value is narrowed to float, so large exp values lose precision.
-        get { return (float)this.m_currentExp; }
+        get { return this.m_currentExp; }
     }
 
     public int CurrentLevel

@@ -213,9 +213,7 @@ public class MemberStrangeSelect : MonoBehaviour
     // 保持しているオブジェクトをすべてクリアする
     public void OnSelectClear()
     {
-        // Only the first m_Select slots are checked here. Because slots can be sparse, the full
-        // clear below still walks all SELECT_MAX slots.
-        for (int i = 0; i < m_Select; ++i) {
+        for (int i = 0; i < SELECT_MAX; ++i) {
             if (null == m_InstnceObj [i]) {
                 continue;
             }
@@ -494,8 +492,6 @@ public class MemberStrangeSelect : MonoBehaviour
                 continue;
             }
 
-              // The size pass counts only positive IDs, but the fill pass below copies every
-              // non-null ID. The two passes must use the same rule to stay in step.
               if (0 < obj.ID)
             {
                   len++;
@@ -507,7 +503,7 @@ public class MemberStrangeSelect : MonoBehaviour
           len=0;
         foreach(var obj in m_SelectUnit)
         {
-            if(null == obj)
+            if(null == obj || obj.ID <= 0)
             {
                 continue;
             }

@@ -117,8 +117,7 @@ public class MstBattleAI
     }
 
     /// <summary>
-    /// Argument order into AIPatten differs from the column order: search comes second and heal is
-    /// passed twice, in the fifth and eighth positions.
+    /// Argument order into AIPatten differs from the column order: search comes second.
     /// </summary>
     public static AIPatten GetAIPattern( string code )
     {

@@ -148,7 +148,7 @@ public class OopartsPanelMain : MonoBehaviour
             GameObject oopartsObject = Instantiate(this.m_oopartsPrefab) as GameObject;
             this.m_oopartsGrid.AddChild(oopartsObject.transform);
             oopartsObject.transform.localPosition = Vector2.zero;
-            oopartsObject.transform.localScale = Vector2.one;
+            oopartsObject.transform.localScale = Vector3.one;
 
             var frame = oopartsObject.GetComponent<OopartsFrameController>();
             // Ownership is checked against all items, not only artifacts, which is why a

@@ -678,7 +678,7 @@ public class PersistentAssetLoader {
         // On-demand assets are unpacked from the stored platform zip into the separate "unzip"
         // tree on first use. Later loads reuse that unpacked copy.
         if (MstContent.GetCategoryByName(categoryName).IsOnDemandUnzipAsset()) {
-            string unzippedPath = PrepareUnzipPath (categoryName, folderName, assetName);
+            string unzippedPath = Path.Combine (PrepareUnzipPath (categoryName, folderName, string.Empty), assetName);
 
             // IPhoneとAndroidの展開ファイル名の違いを、拡張子と再逆解析で解消させる
             if (ClientInfo.DeviceType.IsIPhone) {
@@ -706,7 +706,7 @@ public class PersistentAssetLoader {
                 Zip.UnzipFile (unzippedPath, path);
             }
         } else {
-            path = PrepareUnzipPath (categoryName, folderName, assetName) + ".unity3d";
+            path = Path.Combine (PrepareUnzipPath (categoryName, folderName, string.Empty), assetName) + ".unity3d";
             var originalDir = Path.GetDirectoryName(path);
             var originalFileName = Path.GetFileName(path);
             path = Path.Combine(originalDir, originalFileName.ToMD5 ());

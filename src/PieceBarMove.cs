@@ -143,7 +143,6 @@ public class PieceBarMove : MonoBehaviour {
 		// 0以下の場合、０でバーをセット
 		if (0 > m_PieceNumber) {
 			m_PieceNumber = 0;
-			return;
 		}
 
 		// かけらの個数マックスの場合

@@ -126,10 +126,9 @@ public class PrincessRoomMain : BelradorUIMain
     /// </summary>
     public override void BeforeExitScene(Action<bool> canClose, bool isBack)
     {
-        // Returns without calling canClose when the buffer was never created, so the caller gets
-        // no answer on this path.
         if (m_fluctuationBuffer == null)
         {
+            canClose(true);
             return;
         }
 

@@ -248,8 +248,8 @@ public class SQLiteTableUtil<T>
 		
 		/***** create index *****/
 		if (m_indices != null) {
-			// All index statements go into one string, one per indexed column set, and are passed
-			// to a single Execute call.
+			// All index statements go into one string, one per indexed column set, and each is run
+			// by its own Execute, since a query runs only the first statement of its string.
 			StringBuilder isb = new StringBuilder(200);
 
 			foreach (IndexInfo info in m_indices) {
@@ -269,7 +269,9 @@ public class SQLiteTableUtil<T>
 			}
 	
 	        UnityEngine.Debug.Log(isb.ToString());
-			SQLiteUtil.Execute (isb.ToString());
+			foreach (string statement in isb.ToString ().Split (new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries)) {
+				SQLiteUtil.Execute (statement);
+			}
 		}
 	}
 

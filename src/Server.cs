@@ -1532,6 +1532,10 @@ public class Server : MonoBehaviour
 
         if (errorCount >= MAX_ERROR_COUNT)
         {
+            if (!silently)
+            {
+                HideConnecting();
+            }
             string url = string.Format("{0}statuses/default_status.json?q={1}", ServerInfo.CDNHost, DateTime.Now.Ticks); ;
             SysLoad.Instance.DownloadText(url, (string json) =>
             {
@@ -1643,7 +1647,7 @@ public class Server : MonoBehaviour
         {
             using (HttpWebResponse response = (HttpWebResponse)req.GetResponse())
             {
-                string strRst = response.StatusCode.ToString();
+                string strRst = ((int)response.StatusCode).ToString();
                 int errorStatus = strRst.ToInteger();
                 Debug.Log("HTTP status code: " + errorStatus);
 
@@ -1656,7 +1660,7 @@ public class Server : MonoBehaviour
             {
                 var response = ex.Response as HttpWebResponse;
 
-                string strRst = response.StatusCode.ToString();
+                string strRst = ((int)response.StatusCode).ToString();
                 int errorStatus = strRst.ToInteger();
                 Debug.Log("HTTP exception http status: " + errorStatus);
 

@@ -688,7 +688,7 @@ public class ShortStory : Motion {
     }
     /* 怒る */
     private void RuruMotion_Angry() {
-        m_Ruru.SubCharacterMotionPaly(0);
+        m_Ruru.SubCharacterMotionPaly(5);
     }
     /* 悲しい */
     private void RuruMotion_Sad() {

@@ -403,8 +403,7 @@ public class WeaponStrangeSelect : MonoBehaviour {
 		int[] sendIds;
 		int cnt = 0;
 
-		// The first pass sizes the ID array; the second copies the IDs of non-null slots in slot
-		// order.
+		// The first pass sizes the ID array; the second copies the same IDs in slot order.
 		foreach(Weapon weapon in m_SelectWeapon){
 			if(weapon == null)continue;
 
@@ -417,7 +416,7 @@ public class WeaponStrangeSelect : MonoBehaviour {
 
 		cnt = 0;
 		foreach(Weapon weapon in m_SelectWeapon){
-			if(weapon == null)continue;
+			if(weapon == null || weapon.ID <= 0)continue;
 
 			sendIds[cnt] = weapon.ID;
 			cnt++;

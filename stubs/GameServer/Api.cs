@@ -430,7 +430,7 @@ static partial class GameServer
         {
             was["unit_id"] = 0;
         }
-        return D("unit", UnitOut(u), "euip_was", was);
+        return D("unit", UnitOut(u), "eqip_was", was);
     }
 
     static object UnitEnhance(IDictionary d)

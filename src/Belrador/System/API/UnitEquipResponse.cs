@@ -62,12 +62,7 @@ namespace Belrador.System.API
 			/// </summary>
 			private UnitInfo unit;
 
-			/// <summary>
-			/// The field spelling euip_was differs from the JSON key eqip_was and from the property
-			/// name Eqip_was. Whether the value gets filled depends on how the deserializer maps
-			/// names.
-			/// </summary>
-			private WeaponInfo euip_was;
+			private WeaponInfo eqip_was;
 
 			#region プロパティ
 			/// <summary>
@@ -88,17 +83,17 @@ namespace Belrador.System.API
 			/// </summary>
 			public WeaponInfo Eqip_was {
 				get {
-					return this.euip_was;
+					return this.eqip_was;
 				}
 				set {
-					euip_was = value;
+					eqip_was = value;
 				}
 			}
             #endregion
             #region ToString
             public override string ToString()
             {
-                return string.Format("[ResponseData: unit={0}, euip_was={1}]", unit, euip_was);
+                return string.Format("[ResponseData: unit={0}, eqip_was={1}]", unit, eqip_was);
             }
             #endregion
 

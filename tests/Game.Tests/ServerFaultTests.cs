@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Belrador.System.API;
+using UnityEngine;
+using Xunit;
+
+public class ServerFaultTests
+{
+    [Fact]
+    public void EveryIndexOfATableIsCreated()
+    {
+        var table = new SQLiteTableUtil<object>("fault_index",
+            new List<SQLiteTableUtil<object>.ColumnInfo>
+            {
+                new SQLiteTableUtil<object>.ColumnInfo { Name = "code", ColumnType = SQLiteTableUtil<object>.ColType.Text, IsPrimaryKey = true },
+                new SQLiteTableUtil<object>.ColumnInfo { Name = "a", ColumnType = SQLiteTableUtil<object>.ColType.Integer },
+                new SQLiteTableUtil<object>.ColumnInfo { Name = "b", ColumnType = SQLiteTableUtil<object>.ColType.Integer },
+            },
+            new List<SQLiteTableUtil<object>.IndexInfo>
+            {
+                new SQLiteTableUtil<object>.IndexInfo { Columns = new[] { "a" } },
+                new SQLiteTableUtil<object>.IndexInfo { IsUnique = true, Columns = new[] { "a", "b" } },
+            });
+        table.DropTable();
+        table.CreateTable();
+        const string sql = "SELECT name FROM sqlite_master WHERE type = 'index' AND name = ?";
+        Assert.True(SQLiteUtil.IsExists(sql, "index_fault_index_a"));
+        Assert.True(SQLiteUtil.IsExists(sql, "index_fault_index_a_b"));
+        table.DropTable();
+    }
+
+    [Fact]
+    public void TheConnectingPanelClosesAfterThreeNetworkFailures()
+    {
+        Login.Start();
+        Login.Call<UserNewPlayResponse>(Server.Instance.UserNewPlay);
+        ServerInfo.APIHost = TestEnv.Host + "/down";
+        try
+        {
+            Tuple<string, int> error = Login.Call<Tuple<string, int>>(cb =>
+                Server.Instance.UserRegist("Tester", "PRINCESS_01", "", res => cb(null), (msg, code) => cb(Tuple.Create(msg, code))));
+            Assert.Equal(-1, error.Item2);
+            var panel = (GameObject)typeof(Server).GetField("m_connecting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Server.Instance);
+            Assert.False(panel.activeSelf);
+        }
+        finally
+        {
+            TestEnv.UseServer();
+        }
+    }
+}
