@@ -3276,7 +3276,6 @@ public class BattleMain : UnityEngine.MonoBehaviour
             total += f;
             count++;
         }
-        if (0 == count) return;
         total /= count;
 
         if (0.25f> total) 

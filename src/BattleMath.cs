@@ -1590,12 +1590,10 @@ public class BattleMath : MonoBehaviour
                     }
                     break;
                 case (int)Special.STATUSCHANGE.ATTRIBUTE_ADD_DARKNESS:
-                    // This case raises every element the unit already has among indices 0 to 3,
-                    // and never 4 or 5. Each raise is recorded under ATTRIBUTE_ADD_FIRE plus the
-                    // index.
-                    back = p1.GetParam(i);
-
-                    for (int j = 0; j < 6; j++)
+                    // This case raises each of elements 1 to 3 the unit already has, and never 4
+                    // or 5. Each raise is clamped on its own and recorded under that element's
+                    // ATTRIBUTE_ADD_* case.
+                    for (int j = 1; j < 6; j++)
                     {
                         if (j == 4)
                         {
@@ -1609,6 +1607,7 @@ public class BattleMath : MonoBehaviour
                         {
                             continue;
                         }
+                        back = p1.GetParam(i);
 
                         num = u2.NowStatus.GetElementLevel(j) + back;
                         if (max < num)
@@ -1624,7 +1623,7 @@ public class BattleMath : MonoBehaviour
                             continue;
                         }
                         if (u2.NowStatus.SetStatusChangeAdd(p1.SupportPattern,
-                                (int)Special.STATUSCHANGE.ATTRIBUTE_ADD_FIRE + j, p1.Time, back))
+                                (int)Special.STATUSCHANGE.ATTRIBUTE_ADD_FIRE + j - 1, p1.Time, back))
                         {
                             change_flg = true;
                         }

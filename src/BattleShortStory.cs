@@ -731,7 +731,7 @@ public class BattleShortStory : Motion
 	
 	private void RuruMotion_Angry()
 	{
-		m_Ruru.SubCharacterMotionPaly(0);
+		m_Ruru.SubCharacterMotionPaly(5);
 	}
 	
 	private void RuruMotion_Sad()

@@ -103,6 +103,7 @@ public class BattleSpeech
 			m_WordData[num].Word = str[3];                              //言葉
 			num++;	
 		}
+		System.Array.Resize(ref m_WordData, num);
 	}
 
 	public void PrincessTextLoad()
@@ -136,6 +137,7 @@ public class BattleSpeech
 			m_WordData[num].Word = str[3];                              //言葉
 			num++;	
 		}
+		System.Array.Resize(ref m_WordData, num);
 	}
 
 	/// <summary>
@@ -152,7 +154,7 @@ public class BattleSpeech
 		// instead of trying later entries of the same type.
 		foreach (WordData data in m_WordData)
 		{
-			if (null != data && no == data.Type)
+			if (no == data.Type)
 			{
 				//そのタイプが見つかったら確率の計算する
 				float num = UnityEngine.Random.Range(0, 100);
