@@ -106,32 +106,32 @@ namespace UnityEngine
 
         public Renderer renderer
         {
-            get { return GetComponent<Renderer>(); }
+            get { return gameObject.renderer; }
         }
 
         public Collider collider
         {
-            get { return GetComponent<Collider>(); }
+            get { return gameObject.collider; }
         }
 
         public GUIText guiText
         {
-            get { return GetComponent<GUIText>(); }
+            get { return gameObject.guiText; }
         }
 
         public ParticleSystem particleSystem
         {
-            get { return GetComponent<ParticleSystem>(); }
+            get { return gameObject.particleSystem; }
         }
 
         public Rigidbody rigidbody
         {
-            get { return GetComponent<Rigidbody>(); }
+            get { return gameObject.rigidbody; }
         }
 
         public Light light
         {
-            get { return GetComponent<Light>(); }
+            get { return gameObject.light; }
         }
     }
 
