@@ -1,6 +1,6 @@
 // The start: does the Unity player's part for the first scene and no more. It builds the startup
 // object (Gamemain with the components its serialized fields name, set as the scene loader would),
-// then runs the Unity stand-in's frame loop until the program quits or the frame count given.
+// then runs the Unity stand-in's frame loop for the frame count given (without one, until it is stopped).
 using System;
 using System.Reflection;
 using UnityEngine;

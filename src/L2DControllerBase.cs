@@ -76,8 +76,5 @@ public abstract class L2DControllerBase : MonoBehaviour
 	/// <summary>
 	/// Instantiates the model to control.
 	/// </summary>
-	protected virtual GameObject GetLive2DModel()
-	{
-		return null;
-	}
+	protected abstract GameObject GetLive2DModel();
 }

@@ -1,14 +1,11 @@
-using System;
 using Soomla.Store;
 
 /// <summary>
-/// The goods handed to the store: one per shop item, identified by its code.
+/// The store's assets. The store stand-in reads none of them, so the shop items are not kept.
 /// </summary>
 public class StoreItem : IStoreAssets
 {
     private static StoreItem m_instance;
-
-    private PurchasableVirtualItem[] m_goods = new PurchasableVirtualItem[0];
 
     public static StoreItem Instance
     {
@@ -24,6 +21,5 @@ public class StoreItem : IStoreAssets
 
     public void Initialize(ShopItem[] shopItems)
     {
-        m_goods = Array.ConvertAll(shopItems, (item) => new PurchasableVirtualItem { ItemId = item.Code });
     }
 }

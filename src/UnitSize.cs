@@ -3,7 +3,5 @@
 /// </summary>
 public enum UnitSize
 {
-    Small,
-    Medium,
-    Large,
+    Medium = 1,
 }

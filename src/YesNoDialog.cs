@@ -27,21 +27,9 @@ public class YesNoDialog : CommonDialogBase
 		instance.Title = title;
 		instance.Description = description;
 
-		// Either button closes and destroys the dialog before its handler runs.
-		instance.SetYesClicked(() =>
-		{
-			if (yesHandler != null)
-			{
-				yesHandler();
-			}
-		}, true);
-		instance.SetNoClicked(() =>
-		{
-			if (noHandler != null)
-			{
-				noHandler();
-			}
-		}, true);
+		// Either button hides the dialog, runs its handler, then destroys the dialog.
+		instance.SetYesClicked(yesHandler, true);
+		instance.SetNoClicked(noHandler, true);
 
 		NGUIUtility.MoveToTop(instance.gameObject);
 
@@ -56,26 +44,21 @@ public class YesNoDialog : CommonDialogBase
 		return instance;
 	}
 
-	protected override void Awake ()
-	{
-		base.Awake();
-	}
-
 	/// <summary>
 	/// The callback runs after Hide completes; isOneShot destroys the dialog, so a dialog kept in
 	/// the scene passes false to be shown again.
 	/// </summary>
-	public void SetYesClicked(EventDelegate.Callback callback, bool isOneShot = false)
+	public void SetYesClicked(Action callback, bool isOneShot = false)
 	{
 		SetClicked(m_yesButton, callback, isOneShot);
 	}
 
-	public void SetNoClicked(EventDelegate.Callback callback, bool isOneShot = false)
+	public void SetNoClicked(Action callback, bool isOneShot = false)
 	{
 		SetClicked(m_noButton, callback, isOneShot);
 	}
 
-	private void SetClicked(UIButton button, EventDelegate.Callback callback, bool isOneShot)
+	private void SetClicked(UIButton button, Action callback, bool isOneShot)
 	{
 		EventDelegate.Set(button.onClick, () => {
 			// A button with its own SoundEffect already makes a sound.
@@ -83,12 +66,7 @@ public class YesNoDialog : CommonDialogBase
 			{
 				SoundManager.Instance.PlaySE( SoundManager.SE_02 );
 			}
-			Hide(() => {
-				if (callback != null)
-				{
-					callback();
-				}
-			}, isOneShot);
+			Hide(callback, isOneShot);
 		});
 	}
 }

@@ -60,10 +60,5 @@ namespace live2d
         {
             return m_element.ValueKind == JsonValueKind.String ? m_element.GetString() : m_element.GetRawText();
         }
-
-        public override string ToString()
-        {
-            return toString();
-        }
     }
 }

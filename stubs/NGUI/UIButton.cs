@@ -1,6 +1,5 @@
 // Stand-in for NGUI's UIWidgetContainer, UIButton, UIInput, UIProgressBar and UIKeyBinding: they
-// hold their state; a button runs its onClick delegates when it gets OnClick, as NGUI's camera
-// sends it.
+// hold their state (no touch arrives, so no button is clicked).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,43 +16,18 @@ public class UIButton : UIWidgetContainer
     public Color hover = Color.white;
     public Color pressed = Color.white;
     public Color disabledColor = Color.gray;
-    bool m_IsEnabled = true;
-    string m_NormalSprite;
 
-    public bool isEnabled
-    {
-        get { return enabled && m_IsEnabled; }
-        set { m_IsEnabled = value; }
-    }
+    public bool isEnabled { get; set; } = true;
 
     public string normalSprite
     {
-        get { return m_NormalSprite; }
         set
         {
-            m_NormalSprite = value;
             UISprite sprite = GetComponent<UISprite>();
             if (sprite != null)
             {
                 sprite.spriteName = value;
             }
-        }
-    }
-
-    protected virtual void OnClick()
-    {
-        if (current != null || !isEnabled)
-        {
-            return;
-        }
-        current = this;
-        try
-        {
-            EventDelegate.Execute(onClick);
-        }
-        finally
-        {
-            current = null;
         }
     }
 }
@@ -72,13 +46,7 @@ public class UIInput : MonoBehaviour
 
 public class UIProgressBar : UIWidgetContainer
 {
-    float m_Value = 1f;
-
-    public float value
-    {
-        get { return m_Value; }
-        set { m_Value = Mathf.Clamp01(value); }
-    }
+    public float value = 1f;
 }
 
 public class UIKeyBinding : MonoBehaviour

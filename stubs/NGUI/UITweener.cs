@@ -8,13 +8,7 @@ public abstract class UITweener : MonoBehaviour
 {
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     bool m_Forward = true;
-    float m_Factor;
-
-    public float tweenFactor
-    {
-        get { return m_Factor; }
-        set { m_Factor = Mathf.Clamp01(value); }
-    }
+    public float tweenFactor;
 
     public void Play(bool forward)
     {
@@ -39,8 +33,8 @@ public abstract class UITweener : MonoBehaviour
 
     void Update()
     {
-        m_Factor = m_Forward ? 1f : 0f;
-        OnUpdate(m_Factor);
+        tweenFactor = m_Forward ? 1f : 0f;
+        OnUpdate(tweenFactor);
         enabled = false;
         EventDelegate.Execute(onFinished);
     }
@@ -98,9 +92,6 @@ public class UIPlayTween : MonoBehaviour
 
 public class SpringPosition : MonoBehaviour
 {
-    public Vector3 target;
-    public float strength;
-
     public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
     {
         SpringPosition sp = go.GetComponent<SpringPosition>();
@@ -108,8 +99,6 @@ public class SpringPosition : MonoBehaviour
         {
             sp = go.AddComponent<SpringPosition>();
         }
-        sp.target = pos;
-        sp.strength = strength;
         go.transform.localPosition = pos;
         return sp;
     }

@@ -67,11 +67,6 @@ namespace UnityEngine
             Debug.Log("OpenURL: " + url);
         }
 
-        public static void Quit()
-        {
-            FrameLoop.s_Quit = true;
-        }
-
         public static void LoadLevel(string name)
         {
             LoadLevelAsync(name);

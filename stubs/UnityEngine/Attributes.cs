@@ -13,58 +13,40 @@ namespace UnityEngine
     {
     }
 
-    public class PropertyAttribute : Attribute
-    {
-    }
-
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : PropertyAttribute
+    public class TooltipAttribute : Attribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : PropertyAttribute
+    public class TextAreaAttribute : Attribute
     {
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class MultilineAttribute : PropertyAttribute
+    public sealed class MultilineAttribute : Attribute
     {
-        public readonly int lines;
-
         public MultilineAttribute(int lines)
         {
-            this.lines = lines;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : PropertyAttribute
+    public class SpaceAttribute : Attribute
     {
-        public readonly float height;
-
         public SpaceAttribute(float height)
         {
-            this.height = height;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : PropertyAttribute
+    public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 

@@ -10,6 +10,8 @@ namespace UnityEngine
 {
     static class Cloner
     {
+        static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null)
@@ -124,16 +126,9 @@ namespace UnityEngine
                 }
                 return list;
             }
-            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !(value is string) && !(value is Delegate))
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly)
             {
-                object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
-                for (Type ty = type; ty != null; ty = ty.BaseType)
-                {
-                    foreach (FieldInfo f in ty.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        f.SetValue(copy, f.GetValue(value));
-                    }
-                }
+                object copy = s_MemberwiseClone.Invoke(value, null);
                 CopyFields(copy, type, map, depth + 1);
                 return copy;
             }

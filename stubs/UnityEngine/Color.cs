@@ -75,10 +75,5 @@ namespace UnityEngine
         {
             return System.HashCode.Combine(r, g, b, a);
         }
-
-        public override string ToString()
-        {
-            return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 }

@@ -109,29 +109,9 @@ namespace UnityEngine
             get { return gameObject.renderer; }
         }
 
-        public Collider collider
-        {
-            get { return gameObject.collider; }
-        }
-
-        public GUIText guiText
-        {
-            get { return gameObject.guiText; }
-        }
-
-        public ParticleSystem particleSystem
-        {
-            get { return gameObject.particleSystem; }
-        }
-
         public Rigidbody rigidbody
         {
             get { return gameObject.rigidbody; }
-        }
-
-        public Light light
-        {
-            get { return gameObject.light; }
         }
     }
 

@@ -13,8 +13,6 @@ namespace UnityEngine
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static readonly List<Object> s_Destroys = new List<Object>();
         internal static Action s_PendingSceneLoad;
-        internal static bool s_Quit;
-        static bool s_QuitSent;
 
         public static void Step()
         {
@@ -48,30 +46,20 @@ namespace UnityEngine
             {
                 o.DestroyNow();
             }
-            if (s_Quit && !s_QuitSent)
-            {
-                s_QuitSent = true;
-                foreach (MonoBehaviour mb in Behaviours())
-                {
-                    Lifecycle.Call(mb, "OnApplicationQuit");
-                }
-            }
         }
 
         public static int Run(int maxFrames)
         {
-            int frames = 0;
-            while (!s_Quit && frames < maxFrames)
+            for (int i = 0; i < maxFrames; i++)
             {
                 Step();
-                frames++;
             }
-            return frames;
+            return maxFrames;
         }
 
         public static bool RunUntil(Func<bool> done, int maxFrames)
         {
-            for (int i = 0; i < maxFrames && !s_Quit; i++)
+            for (int i = 0; i < maxFrames; i++)
             {
                 if (done())
                 {
@@ -95,7 +83,6 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_Destroys.Clear();
             s_PendingSceneLoad = null;
-            s_Quit = s_QuitSent = false;
             Application.s_LevelName = "";
             Application.s_Level = -1;
             Application.s_Levels.Clear();

@@ -3,10 +3,6 @@ namespace UnityEngine
 {
     public enum FontStyle
     {
-        Normal,
-        Bold,
-        Italic,
-        BoldAndItalic
     }
 
     public class GUIText : Behaviour

@@ -5,16 +5,14 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
     {
-        public TouchPhase phase { get; set; }
+        public TouchPhase phase { get; }
 
-        public Vector2 position { get; set; }
+        public Vector2 position { get; }
     }
 
     public static class Input

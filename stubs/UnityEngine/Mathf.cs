@@ -39,11 +39,6 @@ namespace UnityEngine
             return (float)Math.Cos(f);
         }
 
-        public static float Atan(float f)
-        {
-            return (float)Math.Atan(f);
-        }
-
         public static float Atan2(float y, float x)
         {
             return (float)Math.Atan2(y, x);

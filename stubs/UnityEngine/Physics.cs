@@ -35,17 +35,13 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        Impulse
     }
 
     public enum CollisionDetectionMode
     {
         Discrete,
-        Continuous,
-        ContinuousDynamic
+        Continuous
     }
 
     public class Rigidbody : Component

@@ -122,10 +122,5 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross(u, v) * 2;
             return v + t * q.w + Vector3.Cross(u, t);
         }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering types (Renderer, Light, Texture, Material, Shader, Font, Sprite,
+// Stand-in for Unity's rendering types (Renderer, Light, Texture, Material, Shader, Font,
 // LayerMask): they hold the values set on them and draw nothing.
 using System.Collections.Generic;
 
@@ -6,15 +6,9 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material m_Material;
-
         public bool enabled = true;
 
-        public Material material
-        {
-            get { return m_Material ?? (m_Material = new Material()); }
-            set { m_Material = value; }
-        }
+        public Material material { get; } = new Material();
     }
 
     public class SpriteRenderer : Renderer
@@ -78,10 +72,6 @@ namespace UnityEngine
     }
 
     public class Font : Object
-    {
-    }
-
-    public class Sprite : Object
     {
     }
 

@@ -121,23 +121,12 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get { return localRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         internal Vector3 TransformPoint(Vector3 p)

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public struct Vector2 : IEquatable<Vector2>
+    public struct Vector2
     {
         public float x;
         public float y;
@@ -19,11 +19,6 @@ namespace UnityEngine
             get { return new Vector2(0f, 0f); }
         }
 
-        public static Vector2 one
-        {
-            get { return new Vector2(1f, 1f); }
-        }
-
         internal float magnitude
         {
             get { return (float)Math.Sqrt(x * x + y * y); }
@@ -34,49 +29,9 @@ namespace UnityEngine
             return (a - b).magnitude;
         }
 
-        public static Vector2 operator +(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x + b.x, a.y + b.y);
-        }
-
         public static Vector2 operator -(Vector2 a, Vector2 b)
         {
             return new Vector2(a.x - b.x, a.y - b.y);
-        }
-
-        public static Vector2 operator *(Vector2 a, float d)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
-        public static Vector2 operator /(Vector2 a, float d)
-        {
-            return new Vector2(a.x / d, a.y / d);
-        }
-
-        public static bool operator ==(Vector2 a, Vector2 b)
-        {
-            return (a - b).magnitude < 1E-05f;
-        }
-
-        public static bool operator !=(Vector2 a, Vector2 b)
-        {
-            return !(a == b);
-        }
-
-        public bool Equals(Vector2 other)
-        {
-            return x == other.x && y == other.y;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Vector2 v && Equals(v);
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(x, y);
         }
 
         public override string ToString()

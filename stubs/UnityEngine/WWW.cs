@@ -17,7 +17,6 @@ namespace UnityEngine
         readonly Task m_Task;
         byte[] m_Bytes = new byte[0];
         string m_Error;
-        Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, null, null)
         {
@@ -63,17 +62,6 @@ namespace UnityEngine
                 using (HttpResponseMessage res = await s_Client.SendAsync(req).ConfigureAwait(false))
                 {
                     m_Bytes = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    Dictionary<string, string> h = new Dictionary<string, string>();
-                    h["STATUS"] = "HTTP/" + res.Version + " " + (int)res.StatusCode + " " + res.ReasonPhrase;
-                    foreach (var p in res.Headers)
-                    {
-                        h[p.Key.ToUpperInvariant()] = string.Join(", ", p.Value);
-                    }
-                    foreach (var p in res.Content.Headers)
-                    {
-                        h[p.Key.ToUpperInvariant()] = string.Join(", ", p.Value);
-                    }
-                    m_Headers = h;
                     if (!res.IsSuccessStatusCode)
                     {
                         m_Error = (int)res.StatusCode + " " + res.ReasonPhrase;

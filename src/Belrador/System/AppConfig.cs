@@ -12,7 +12,6 @@ namespace Belrador.System
     {
         private readonly string m_key;
         private readonly T m_defaultValue;
-        private readonly string m_description;
         private readonly Func<T, bool> m_validator;
         private Action<T> m_onChanged;
 
@@ -20,7 +19,6 @@ namespace Belrador.System
         {
             m_key = key;
             m_defaultValue = defaultValue;
-            m_description = description;
             m_validator = validator;
         }
 
@@ -79,11 +77,6 @@ namespace Belrador.System
         public static implicit operator T(AppConfig<T> config)
         {
             return config.Value;
-        }
-
-        public override string ToString()
-        {
-            return Format(Value);
         }
 
         private bool IsValid(T value)

@@ -1,11 +1,10 @@
 namespace Belrador.System.API
 {
 	/// <summary>
-	/// The payload is kept as an untyped object; the client reads nothing from it.
+	/// The client reads nothing from the payload.
 	/// </summary>
 	public class DebugAddUnitsResponse
 		: Belrador.System.API.Internal.APIResponse
 	{
-		public object data;
 	}
 }

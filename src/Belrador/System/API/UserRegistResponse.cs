@@ -7,6 +7,5 @@ namespace Belrador.System.API
 	/// </summary>
 	public class UserRegistResponse : APIResponse
 	{
-		public object data;
 	}
 }

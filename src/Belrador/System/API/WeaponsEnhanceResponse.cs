@@ -48,13 +48,10 @@ namespace Belrador.System.API
 
 			public class LimitBreakInfo
 			{
-				private int[] ext_lv_count;
-				private int[] ext_lv;
 			}
 
 			public class LevelUpInfo
 			{
-				private bool level_up;
 				private LevelUpParamInfo[] level_up_params;
 
 				public LevelUpParamInfo[] LevelUpParams { get { return this.level_up_params; } }

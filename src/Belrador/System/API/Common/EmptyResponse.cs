@@ -7,6 +7,5 @@ namespace Belrador.System.API.Common
 	/// </summary>
 	public class EmptyResponse : APIResponse
 	{
-		public object data;
 	}
 }
