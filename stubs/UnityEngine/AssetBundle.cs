@@ -1,4 +1,5 @@
-// Stand-in for Unity's AssetBundle and Caching: a bundle holds its file's bytes and gives them out as a TextAsset.
+// Stand-in for Unity's AssetBundle and Caching: a bundle holds its file's bytes and gives them out as a
+// TextAsset; asked for another type (GameObject, Texture, AudioClip, Font...), it gives a blank one (no art here).
 using System;
 using System.IO;
 using System.Text;
@@ -31,8 +32,23 @@ namespace UnityEngine
 
         public Object Load(string name, Type type)
         {
-            TextAsset asset = new TextAsset(Encoding.UTF8.GetString(m_Bytes), m_Bytes) { name = name };
-            return type.IsInstanceOfType(asset) ? asset : null;
+            Object asset;
+            if (type.IsAssignableFrom(typeof(TextAsset)))
+            {
+                asset = new TextAsset(Encoding.UTF8.GetString(m_Bytes), m_Bytes);
+            }
+            else if (type == typeof(GameObject))
+            {
+                GameObject blank = new GameObject();
+                GameObject.s_All.Remove(blank);
+                asset = blank;
+            }
+            else
+            {
+                asset = type.IsAssignableFrom(typeof(Texture2D)) ? new Texture2D(1, 1) : (Object)Activator.CreateInstance(type, true);
+            }
+            asset.name = name;
+            return asset;
         }
 
         public void Unload(bool unloadAllLoadedObjects)

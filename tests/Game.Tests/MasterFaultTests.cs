@@ -1,7 +1,6 @@
 using System.IO;
 using System.Threading;
 using Belrador.System.Crypt;
-using Belrador.System.Exception;
 using UnityEngine;
 using Xunit;
 
@@ -26,7 +25,7 @@ public class MasterFaultTests
         Assert.Equal(string.Empty, PersistentAssetLoader.GetBattleText("Unit/_SHARED_TXT"));
 
         Download(MstContent.Category.Stage, "Stage/Field/_SHARED_STG_Android.zip");
-        Assert.Throws<ApplicationError>(() => PersistentAssetLoader.GetStage("Field/_SHARED_STG"));
+        Assert.NotNull(PersistentAssetLoader.GetStage("Field/_SHARED_STG"));
         string unzipped = Path.Combine(Application.temporaryCachePath, "unzip", "downloadAssetBundle", "Stage", "Field", "_SHARED", Hash.Md5Sum("STG.unity3d"));
         Assert.True(File.Exists(unzipped));
     }
