@@ -1,5 +1,6 @@
 // Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenAlpha, TweenScale, UIPlayTween,
-// SpringPosition): a tween that runs jumps to its end in the direction played on its next frame,
+// SpringPosition): a tween that runs jumps to its end in the direction played on its next frame
+// (whatever its duration),
 // then turns itself off and calls its onFinished delegates.
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +10,7 @@ public abstract class UITweener : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     bool m_Forward = true;
     public float tweenFactor;
+    public float duration = 1f;
 
     public void Play(bool forward)
     {
