@@ -136,6 +136,8 @@ public class IconViewTests
         {
             TutorialProgress.Finish();
             Assert.Equal(members, sd.Select(s => s.GetComponent<SDUnit>().UnitData));
+            FrameLoop.Step();
+            Assert.All(sd, s => Assert.NotNull(s.GetComponentInChildren<UICharacterMain>()));
             sd[1].GetComponent<SDUnit>().OnPress(true);
             sd[1].GetComponent<SDUnit>().OnPress(false);
             Assert.Same(sd[1], screen.Released);
