@@ -58,7 +58,7 @@ public class SystemMenuMain : BelradorUIMain
 
 	public void OnAnnoucementsButton()
 	{
-		CommonUIMain.GotoNextScene("Announcements");
+		CommonUIMain.GotoNextScene(CommonUIMain.SCENE_ANNOUNCEMENTS);
 	}
 
 	public void OnShopButton()

@@ -1249,7 +1249,7 @@ public class TitleMain : BelradorUIMain
 			return;
 		}
 
-		CommonUIMain.GotoNextScene("ModelChange");
+		CommonUIMain.GotoNextScene(CommonUIMain.SCENE_MODEL_CHANGE);
 
 	}
 	

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using Belrador.System.API.Common;
@@ -70,9 +71,13 @@ public class ClientStateTests
 
             ServerInfo.SwitchEnv("exam");
             Assert.Equal("exam", ServerInfo.EnvName);
+            Assert.Equal("http://127.0.0.1:18080", ServerInfo.APIHost);
+            Assert.Equal("http://127.0.0.1:18080/", ServerInfo.CDNHost);
+            Assert.False(ServerInfo.IsReviewing);
+
+            ServerInfo.SwitchEnv("nowhere");
             Assert.Equal("http://192.168.12.30:3000", ServerInfo.APIHost);
             Assert.Equal("http://192.168.12.30:3000/dummy/", ServerInfo.CDNHost);
-            Assert.False(ServerInfo.IsReviewing);
         }
         finally
         {
@@ -80,6 +85,41 @@ public class ClientStateTests
             ServerInfo.APIHost = api;
             ServerInfo.CDNHost = cdn;
         }
+    }
+
+    [Fact]
+    public void AnIPhoneInReviewSwitchesToTheExamHostsOnThisMachine()
+    {
+        string api = ServerInfo.APIHost, cdn = ServerInfo.CDNHost;
+        ClientInfo.PlayerDeviceType device = ClientInfo.DeviceType;
+        ClientInfo.DeviceType = new ClientInfo.PlayerDeviceType(ClientInfo.DEVICE.IPHONE);
+        try
+        {
+            ServerInfo.SwitchEnv(null);
+            string[] local = { ServerInfo.APIHost, ServerInfo.CDNHost };
+            ServerInfo.SwitchEnv("exam");
+            Assert.True(ServerInfo.IsReviewing);
+            Assert.Equal(local, new[] { ServerInfo.APIHost, ServerInfo.CDNHost });
+        }
+        finally
+        {
+            ClientInfo.DeviceType = device;
+            ServerInfo.SwitchEnv(null);
+            ServerInfo.APIHost = api;
+            ServerInfo.CDNHost = cdn;
+        }
+    }
+
+    [Fact]
+    public void AnnouncementsAndTransferButtonsLoadTheScenesTheScreensDeclare()
+    {
+        StartGame();
+        CommonUI();
+        Inactive<SystemMenuMain>().OnAnnoucementsButton();
+        TestEnv.RunUntil(() => Application.loadedLevelName == AnnouncementsMain.SceneName);
+        CommonUI();
+        Inactive<TitleMain>("m_initialized", true).OnModelChange();
+        TestEnv.RunUntil(() => Application.loadedLevelName == CommonUIMain.SCENE_MODEL_CHANGE);
     }
 
     [Fact]
@@ -171,6 +211,28 @@ public class ClientStateTests
         {
             ClientInfo.ClientId.Value = id;
         }
+    }
+
+    /// <summary>A component on an inactive object (so without its Awake), with the given private fields set.</summary>
+    internal static T Inactive<T>(params object[] fields) where T : MonoBehaviour
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T component = go.AddComponent<T>();
+        for (int i = 0; i < fields.Length; i += 2)
+        {
+            typeof(T).GetField((string)fields[i], BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, fields[i + 1]);
+        }
+        return component;
+    }
+
+    /// <summary>The common UI that scene changes go through, with its footer toggles only.</summary>
+    static void CommonUI()
+    {
+        ButtonToggler toggle = Inactive<ButtonToggler>();
+        CommonUIMain ui = Inactive<CommonUIMain>("m_homeButtonToggle", toggle, "m_gatchaButtonToggle", toggle, "m_partyButtonToggle", toggle,
+            "m_friendButtonToggle", toggle, "m_questButtonToggle", toggle);
+        typeof(CommonUIMain).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, ui);
     }
 
     /// <summary>Starts Gamemain through the title scene load, as the player does, unless it runs.</summary>
