@@ -19,6 +19,7 @@ static partial class GameServer
     static Dictionary<string, int> Pieces, Materials, Cleared;
     static HashSet<string> Opened, Serials, ReportedSections;
     static HashSet<int> FriendIds, OfferIds, SentOffers, Protected, BoxObtained;
+    static List<string> Payments;
     static int[][] Parties;
     static string PrincessCode;
     static int Temper;
@@ -93,7 +94,7 @@ static partial class GameServer
         { "/api/gachas/weapon.mpac", Gacha },
         { "/api/gachas/event.mpac", Gacha },
         { "/api/gachas/special.mpac", Gacha },
-        { "/api/gachas/prize_rate_map.mpac", d => D("rate_map", new[] { D("rarity", 3, "rate", 0.7), D("rarity", 4, "rate", 0.25), D("rarity", 5, "rate", 0.05) }, "campaign_sequential_id", 0) },
+        { "/api/gachas/prize_rate_map.mpac", d => D("rate_map", new[] { D("rarity", 2, "rate", 0.7), D("rarity", 3, "rate", 0.25), D("rarity", 4, "rate", 0.05) }, "campaign_sequential_id", 0) },
         { "/api/gachas/box_prize_list.mpac", d => Box().Select((p, i) => D("prize_type", p.Item1, "prize_code", p.Item2, "prize_num", 1, "rarity", p.Item3, "obtain", BoxObtained.Contains(i))).ToList() },
         { "/api/gachas/reset_gained_box_prizes.mpac", d => { BoxObtained.Clear(); return new object[0]; } },
         // friends
@@ -115,7 +116,7 @@ static partial class GameServer
         // shops
         { "/api/shops/list.mpac", d => Table("mst_shops") },
         { "/api/shops/purchase.mpac", ShopPurchase },
-        { "/api/shops/prepare_payment.mpac", d => { var shop = Shop(S(d, "mst_shop_code")); if (I(d, "age") != 3 && Convert.ToInt32(shop["price"]) > 5000) throw Fail(610, "purchase limit reached"); return D("result", true, "payment_log_id", ++NextId); } },
+        { "/api/shops/prepare_payment.mpac", d => { var shop = Shop(S(d, "mst_shop_code")); if (I(d, "age") != 3 && Convert.ToInt32(shop["price"]) > 5000) throw Fail(610, "purchase limit reached"); Payments.Add((string)shop["code"]); return D("result", true, "payment_log_id", ++NextId); } },
         { "/api/shops/after_payment.mpac", AfterPayment },
         // transfers and options
         { "/api/transfers/info.mpac", d => D("transfer_code", TransferCode, "expired_at", TransferExpires, "exists", TransferCode != null) },
@@ -167,6 +168,7 @@ static partial class GameServer
         SentOffers = new HashSet<int>();
         Protected = new HashSet<int>();
         BoxObtained = new HashSet<int>();
+        Payments = new List<string>();
         Parties = Enumerable.Range(0, 5).Select(i => new int[3]).ToArray();
         PrincessSlots = new Dictionary<string, int>();
         Temper = 50;
@@ -757,7 +759,7 @@ static partial class GameServer
     #region gacha and shop
     static readonly Tuple<int, string, int>[] BoxPrizes =
     {
-        Tuple.Create(7, "UNIT_003", 5), Tuple.Create(7, "UNIT_002", 4), Tuple.Create(4, "WP_STAFF_01", 4), Tuple.Create(7, "UNIT_001", 3),
+        Tuple.Create(7, "UNIT_003", 4), Tuple.Create(7, "UNIT_002", 4), Tuple.Create(4, "WP_STAFF_01", 4), Tuple.Create(7, "UNIT_001", 3),
         Tuple.Create(7, "UNIT_004", 3), Tuple.Create(4, "WP_SWORD_01", 3), Tuple.Create(4, "WP_BOW_01", 3), Tuple.Create(4, "WP_MACE_01", 3),
     };
 
@@ -840,9 +842,14 @@ static partial class GameServer
             "stamina_recovered_at", new[] { at, (string)User["stamina_recovered_at"] }, "created_items", new object[0], "charged_crystal", new[] { 0, 0 });
     }
 
+    // Credits only a payment that prepare_payment opened for the shop item, once.
     static object AfterPayment(IDictionary d)
     {
         var shop = Shop(Unzipped(d, "mst_shop_code"));
+        if (!Payments.Remove((string)shop["code"]))
+        {
+            throw Fail(400, "no payment prepared for this shop item");
+        }
         User["crystal"] = (int)User["crystal"] + Convert.ToInt32(shop["sale_num"]);
         return D("charged_crystal", shop["sale_num"], "no_charged_crystal", (int)User["crystal"] - Convert.ToInt32(shop["sale_num"]), "total_crystal", User["crystal"]);
     }

@@ -7,7 +7,6 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using ICSharpCode.SharpZipLib.Zip;
 using MsgPack;
 
@@ -32,13 +31,20 @@ static partial class GameServer
         PeriodMasters = (Dictionary<string, object>)FromJson(json.GetProperty("period_masters"));
         MastersZip = ZipOne("masters", Packer.Pack(Masters), MasterPassword);
         PeriodMastersZip = ZipOne("period_masters", Packer.Pack(PeriodMasters), MasterPassword);
+        // The packages served: those contents.txt lists (in contents.csv) and the bootstrap ones.
+        string[] listed = File.ReadAllLines(Path.Combine(Dir, "cdn", "contents.txt"));
+        var bootstrap = JsonDocument.Parse(File.ReadAllText(Path.Combine(Dir, "cdn", "Bootstrap", "Bootstrap.json"))).RootElement
+            .GetProperty("download_list").EnumerateArray().Select(e => e[2].GetString());
         var csv = new StringBuilder();
-        foreach (var line in File.ReadAllLines(Path.Combine(Dir, "cdn", "contents.txt")))
+        foreach (var line in listed.Union(bootstrap))
         {
             foreach (var os in new[] { "_Android.zip", "_iPhone.zip" })
             {
-                var zip = Asset(line + os);
-                csv.AppendFormat("{0}{1},1,{2},{3}\n", line, os, Convert.ToHexString(MD5.HashData(zip)), zip.Length);
+                var zip = Assets[line + os] = Package(line);
+                if (listed.Contains(line))
+                {
+                    csv.AppendFormat("{0}{1},1,{2},{3}\n", line, os, Convert.ToHexString(MD5.HashData(zip)), zip.Length);
+                }
             }
         }
         ContentsCsvZip = ZipOne("contents.csv", Encoding.UTF8.GetBytes(csv.ToString()), null);
@@ -205,29 +211,43 @@ static partial class GameServer
 
     static byte[] ZipOne(string name, byte[] data, string password)
     {
+        return Zip(new Dictionary<string, byte[]> { { name, data } }, password);
+    }
+
+    static byte[] Zip(Dictionary<string, byte[]> entries, string password)
+    {
         var ms = new MemoryStream();
         using (var zip = new ZipOutputStream(ms))
         {
             zip.Password = password;
-            zip.PutNextEntry(new ZipEntry(name) { DateTime = new DateTime(2016, 1, 1) });
-            zip.Write(data, 0, data.Length);
-            zip.CloseEntry();
+            foreach (var entry in entries)
+            {
+                zip.PutNextEntry(new ZipEntry(entry.Key) { DateTime = new DateTime(2016, 1, 1) });
+                zip.Write(entry.Value, 0, entry.Value.Length);
+                zip.CloseEntry();
+            }
         }
         return ms.ToArray();
     }
 
-    // Placeholder asset package: one empty entry named after the file (there is no art).
-    static byte[] Asset(string path)
+    // Entries that a package holds beside its own: the texture and fonts that
+    // PersistentAssetLoader.GetTutorial loads before the tutorial itself.
+    static readonly Dictionary<string, string[]> SharedEntries = new Dictionary<string, string[]>
     {
-        lock (Assets)
+        { "Tutorial/Bootstrap/tutorial", new[] { "Tutorial", "SoftGothicBold", "Shinmarugo" } },
+    };
+
+    // An asset package: an entry named after it, holding the text of cdn/<package>.txt if there
+    // is one (the battle text), else blank (there is no art); and its shared entries, blank.
+    static byte[] Package(string name)
+    {
+        string text = Path.Combine(Dir, "cdn", name + ".txt");
+        var entries = new Dictionary<string, byte[]> { { Path.GetFileName(name) + ".unity3d", File.Exists(text) ? File.ReadAllBytes(text) : new byte[0] } };
+        foreach (var shared in SharedEntries.GetValueOrDefault(name, new string[0]))
         {
-            byte[] zip;
-            if (!Assets.TryGetValue(path, out zip))
-            {
-                zip = Assets[path] = ZipOne(Regex.Replace(Path.GetFileNameWithoutExtension(path), "_(Android|iPhone)$", "") + ".unity3d", new byte[0], null);
-            }
-            return zip;
+            entries[shared + ".unity3d"] = new byte[0];
         }
+        return Zip(entries, null);
     }
 
     static byte[] Cdn(string path)
@@ -245,9 +265,9 @@ static partial class GameServer
         {
             return ContentsCsvZip;
         }
-        if (path.EndsWith("_Android.zip") || path.EndsWith("_iPhone.zip"))
+        if (Assets.ContainsKey(path))
         {
-            return Asset(path);
+            return Assets[path];
         }
         string file = Path.GetFullPath(Path.Combine(Dir, "cdn", path));
         return file.StartsWith(Path.Combine(Dir, "cdn")) && File.Exists(file) ? File.ReadAllBytes(file) : null;

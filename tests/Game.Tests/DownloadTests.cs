@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using Belrador.System.Crypt;
+using Belrador.System.Exception;
 using UnityEngine;
 using Xunit;
 
@@ -54,7 +56,7 @@ public class DownloadTests
     public void PackagesAreDownloadedStoredRecordedAndCheckedAgain()
     {
         MstContent[] contents = ImportContentsList();
-        Assert.Equal(5, contents.Length);
+        Assert.Equal(8, contents.Length);
         Assert.All(contents, c => Assert.EndsWith("_Android.zip", c.BundleName));
 
         bool done = false;
@@ -97,6 +99,80 @@ public class DownloadTests
         Await(() => done);
         Assert.Null(DownloadedAsset.FindByPath(name));
         Assert.True(File.Exists(Path.Combine(AssetDir, "Stage", "Field", Hash.Md5Sum("STAGE_001_Android.zip"))));
+    }
+
+    /// <summary>
+    /// Whether a getter found its package. The AssetBundle stand-in may hold no object of the type
+    /// asked for, so the load can fail after the package file is opened.
+    /// </summary>
+    static bool Found(Func<object> get)
+    {
+        try
+        {
+            return get() != null;
+        }
+        catch (ApplicationError e) when (e.Message.StartsWith("Loading asset failed"))
+        {
+            return true;
+        }
+    }
+
+    [Fact]
+    public void TheTitlesBootstrapPackagesGoUnderTheirCategories()
+    {
+        TestEnv.UseServer();
+        PersistentAssetLoader.DeleteAll();
+        bool finished = TitleMain.IsBootstrapFinished.Value;
+        TitleMain.IsBootstrapFinished.Value = false;
+        try
+        {
+            ProgressBar bar = ClientStateTests.Inactive<ProgressBar>("m_bar", new GameObject().AddComponent<UISprite>(),
+                "m_title", new GameObject().AddComponent<UILabel>(), "m_description", new GameObject().AddComponent<UILabel>());
+            TitleMain title = ClientStateTests.Inactive<TitleMain>("m_progressBarPanel", new GameObject().AddComponent<UIPanel>(), "m_progressBar", bar);
+            FieldInfo state = typeof(TitleMain).GetField("m_currentState", BindingFlags.Instance | BindingFlags.NonPublic);
+            typeof(TitleMain).GetMethod("State_DownloadBootstrapJson", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(title, null);
+            // The title's Update runs its states; the screen is inactive here, so the test runs them.
+            Await(() =>
+            {
+                if (!TitleMain.IsBootstrapFinished.Value)
+                {
+                    (state.GetValue(title) as Action)?.Invoke();
+                }
+                return TitleMain.IsBootstrapFinished.Value;
+            });
+            Assert.True(Found(() => PersistentAssetLoader.GetTutorial("tutorial")));
+            Assert.True(Found(() => PersistentAssetLoader.GetBGM("bgm_title")));
+        }
+        finally
+        {
+            TitleMain.IsBootstrapFinished.Value = finished;
+        }
+    }
+
+    [Fact]
+    public void AUnitPackageIsFoundInItsFamilyFolderAndItsBattleTextIsRead()
+    {
+        Login.Player();
+        MstContent[] contents = ImportContentsList();
+        bool done = false;
+        PersistentAssetLoader.DownloadAsync(contents, () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), false);
+        Await(() => done);
+        Assert.True(Found(() => PersistentAssetLoader.GetCharacterUnit("UNIT_001")));
+
+        var speech = new BattleSpeech();
+        speech.UnitTextLoad(PlayerState.Units().First(u => u.MstUnitCode == "UNIT_001").ToUnit());
+        Assert.Equal("We won!\nWell done!", speech.GetWord(BattleSpeech.TYPE.CLAER).Word);
+    }
+
+    [Fact]
+    public void AnUnlistedPackageGets404AndEndsInTheErrorCallback()
+    {
+        TestEnv.UseServer();
+        const string name = "Stage/Field/STAGE_999_Android.zip";
+        var content = new MstContent(string.Empty, (int)MstContent.Category.Stage, name, 1, ServerInfo.CDNHost + name, string.Empty, 0);
+        bool failed = false;
+        PersistentAssetLoader.DownloadAsync(new[] { content }, () => Assert.Fail("downloaded"), (t, p) => { }, () => failed = true, true);
+        Await(() => failed);
     }
 
     [Fact]

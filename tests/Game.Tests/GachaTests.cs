@@ -26,14 +26,24 @@ public class GachaTests
     }
 
     [Fact]
+    public void AChainDrawOfTheUnitGachaGivesTenPrizes()
+    {
+        Login.Player();
+        PlayerState.SetCrystals(500);
+        var res = Login.Call<GachaResponse>(cb => Server.Instance.Gacha("unit", "GACHA_UNIT_01", (int)Gacha.GachaType.Continuity, 500, false, cb, () => Assert.Fail("short")));
+        Assert.Equal(10, res.Data.Gacha_prizes.Length);
+        Assert.All(res.Data.Gacha_prizes, p => RarityInfo.FindByValue(p.Rarity));
+    }
+
+    [Fact]
     public void BoxListShowsDrawnPrizesUntilReset()
     {
         Login.Player();
-        PlayerState.SetCrystals(100);
+        Login.Call<DebugAddItemsResponse>(cb => Server.Instance.DebugAddItem(MstGacha.FindByCode("GACHA_EVENT_01").TradeItemCode, cb));
         var box = Login.Call<GachasBoxPrizeListResponse>(cb => Server.Instance.GachasBoxPrizeList("GACHA_EVENT_01", cb)).Data;
         Assert.DoesNotContain(box, p => p.Obtain);
 
-        var drawn = Login.Call<GachaResponse>(cb => Server.Instance.Gacha("event", "GACHA_EVENT_01", 1, 50, false, cb, () => Assert.Fail("short"))).Data.Gacha_prizes[0];
+        var drawn = Login.Call<GachaResponse>(cb => Server.Instance.Gacha("event", "GACHA_EVENT_01", 1, 0, true, cb, () => Assert.Fail("no ticket"))).Data.Gacha_prizes[0];
         box = Login.Call<GachasBoxPrizeListResponse>(cb => Server.Instance.GachasBoxPrizeList("GACHA_EVENT_01", cb)).Data;
         Assert.Equal(drawn.PrizeCode, Assert.Single(box, p => p.Obtain).PrizeCode);
 

@@ -85,6 +85,26 @@ public class MasterTableTests
     }
 
     [Fact]
+    public void ThePrincessHasALoginLineAtEveryTimeOfDay()
+    {
+        LoadMasters();
+        var princess = new Princess(1, "PRINCESS_01", 1, 100, "", null, null, null, null, null, null, null, null, null);
+        try
+        {
+            foreach (int hour in new[] { 5, 11, 17, 23 })
+            {
+                ServerDate.Instance.Adjust(DateTime.Today.AddHours(hour));
+                ClientInfo.LastPlayAt.Value = ServerDate.Now;
+                Assert.NotNull(princess.GetLoginWord());
+            }
+        }
+        finally
+        {
+            ServerDate.Instance.Adjust(DateTime.Now);
+        }
+    }
+
+    [Fact]
     public void MissingRowsAndEmptyCodesAreRejected()
     {
         LoadMasters();

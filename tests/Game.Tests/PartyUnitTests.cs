@@ -67,4 +67,14 @@ public class PartyUnitTests
         Assert.Equal("UNIT_002", left[0].Code);
         Assert.Equal(10000 - 100 - 200 - 500 + 200, Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb)).Gold);
     }
+
+    [Fact]
+    public void ARarityFourUnitSellsForItsRetireGold()
+    {
+        Login.Player();
+        Login.Call<DebugAddUnitsResponse>(cb => Server.Instance.DebugAddUnits("UNIT_003", cb));
+        Unit unit = Login.Call<Unit[]>(cb => DataManager.Instance.GetUnitsWithWeaponList(cb)).Single(u => u.Code == "UNIT_003");
+        int gold = unit.RetireGold;
+        Assert.Equal(gold, Login.Call<UnitRetireResponse>(cb => Server.Instance.UnitRetire(new[] { unit.ID }, gold, cb)).Data.Total_gold);
+    }
 }

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Belrador.System.API;
 using Soomla.Store;
 using UnityEngine;
@@ -13,6 +15,7 @@ public class ShopTests
         Login.Player();
         PlayerState.SetCrystals(10);
         ShopItem crystal = Login.Call<ShopsListResponse>(cb => Server.Instance.ShopsList(cb)).Data.FilterCrystals()[0];
+        Assert.True(CanPurchase(crystal, MstShop.AgeRange.Over19));
         PurchaseState.StateEnum? paid = null;
         PurchaseState.Instance.StartPurchase(crystal, s => paid = s);
         FrameLoop.Run(10);
@@ -28,6 +31,60 @@ public class ShopTests
         Assert.Equal(PurchaseState.StateEnum.ValidationSucceeded, validated);
         Assert.False(PurchaseState.Instance.HasUnfinishedPurchase);
         Assert.Equal(10 + crystal.SaleNum, PlayerState.User().Crystal);
+    }
+
+    [Fact]
+    public void AfterPaymentWithoutPreparePaymentIsRefused()
+    {
+        Login.Player();
+        PlayerState.SetCrystals(10);
+        ShopItem crystal = Login.Call<ShopsListResponse>(cb => Server.Instance.ShopsList(cb)).Data.FilterCrystals()[0];
+        PurchaseState.Instance.StartPurchase(crystal, s => { });
+        StoreEvents.OnMarketPurchase(new PurchasableVirtualItem { ItemId = crystal.Code }, "", new Dictionary<string, string> { { "token", "TOKEN" }, { "originalJson", "{}" } });
+        var cache = (Dictionary<string, UnityEngine.Object>)typeof(Resources).GetField("s_Cache", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        cache[RetryOrAbortPath] = RetryOrAbortDialog();
+        int phase = TutorialProgress.CurrentPhaseNo.Value;
+        try
+        {
+            TutorialProgress.Finish();
+            PurchaseState.StateEnum? validated = null;
+            PurchaseState.Instance.StartReceiptValidation(s => validated = s);
+            YesNoDialog shown = null;
+            Login.Wait(() => (shown = Array.Find(UnityEngine.Object.FindObjectsOfType<YesNoDialog>(), d => d.gameObject != cache[RetryOrAbortPath])) != null);
+            EventDelegate.Execute(((UIButton)typeof(YesNoDialog).GetField("m_noButton", Private).GetValue(shown)).onClick);
+            Login.Wait(() => validated != null);
+            Assert.Equal(PurchaseState.StateEnum.ValidationFailed, validated);
+            Assert.Equal(10, PlayerState.User().Crystal);
+        }
+        finally
+        {
+            cache.Remove(RetryOrAbortPath);
+            TutorialProgress.CurrentPhaseNo.Value = phase;
+        }
+    }
+
+    const string RetryOrAbortPath = "UI/Common/Dialog/RetryOrAbortDialog";
+    const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+    /// <summary>The retry-or-abort dialog that a refused call opens, which Resources has no prefab for.</summary>
+    static GameObject RetryOrAbortDialog()
+    {
+        GameObject prefab = new GameObject("RetryOrAbortDialog");
+        prefab.AddComponent<UIRoot>();
+        prefab.AddComponent<TweenScale>();
+        YesNoDialog dialog = prefab.AddComponent<YesNoDialog>();
+        Child<UILabel>(typeof(CommonDialogBase), dialog, "m_titleLable");
+        Child<UILabel>(typeof(CommonDialogBase), dialog, "m_descriptionLable");
+        Child<UIButton>(typeof(YesNoDialog), dialog, "m_yesButton");
+        Child<UIButton>(typeof(YesNoDialog), dialog, "m_noButton");
+        return prefab;
+    }
+
+    static void Child<T>(Type owner, Component dialog, string field) where T : Component
+    {
+        GameObject go = new GameObject(field);
+        go.transform.parent = dialog.transform;
+        owner.GetField(field, Private).SetValue(dialog, go.AddComponent<T>());
     }
 
     static bool CanPurchase(ShopItem item, MstShop.AgeRange age)
