@@ -7,7 +7,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using Belrador.System.Crypt;
-using Belrador.System.Exception;
 using UnityEngine;
 using Xunit;
 
@@ -101,22 +100,6 @@ public class DownloadTests
         Assert.True(File.Exists(Path.Combine(AssetDir, "Stage", "Field", Hash.Md5Sum("STAGE_001_Android.zip"))));
     }
 
-    /// <summary>
-    /// Whether a getter found its package. The AssetBundle stand-in may hold no object of the type
-    /// asked for, so the load can fail after the package file is opened.
-    /// </summary>
-    static bool Found(Func<object> get)
-    {
-        try
-        {
-            return get() != null;
-        }
-        catch (ApplicationError e) when (e.Message.StartsWith("Loading asset failed"))
-        {
-            return true;
-        }
-    }
-
     [Fact]
     public void TheTitlesBootstrapPackagesGoUnderTheirCategories()
     {
@@ -140,8 +123,8 @@ public class DownloadTests
                 }
                 return TitleMain.IsBootstrapFinished.Value;
             });
-            Assert.True(Found(() => PersistentAssetLoader.GetTutorial("tutorial")));
-            Assert.True(Found(() => PersistentAssetLoader.GetBGM("bgm_title")));
+            Assert.NotNull(PersistentAssetLoader.GetTutorial("tutorial"));
+            Assert.NotNull(PersistentAssetLoader.GetBGM("bgm_title"));
         }
         finally
         {
@@ -157,7 +140,7 @@ public class DownloadTests
         bool done = false;
         PersistentAssetLoader.DownloadAsync(contents, () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), false);
         Await(() => done);
-        Assert.True(Found(() => PersistentAssetLoader.GetCharacterUnit("UNIT_001")));
+        Assert.NotNull(PersistentAssetLoader.GetCharacterUnit("UNIT_001"));
 
         var speech = new BattleSpeech();
         speech.UnitTextLoad(PlayerState.Units().First(u => u.MstUnitCode == "UNIT_001").ToUnit());

@@ -41,8 +41,6 @@ public class ShopTests
         ShopItem crystal = Login.Call<ShopsListResponse>(cb => Server.Instance.ShopsList(cb)).Data.FilterCrystals()[0];
         PurchaseState.Instance.StartPurchase(crystal, s => { });
         StoreEvents.OnMarketPurchase(new PurchasableVirtualItem { ItemId = crystal.Code }, "", new Dictionary<string, string> { { "token", "TOKEN" }, { "originalJson", "{}" } });
-        var cache = (Dictionary<string, UnityEngine.Object>)typeof(Resources).GetField("s_Cache", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-        cache[RetryOrAbortPath] = RetryOrAbortDialog();
         int phase = TutorialProgress.CurrentPhaseNo.Value;
         try
         {
@@ -50,7 +48,7 @@ public class ShopTests
             PurchaseState.StateEnum? validated = null;
             PurchaseState.Instance.StartReceiptValidation(s => validated = s);
             YesNoDialog shown = null;
-            Login.Wait(() => (shown = Array.Find(UnityEngine.Object.FindObjectsOfType<YesNoDialog>(), d => d.gameObject != cache[RetryOrAbortPath])) != null);
+            Login.Wait(() => (shown = UnityEngine.Object.FindObjectOfType<YesNoDialog>()) != null);
             EventDelegate.Execute(((UIButton)typeof(YesNoDialog).GetField("m_noButton", Private).GetValue(shown)).onClick);
             Login.Wait(() => validated != null);
             Assert.Equal(PurchaseState.StateEnum.ValidationFailed, validated);
@@ -58,34 +56,11 @@ public class ShopTests
         }
         finally
         {
-            cache.Remove(RetryOrAbortPath);
             TutorialProgress.CurrentPhaseNo.Value = phase;
         }
     }
 
-    const string RetryOrAbortPath = "UI/Common/Dialog/RetryOrAbortDialog";
     const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-    /// <summary>The retry-or-abort dialog that a refused call opens, which Resources has no prefab for.</summary>
-    static GameObject RetryOrAbortDialog()
-    {
-        GameObject prefab = new GameObject("RetryOrAbortDialog");
-        prefab.AddComponent<UIRoot>();
-        prefab.AddComponent<TweenScale>();
-        YesNoDialog dialog = prefab.AddComponent<YesNoDialog>();
-        Child<UILabel>(typeof(CommonDialogBase), dialog, "m_titleLable");
-        Child<UILabel>(typeof(CommonDialogBase), dialog, "m_descriptionLable");
-        Child<UIButton>(typeof(YesNoDialog), dialog, "m_yesButton");
-        Child<UIButton>(typeof(YesNoDialog), dialog, "m_noButton");
-        return prefab;
-    }
-
-    static void Child<T>(Type owner, Component dialog, string field) where T : Component
-    {
-        GameObject go = new GameObject(field);
-        go.transform.parent = dialog.transform;
-        owner.GetField(field, Private).SetValue(dialog, go.AddComponent<T>());
-    }
 
     static bool CanPurchase(ShopItem item, MstShop.AgeRange age)
     {
