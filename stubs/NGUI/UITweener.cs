@@ -1,6 +1,5 @@
 // Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenAlpha, TweenScale, UIPlayTween,
-// SpringPosition): a tween that runs jumps to its end in the direction played on its next frame
-// (whatever its duration),
+// SpringPosition): a tween that runs jumps to its end in the direction played on its next frame,
 // then turns itself off and calls its onFinished delegates.
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,7 +9,6 @@ public abstract class UITweener : MonoBehaviour
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     bool m_Forward = true;
     public float tweenFactor;
-    public float duration = 1f;
 
     public void Play(bool forward)
     {
