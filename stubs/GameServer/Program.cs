@@ -237,12 +237,15 @@ static partial class GameServer
         { "Tutorial/Bootstrap/tutorial", new[] { "Tutorial", "SoftGothicBold", "Shinmarugo" } },
     };
 
-    // An asset package: an entry named after it, holding the text of cdn/<package>.txt if there
-    // is one (the battle text), else blank (there is no art); and its shared entries, blank.
+    // An asset package: an entry named after it, holding the text of cdn/<package>.txt or
+    // cdn/<package>.prefab if there is one (the battle text, a view), else of the view that the
+    // packages of its folder share (cdn/<folder>.prefab, the nearest folder first), else blank
+    // (there is no art); and its shared entries, blank.
     static byte[] Package(string name)
     {
-        string text = Path.Combine(Dir, "cdn", name + ".txt");
-        var entries = new Dictionary<string, byte[]> { { Path.GetFileName(name) + ".unity3d", File.Exists(text) ? File.ReadAllBytes(text) : new byte[0] } };
+        string file = new[] { name + ".txt", name + ".prefab" }.Concat(Enumerable.Range(1, name.Count(c => c == '/')).Select(n => string.Join("/", name.Split('/').SkipLast(n)) + ".prefab"))
+            .Select(f => Path.Combine(Dir, "cdn", f)).FirstOrDefault(File.Exists);
+        var entries = new Dictionary<string, byte[]> { { Path.GetFileName(name) + ".unity3d", file != null ? File.ReadAllBytes(file) : new byte[0] } };
         foreach (var shared in SharedEntries.GetValueOrDefault(name, new string[0]))
         {
             entries[shared + ".unity3d"] = new byte[0];

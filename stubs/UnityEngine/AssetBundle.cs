@@ -1,5 +1,7 @@
 // Stand-in for Unity's AssetBundle and Caching: a bundle holds its file's bytes and gives them out as a
-// TextAsset; asked for another type (GameObject, Texture, AudioClip, Font...), it gives a blank one (no art here).
+// TextAsset; asked for a GameObject, it builds the view that they hold, as Resources builds a .prefab
+// file (a blank object if they are not JSON); asked for another type (Texture, AudioClip, Font...),
+// it gives a blank one (no art here).
 using System;
 using System.IO;
 using System.Text;
@@ -39,9 +41,7 @@ namespace UnityEngine
             }
             else if (type == typeof(GameObject))
             {
-                GameObject blank = new GameObject();
-                GameObject.s_All.Remove(blank);
-                asset = blank;
+                asset = Resources.View(name, Encoding.UTF8.GetString(m_Bytes));
             }
             else
             {
