@@ -199,7 +199,7 @@ static partial class GameServer
         }
         NewWeapon("WP_SWORD_01")["unit_id"] = first[0]["id"];
         NewWeapon("WP_STAFF_01");
-        AddItem("OP_001");
+        PrincessSlots["oparts"] = AddItem("OP_001");
         AddItem("ITEM_AP_01");
         User["reinforcement_unit_id"] = first[0]["id"];
         Present(1, "", 5000, "Welcome gold");
