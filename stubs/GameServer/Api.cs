@@ -94,7 +94,7 @@ static partial class GameServer
         { "/api/gachas/weapon.mpac", Gacha },
         { "/api/gachas/event.mpac", Gacha },
         { "/api/gachas/special.mpac", Gacha },
-        { "/api/gachas/prize_rate_map.mpac", d => D("rate_map", new[] { D("rarity", 2, "rate", 0.7), D("rarity", 3, "rate", 0.25), D("rarity", 4, "rate", 0.05) }, "campaign_sequential_id", 0) },
+        { "/api/gachas/prize_rate_map.mpac", d => D("rate_map", new[] { D("rarity", 2, "rate", 70.0), D("rarity", 3, "rate", 25.0), D("rarity", 4, "rate", 5.0) }, "campaign_sequential_id", 0) },
         { "/api/gachas/box_prize_list.mpac", d => Box().Select((p, i) => D("prize_type", p.Item1, "prize_code", p.Item2, "prize_num", 1, "rarity", p.Item3, "obtain", BoxObtained.Contains(i))).ToList() },
         { "/api/gachas/reset_gained_box_prizes.mpac", d => { BoxObtained.Clear(); return new object[0]; } },
         // friends
@@ -247,8 +247,10 @@ static partial class GameServer
             var row = (Dictionary<string, object>)bonuses[LoginBonusDay++ % bonuses.Count];
             Present(Convert.ToInt32(row["reward_type"]), (string)row["reward_code"], Convert.ToInt32(row["reward_num"]), (string)row["name"]);
         }
-        var bonus = (Dictionary<string, object>)bonuses[Math.Max(0, LoginBonusDay - 1) % bonuses.Count];
-        return D("bonus_day", LoginBonusDay, "cycle_num", (LoginBonusDay - 1) / bonuses.Count, "daily", daily, "cycle", false, "bonuses", new[] { bonus["code"] });
+        // The day of the card (1 to its rows) and the rounds of the card completed before it.
+        int day = Math.Max(0, LoginBonusDay - 1);
+        var bonus = (Dictionary<string, object>)bonuses[day % bonuses.Count];
+        return D("bonus_day", day % bonuses.Count + 1, "cycle_num", day / bonuses.Count, "daily", daily, "cycle", false, "bonuses", new[] { bonus["code"] });
     }
 
     static object DebugUpdateUser(IDictionary d)
@@ -271,6 +273,21 @@ static partial class GameServer
             LastLoginBonus = "";
         }
         return null;
+    }
+
+    // Below the maximum, stamina recovers a point each StaminaRecover; stamina_recovered_at is the
+    // time of the next point. Run before each call, so that every answer shows it.
+    static readonly TimeSpan StaminaRecover = TimeSpan.FromMinutes(5);
+
+    static void RecoverStamina()
+    {
+        var at = DateTime.Parse((string)User["stamina_recovered_at"]);
+        while ((int)User["stamina"] < (int)User["max_stamina"] && at <= DateTime.Now)
+        {
+            User["stamina"] = (int)User["stamina"] + 1;
+            at += StaminaRecover;
+        }
+        User["stamina_recovered_at"] = Time(at);
     }
 
     static void Pay(string what, int amount)
@@ -648,16 +665,20 @@ static partial class GameServer
         {
             throw Fail(702, "not enough stamina");
         }
+        if ((int)User["stamina"] >= (int)User["max_stamina"])
+        {
+            User["stamina_recovered_at"] = Now(StaminaRecover.TotalDays);
+        }
         User["stamina"] = (int)User["stamina"] - cost;
         var members = unitCodes != null ? unitCodes.Select(NewUnit).ToList()
             : Parties[Math.Clamp(partyIndex, 1, Parties.Length) - 1].Where(id => id > 0).Select(FindUnit).ToList();
         var helper = Others.FirstOrDefault(o => (int)o["user_id"] == helperId);
-        Battle = D("mst_quest_code", code, "party_index", partyIndex, "reinforcement_user_id", helperId, "units", members.ConvertAll(u => (int)u["id"]));
-        BattleId = ++NextId;
         var enemies = Table("mst_enemies").Cast<Dictionary<string, object>>().Where(e => (bool)q["boss"] || !((string)e["code"]).Contains("BOSS"))
             .Select((e, i) => D("placement_code", "P" + (i + 1), "mst_enemy_code", e["code"], "x", 2.0 * i, "y", 0.0, "z", 5.0,
                 "enemy_parameters", D("mst_enemy_code", e["code"], "family", e["family"], "hp", 300, "attack", 50, "defense", 20, "speed", 1.0),
                 "drops", D("exists", i == 0, "drop_type", 1, "drop_status_item", 0, "drop_gold", 50))).ToList();
+        Battle = D("mst_quest_code", code, "party_index", partyIndex, "reinforcement_user_id", helperId, "units", members.ConvertAll(u => (int)u["id"]), "enemies", enemies);
+        BattleId = ++NextId;
         return D("stamina", User["stamina"], "stamina_recovered_at", User["stamina_recovered_at"], "battle_history_id", BattleId,
             "mst_quest_code", code, "mst_stage_code", q["base_stage_code"], "enemies", enemies,
             "gimmicks", new[] { D("placement_id", 1, "mst_gimmick_code", "GIMMICK_001", "gimmick_action", "") },
@@ -665,12 +686,18 @@ static partial class GameServer
             "reinforcement", helper == null ? null : Helper(helper), "princess", Princess(), "sands_of_time", false);
     }
 
-    // End of a battle: won pays the quest's rewards; retire and lose pay nothing.
+    // End of a battle: won pays the quest's rewards and the drops that quests/start announced for
+    // the defeated enemies that the request names (gold); retire and lose pay nothing.
     static object QuestEnd(IDictionary d, bool won)
     {
         var b = CurrentBattle(d);
         var q = Row("mst_quests", (string)b["mst_quest_code"]);
         Battle = null;
+        var defeated = A(d, "defeated_enemies").OfType<string>().ToList();
+        var drops = !won ? new List<Dictionary<string, object>>() : ((List<Dictionary<string, object>>)b["enemies"])
+            .Where(e => defeated.Contains((string)e["placement_code"]) && (bool)((Dictionary<string, object>)e["drops"])["exists"])
+            .Select(e => (Dictionary<string, object>)e["drops"])
+            .Select(x => D("drop_type", x["drop_type"], "reward_type", 1, "code", "", "num", x["drop_gold"], "is_send_box", false)).ToList();
         int gold = won ? Convert.ToInt32(q["gold"]) : 0, userExp = won ? Convert.ToInt32(q["user_exp"]) : 0, unitExp = won ? Convert.ToInt32(q["unit_exp"]) : 0;
         var specials = new List<object>();
         if (won)
@@ -682,7 +709,7 @@ static partial class GameServer
                 User["crystal"] = (int)User["crystal"] + Convert.ToInt32(q["first_clear_crystal"]);
             }
             Cleared[code] = Cleared.GetValueOrDefault(code) + 1;
-            User["gold"] = (int)User["gold"] + gold;
+            User["gold"] = (int)User["gold"] + gold + drops.Sum(x => (int)x["num"]);
             foreach (int id in (List<int>)b["units"])
             {
                 var u = Units.Find(x => (int)x["id"] == id);
@@ -703,7 +730,7 @@ static partial class GameServer
             User["stamina"] = User["max_stamina"];
         }
         return D("mst_quest_code", q["code"],
-            "rewards", D("total_gold", gold, "total_user_exp", userExp, "total_unit_exp", unitExp, "drops", new object[0], "specials", specials,
+            "rewards", D("total_gold", gold, "total_user_exp", userExp, "total_unit_exp", unitExp, "drops", drops, "specials", specials,
                 "sole_reward", D("exists", false, "reward_type", 0, "code", "", "num", 0, "is_send_box", false), "quest_rewards", new object[0]),
             "level_ups", D("user", D("level", D("level_up", up, "level_up_params",
                 up ? new[] { D("lv", User["lv"], "friends", User["max_friends"], "stamina", User["max_stamina"], "deck_cost", User["deck_cost"]) } : new Dictionary<string, object>[0]))));

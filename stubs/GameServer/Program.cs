@@ -124,6 +124,10 @@ static partial class GameServer
                 {
                     throw Fail(401, "unknown user token");
                 }
+                if (User != null)
+                {
+                    RecoverStamina();
+                }
                 data = handler(req.GetValueOrDefault("data") as IDictionary ?? new Dictionary<object, object>());
             }
             catch (ApiError e)
@@ -161,7 +165,12 @@ static partial class GameServer
 
     static string Now(double addDays = 0)
     {
-        return DateTime.Now.AddDays(addDays).ToString("yyyy-MM-dd'T'HH:mm:sszzz");
+        return Time(DateTime.Now.AddDays(addDays));
+    }
+
+    static string Time(DateTime time)
+    {
+        return time.ToString("yyyy-MM-dd'T'HH:mm:sszzz");
     }
 
     static Dictionary<string, object> D(params object[] kv)

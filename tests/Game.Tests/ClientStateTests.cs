@@ -227,7 +227,7 @@ public class ClientStateTests
     }
 
     /// <summary>The common UI that scene changes go through, with its footer toggles only.</summary>
-    static void CommonUI()
+    internal static void CommonUI()
     {
         ButtonToggler toggle = Inactive<ButtonToggler>();
         CommonUIMain ui = Inactive<CommonUIMain>("m_homeButtonToggle", toggle, "m_gatchaButtonToggle", toggle, "m_partyButtonToggle", toggle,

@@ -15,13 +15,13 @@ public class DownloadTests
     static readonly string AssetDir = Path.Combine(Application.temporaryCachePath, "downloadAssetBundle");
 
     /// <summary>Steps frames until done holds; the unzip runs on a thread of its own, so this waits in real time.</summary>
-    static void Await(Func<bool> done)
+    internal static void Await(Func<bool> done)
     {
         Assert.True(SpinWait.SpinUntil(() => { FrameLoop.Step(); return done(); }, 10000), "timed out");
     }
 
     /// <summary>Clears the downloads, then takes in contents.csv from the CDN as the title does (after the startup made the tables).</summary>
-    static MstContent[] ImportContentsList()
+    internal static MstContent[] ImportContentsList()
     {
         TestEnv.UseServer();
         LocalTableManager.Instance.DropAllTables();
@@ -55,7 +55,7 @@ public class DownloadTests
     public void PackagesAreDownloadedStoredRecordedAndCheckedAgain()
     {
         MstContent[] contents = ImportContentsList();
-        Assert.Equal(8, contents.Length);
+        Assert.Equal(10, contents.Length);
         Assert.All(contents, c => Assert.EndsWith("_Android.zip", c.BundleName));
 
         bool done = false;

@@ -10,7 +10,7 @@ public class GachaTests
         Login.Player();
         PlayerState.SetCrystals(60);
         var rates = Login.Call<GachasPrizeRateMapResponse>(cb => Server.Instance.GachasPrizeRateMap("GACHA_UNIT_01", cb));
-        Assert.Equal(1.0, rates.Data.Rate_map.Sum(r => r.Rate), 3);
+        Assert.Equal(100.0, rates.Data.Rate_map.Sum(r => r.Rate), 3);
         int units = PlayerState.Units().Length;
 
         var res = Login.Call<GachaResponse>(cb => Server.Instance.Gacha("unit", "GACHA_UNIT_01", 1, 50, false, cb, () => Assert.Fail("short")));

@@ -1,6 +1,8 @@
 using System;
+using System.Reflection;
 using Belrador.System.API;
 using Belrador.System.API.Common;
+using UnityEngine;
 using Xunit;
 
 public class QuestTests
@@ -110,5 +112,44 @@ public class QuestTests
         Server.Instance.QuestsContinue(id, res => Assert.Fail("continued"), () => noCrystal = true);
         Server.Instance.QuestsStart("Q_1_1_1", 1, 0, res => Assert.Fail("started"), () => noStamina = true);
         Login.Wait(() => noCrystal && noStamina);
+    }
+
+    [Fact]
+    public void AfterAStartTheStatusPanelCountsDownToTheNextStaminaPoint()
+    {
+        Login.Player();
+        Start("Q_1_1_1");
+        User user = Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
+        var fields = new System.Collections.Generic.List<object> { "m_apBalloonFormat", "{0:mm:ss}" };
+        foreach (string name in new[] { "m_userName", "m_level", "m_crystal", "m_currentStamina", "m_maxStamina", "m_gold", "m_apRemainBase", "m_apRemainLabel" })
+        {
+            fields.AddRange(new object[] { name, new GameObject(name).AddComponent<UILabel>() });
+        }
+        fields.AddRange(new object[] { "m_staminaGauge", new GameObject().AddComponent<UISprite>(), "m_levelGuage", new GameObject().AddComponent<UISprite>() });
+        CommonUIMain status = ClientStateTests.Inactive<CommonUIMain>(fields.ToArray());
+
+        typeof(CommonUIMain).GetMethod("SetUserStatus", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(status, new object[] { user, false });
+        UILabel remain = (UILabel)fields[fields.IndexOf("m_apRemainLabel") + 1];
+        Assert.InRange(TimeSpan.ParseExact(remain.text, @"mm\:ss", null), TimeSpan.FromMinutes(4), TimeSpan.FromMinutes(5));
+        UnityEngine.Object.Destroy(status.gameObject);
+    }
+
+    [Fact]
+    public void AWinPaysTheDropThatTheStartAnnouncedForADefeatedEnemy()
+    {
+        Login.Player();
+        QuestStartResponse.ResponseData start = Start("Q_1_1_1").Data;
+        var dropping = Array.Find(start.Enemies, e => e.Drops.Exists);
+        var other = Array.Find(start.Enemies, e => !e.Drops.Exists);
+        int gold = PlayerState.User().Gold;
+        QuestEndResponse end = Login.Call<QuestEndResponse>(cb => Server.Instance.QuestsEnd(start.BattleHistoryId, true, true, false, false, 60,
+            new[] { other.PlacementCode, dropping.PlacementCode, null }, cb));
+        var drop = Assert.Single(end.data.rewards.drops);
+        Assert.Equal(new[] { dropping.Drops.DropType, Rewards.Drop.RewardType.Gold, dropping.Drops.DropGold }, new[] { drop.drop_type, drop.reward_type, drop.num });
+        Assert.Equal(gold + end.data.rewards.total_gold + drop.num, PlayerState.User().Gold);
+
+        start = Start("Q_1_1_1").Data;
+        end = Login.Call<QuestEndResponse>(cb => Server.Instance.QuestsEnd(start.BattleHistoryId, true, true, false, false, 60, new[] { other.PlacementCode, null, null }, cb));
+        Assert.Empty(end.data.rewards.drops);
     }
 }

@@ -67,7 +67,9 @@ public class TutorialDebugTests
         Assert.Equal(new[] { 1234, 5, 40, 10, 77 }, new[] { user.Gold, user.Lv, user.Stamina, user.Crystal, user.FriendPoint });
 
         Login.Call<DebugUpdateUserResponse>(cb => Server.Instance.DebugUpdateUserLoginBonus(3, cb));
-        Assert.Equal(4, Login.Call<UserLoginBonusResponse>(cb => Server.Instance.UserLoginBonus(cb)).Data.BonusDay);
+        // The fourth login day is the first day of the three-day card's second round.
+        UserLoginBonusResponse bonus = Login.Call<UserLoginBonusResponse>(cb => Server.Instance.UserLoginBonus(cb));
+        Assert.Equal(new[] { 1, 1 }, new[] { bonus.Data.BonusDay, bonus.Data.CycleNum });
 
         Login.Call<DebugOpenAllQuestsResponse>(cb => Server.Instance.DebugOpenAllQuests(1, cb));
         Assert.Contains(Login.Call<QuestListResponse>(cb => Server.Instance.CurrentQuestList(1, cb)).Data.Quests, q => q.MstQuestCode == "Q_1_2_1");
@@ -77,5 +79,24 @@ public class TutorialDebugTests
         Assert.Equal(32, battle.Stamina);
         Assert.Single(battle.PartyMembers);
         Login.Call<EmptyResponse>(cb => Server.Instance.QuestsAbort(cb));
+    }
+
+    [Fact]
+    public void ResumingAtTheGachaTutorialOpensItsGacha()
+    {
+        Login.Player();
+        int phase = TutorialProgress.CurrentPhaseNo.Value;
+        try
+        {
+            TutorialProgress.CurrentPhaseNo.Value = (int)Tutorial.Phase.No24_ProScoutGacha;
+            ClientStateTests.CommonUI();
+            TutorialPhaseController.GotoResumeScene();
+            TestEnv.RunUntil(() => UnityEngine.Application.loadedLevelName == GachaMain.SceneName);
+            Assert.Equal("PROSCOUT_GACHA_001", ((Gacha)CommonUIMain.CurrentParameter).MstGacha.Code);
+        }
+        finally
+        {
+            TutorialProgress.CurrentPhaseNo.Value = phase;
+        }
     }
 }
