@@ -21,7 +21,7 @@ public class DownloadTests
     }
 
     /// <summary>Clears the downloads, then takes in contents.csv from the CDN as the title does (after the startup made the tables).</summary>
-    static MstContent[] ImportContentsList()
+    internal static MstContent[] ImportContentsList()
     {
         TestEnv.UseServer();
         LocalTableManager.Instance.DropAllTables();
@@ -55,7 +55,7 @@ public class DownloadTests
     public void PackagesAreDownloadedStoredRecordedAndCheckedAgain()
     {
         MstContent[] contents = ImportContentsList();
-        Assert.Equal(8, contents.Length);
+        Assert.Equal(44, contents.Length);
         Assert.All(contents, c => Assert.EndsWith("_Android.zip", c.BundleName));
 
         bool done = false;
@@ -69,7 +69,7 @@ public class DownloadTests
         string stage1 = Path.Combine(AssetDir, "Stage", "Field", Hash.Md5Sum("STAGE_001_Android.zip"));
         string stage2 = Path.Combine(AssetDir, "Stage", "Field", Hash.Md5Sum("STAGE_002_Android.zip"));
         Assert.Equal(contents.First(c => c.BundleName.Contains("STAGE_001")).Hash, Convert.ToHexString(MD5.HashData(File.ReadAllBytes(stage1))));
-        Assert.Single(Directory.GetFiles(Path.Combine(AssetDir, "Icon", "Unit")));
+        Assert.Equal(5, Directory.GetFiles(Path.Combine(AssetDir, "Icon", "Face")).Length);
 
         File.WriteAllBytes(stage2, new byte[] { 0 });
         bool checkedAll = false;
