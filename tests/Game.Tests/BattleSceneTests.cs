@@ -1,0 +1,172 @@
+using System;
+using System.Reflection;
+using Belrador.System.API;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The battle opened from a quest start, with the packages that the title downloaded. The scenes'
+/// own objects (loading screen, battle main, UI, common effects, camera) are built as the host
+/// would; the battle logo's animation events are sent as its clip would.
+/// </summary>
+public class BattleSceneTests
+{
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    static object Get(object o, string field)
+    {
+        return o.GetType().GetField(field, Fields).GetValue(o);
+    }
+
+    static void Set(object o, string field, object value)
+    {
+        o.GetType().GetField(field, Fields).SetValue(o, value);
+    }
+
+    static GameObject Child(Component parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent == null ? null : parent.transform;
+        return go;
+    }
+
+    /// <summary>
+    /// The scene's references: each empty serialized object or component field gets an object of
+    /// its own below c (holding that component, whose fields are filled the same way; a Motion with
+    /// the Animator it drives).
+    /// </summary>
+    static T Wire<T>(T c) where T : Component
+    {
+        for (Type t = c.GetType(); t.Assembly == typeof(BattleMain).Assembly; t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
+            {
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(c) != null)
+                {
+                    continue;
+                }
+                if (f.FieldType == typeof(GameObject))
+                {
+                    f.SetValue(c, Child(c, f.Name));
+                }
+                else if (typeof(Component).IsAssignableFrom(f.FieldType))
+                {
+                    GameObject go = Child(c, f.Name);
+                    if (typeof(Motion).IsAssignableFrom(f.FieldType))
+                    {
+                        go.AddComponent<Animator>();
+                    }
+                    f.SetValue(c, Wire(go.AddComponent(f.FieldType)));
+                }
+            }
+        }
+        return c;
+    }
+
+    static T Scene<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>The battle scene and the scenes it adds (UI, common effects), inactive until all is set.</summary>
+    static BattleMain BattleScene()
+    {
+        BattleMain main = Scene<BattleMain>("BattleMain");
+        Camera camera = Child(Child(null, "CameraRig").transform, "Main Camera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+
+        BattleTotalUI total = Scene<BattleTotalUI>("BattleTotalUI");
+        BattleUI ui = Child(total, "BattleUI").AddComponent<BattleUI>();
+        Set(total, "m_BattleUI", ui);
+        Set(total, "m_BattleUIPause", Child(total, "BattleUIPause").AddComponent<BattleUIPause>());
+        OperationPanel operation = Child(ui, "OperationPanel").AddComponent<OperationPanel>();
+        Set(operation, "m_UnitIconPanel", Array.ConvertAll(new int[5], i => Wire(Child(operation, "UnitIconPanel").AddComponent<UnitIconPanel>())));
+        Set(ui, "m_OperationPanel", Wire(operation));
+        OrderPanel order = Child(ui, "OrderPanel").AddComponent<OrderPanel>();
+        Set(order, "m_Commnad", Array.ConvertAll(new int[5], i => Child(order, "Command")));
+        Set(order, "m_CommnaSelect", Array.ConvertAll(new int[5], i => Child(order, "CommandSelect")));
+        Set(ui, "m_OrderPanel", Wire(order));
+        StageIcon stageIcon = Child(ui, "StageIcon").AddComponent<StageIcon>();
+        Set(stageIcon, "stagename", new[] { "001" });
+        Set(stageIcon, "stageicon", new[] { "stage_001" });
+        Set(stageIcon, "stagetimeicon", new[] { "morning" });
+        Set(stageIcon, "stageweathericon", new[] { "fine" });
+        Set(ui, "m_StageIcon", Wire(stageIcon));
+        Wire(ui);
+
+        BattleCommon common = Scene<BattleCommon>("BattleCommon");
+        StatusIcon statusIcon = Child(common, "StatusIcon").AddComponent<StatusIcon>();
+        Set(statusIcon, "m_Balloon", Wire(Child(statusIcon, "Balloon").AddComponent<BalloonMotion>()).gameObject);
+        Set(common, "m_StatusIcon", statusIcon);
+        foreach (string bar in new[] { "HPBar1", "HPBar2", "HPBar3" })
+        {
+            Child(Child(common, bar).transform, "Gauge");
+        }
+        Wire(common);
+
+        foreach (Component root in new Component[] { main, total, common })
+        {
+            root.gameObject.SetActive(true);
+        }
+        return main;
+    }
+
+    [Fact]
+    public void AQuestStartLoadsTheBattleFromTheDownloadedPackagesAndAfterTheLogoTheUnitsMove()
+    {
+        Login.Player();
+        MstContent[] contents = DownloadTests.ImportContentsList();
+        bool downloaded = false;
+        PersistentAssetLoader.DownloadAsync(contents, () => downloaded = true, (t, p) => { }, () => Assert.Fail("download failed"), false);
+        Login.Wait(() => downloaded);
+        int phase = TutorialProgress.CurrentPhaseNo.Value;
+        TutorialProgress.Finish();
+        try
+        {
+            Party party = Login.Call<Party[]>(cb => DataManager.Instance.GetPartyList(cb))[0];
+            QuestStartResponse res = Login.Call<QuestStartResponse>(cb => Server.Instance.QuestsStart("Q_1_1_1", 1, 2001, cb, null));
+            // What the party screen does with the answer.
+            AssetBundleManager.UnloadAll();
+            PersistentAssetLoader.DeleteOnDemandUnzipCache();
+            BattleDataLoader.LoardData(party, res);
+            SysLoad.SceneLoad("Battleloading");
+            Login.Wait(() => Application.loadedLevelName == "Battleloading");
+            Loading loading = Scene<Loading>("Loading");
+            Set(loading, "m_Buck", Child(loading, "Back"));
+            loading.gameObject.SetActive(true);
+            Login.Wait(() => Application.loadedLevelName == "BattleMain");
+
+            BattleMain main = BattleScene();
+            Login.Wait(() => Get(main, "m_Sequence").ToString() == "START");
+            UnitMain[] units = main.GetCharacterUnit();
+            Assert.Equal(new[] { "UNIT_001", "UNIT_002", "UNIT_004", "UNIT_003" }, Array.ConvertAll(units[..4], u => u.Unit.Code));
+            Assert.NotNull(units[0].transform.Find("MainData/Weapon").GetComponentInChildren<WeaponMain>());
+            Assert.Null(units[0].transform.Find("MainData/Weapon/WeaponDefault"));
+            Assert.Equal(new[] { "ENEMY_001", "ENEMY_002" }, Array.ConvertAll(main.GetEnemyUnit()[..2], u => u.Unit.Code));
+            Assert.StartsWith("STAGE_001", main.GetStage.name);
+            Assert.NotNull(Get(main, "m_Bless"));
+            Assert.Equal("Safe and sound.", ((BattleSpeech[])Get(main, "m_CharcterUnitSpeech"))[1].GetWord(BattleSpeech.TYPE.CLAER).Word);
+            Assert.Contains("BGM_04", (string[])Get(SoundManager.Instance, "m_CurrentBGM"));
+            Texture face = ((GameObject[])Get(UnityEngine.Object.FindObjectOfType<BattleTotalUI>().BattleUI.BattleWindow, "m_CharacterUnitIcon"))[0].GetComponent<UITexture>().mainTexture;
+            Assert.NotSame(PersistentAssetLoader.UNKNOWN_ICON, face);
+            Assert.Equal("UNIT_001", face.name);
+
+            Motion logo = (Motion)Get(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection");
+            logo.SendMessage("MotionStart");
+            logo.SendMessage("MotionEnd");
+            Login.Wait(() => Get(main, "m_Sequence").ToString() == "PLAY");
+            float[] at = Array.ConvertAll(units[..4], u => u.transform.position.x);
+            FrameLoop.Run(10);
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.True(units[i].transform.position.x > at[i], units[i].Unit.Code + " did not advance");
+            }
+        }
+        finally
+        {
+            TutorialProgress.CurrentPhaseNo.Value = phase;
+        }
+    }
+}
