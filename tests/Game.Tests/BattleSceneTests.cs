@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Belrador.System.API;
 using UnityEngine;
@@ -9,7 +10,7 @@ using Xunit;
 /// own objects (loading screen, battle main, UI, common effects, camera) are built as the host
 /// would; the battle logo's animation events are sent as its clip would.
 /// </summary>
-public class BattleSceneTests
+public class BattleSceneTests : IDisposable
 {
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -33,10 +34,16 @@ public class BattleSceneTests
     /// <summary>
     /// The scene's references: each empty serialized object or component field gets an object of
     /// its own below c (holding that component, whose fields are filled the same way; a Motion with
-    /// the Animator it drives).
+    /// the Animator it drives), unless that type is already being filled further up.
     /// </summary>
     static T Wire<T>(T c) where T : Component
     {
+        return (T)Wire(c, new HashSet<Type>());
+    }
+
+    static Component Wire(Component c, HashSet<Type> filling)
+    {
+        filling.Add(c.GetType());
         for (Type t = c.GetType(); t.Assembly == typeof(BattleMain).Assembly; t = t.BaseType)
         {
             foreach (FieldInfo f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
@@ -56,10 +63,12 @@ public class BattleSceneTests
                     {
                         go.AddComponent<Animator>();
                     }
-                    f.SetValue(c, Wire(go.AddComponent(f.FieldType)));
+                    Component part = go.AddComponent(f.FieldType);
+                    f.SetValue(c, filling.Contains(f.FieldType) ? part : Wire(part, filling));
                 }
             }
         }
+        filling.Remove(c.GetType());
         return c;
     }
 
@@ -80,7 +89,7 @@ public class BattleSceneTests
         BattleTotalUI total = Scene<BattleTotalUI>("BattleTotalUI");
         BattleUI ui = Child(total, "BattleUI").AddComponent<BattleUI>();
         Set(total, "m_BattleUI", ui);
-        Set(total, "m_BattleUIPause", Child(total, "BattleUIPause").AddComponent<BattleUIPause>());
+        Set(total, "m_BattleUIPause", Wire(Child(total, "BattleUIPause").AddComponent<BattleUIPause>()));
         OperationPanel operation = Child(ui, "OperationPanel").AddComponent<OperationPanel>();
         Set(operation, "m_UnitIconPanel", Array.ConvertAll(new int[5], i => Wire(Child(operation, "UnitIconPanel").AddComponent<UnitIconPanel>())));
         Set(ui, "m_OperationPanel", Wire(operation));
@@ -113,60 +122,91 @@ public class BattleSceneTests
         return main;
     }
 
-    [Fact]
-    public void AQuestStartLoadsTheBattleFromTheDownloadedPackagesAndAfterTheLogoTheUnitsMove()
+    readonly int m_phase = TutorialProgress.CurrentPhaseNo.Value;
+
+    public void Dispose()
+    {
+        TutorialProgress.CurrentPhaseNo.Value = m_phase;
+    }
+
+    /// <summary>
+    /// After the title's download, a quest start of Q_1_1_1 with party 1 and a helper, opened as the
+    /// party screen and the loading screen open it, up to the battle's START. The tutorial is over
+    /// (an unfinished one plays the battle tutorial, whose scene is not here).
+    /// </summary>
+    static BattleMain OpenBattle()
     {
         Login.Player();
         MstContent[] contents = DownloadTests.ImportContentsList();
         bool downloaded = false;
         PersistentAssetLoader.DownloadAsync(contents, () => downloaded = true, (t, p) => { }, () => Assert.Fail("download failed"), false);
         Login.Wait(() => downloaded);
-        int phase = TutorialProgress.CurrentPhaseNo.Value;
         TutorialProgress.Finish();
-        try
-        {
-            Party party = Login.Call<Party[]>(cb => DataManager.Instance.GetPartyList(cb))[0];
-            QuestStartResponse res = Login.Call<QuestStartResponse>(cb => Server.Instance.QuestsStart("Q_1_1_1", 1, 2001, cb, null));
-            // What the party screen does with the answer.
-            AssetBundleManager.UnloadAll();
-            PersistentAssetLoader.DeleteOnDemandUnzipCache();
-            BattleDataLoader.LoardData(party, res);
-            SysLoad.SceneLoad("Battleloading");
-            Login.Wait(() => Application.loadedLevelName == "Battleloading");
-            Loading loading = Scene<Loading>("Loading");
-            Set(loading, "m_Buck", Child(loading, "Back"));
-            loading.gameObject.SetActive(true);
-            Login.Wait(() => Application.loadedLevelName == "BattleMain");
+        Party party = Login.Call<Party[]>(cb => DataManager.Instance.GetPartyList(cb))[0];
+        QuestStartResponse res = Login.Call<QuestStartResponse>(cb => Server.Instance.QuestsStart("Q_1_1_1", 1, 2001, cb, null));
+        // What the party screen does with the answer.
+        AssetBundleManager.UnloadAll();
+        PersistentAssetLoader.DeleteOnDemandUnzipCache();
+        BattleDataLoader.LoardData(party, res);
+        SysLoad.SceneLoad("Battleloading");
+        Login.Wait(() => Application.loadedLevelName == "Battleloading");
+        Loading loading = Scene<Loading>("Loading");
+        Set(loading, "m_Buck", Child(loading, "Back"));
+        loading.gameObject.SetActive(true);
+        Login.Wait(() => Application.loadedLevelName == "BattleMain");
 
-            BattleMain main = BattleScene();
-            Login.Wait(() => Get(main, "m_Sequence").ToString() == "START");
-            UnitMain[] units = main.GetCharacterUnit();
-            Assert.Equal(new[] { "UNIT_001", "UNIT_002", "UNIT_004", "UNIT_003" }, Array.ConvertAll(units[..4], u => u.Unit.Code));
-            Assert.NotNull(units[0].transform.Find("MainData/Weapon").GetComponentInChildren<WeaponMain>());
-            Assert.Null(units[0].transform.Find("MainData/Weapon/WeaponDefault"));
-            Assert.Equal(new[] { "ENEMY_001", "ENEMY_002" }, Array.ConvertAll(main.GetEnemyUnit()[..2], u => u.Unit.Code));
-            Assert.StartsWith("STAGE_001", main.GetStage.name);
-            Assert.NotNull(Get(main, "m_Bless"));
-            Assert.Equal("Safe and sound.", ((BattleSpeech[])Get(main, "m_CharcterUnitSpeech"))[1].GetWord(BattleSpeech.TYPE.CLAER).Word);
-            Assert.Contains("BGM_04", (string[])Get(SoundManager.Instance, "m_CurrentBGM"));
-            Texture face = ((GameObject[])Get(UnityEngine.Object.FindObjectOfType<BattleTotalUI>().BattleUI.BattleWindow, "m_CharacterUnitIcon"))[0].GetComponent<UITexture>().mainTexture;
-            Assert.NotSame(PersistentAssetLoader.UNKNOWN_ICON, face);
-            Assert.Equal("UNIT_001", face.name);
+        BattleMain main = BattleScene();
+        Login.Wait(() => Get(main, "m_Sequence").ToString() == "START");
+        return main;
+    }
 
-            Motion logo = (Motion)Get(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection");
-            logo.SendMessage("MotionStart");
-            logo.SendMessage("MotionEnd");
-            Login.Wait(() => Get(main, "m_Sequence").ToString() == "PLAY");
-            float[] at = Array.ConvertAll(units[..4], u => u.transform.position.x);
-            FrameLoop.Run(10);
-            for (int i = 0; i < 4; i++)
-            {
-                Assert.True(units[i].transform.position.x > at[i], units[i].Unit.Code + " did not advance");
-            }
-        }
-        finally
+    [Fact]
+    public void AQuestStartLoadsTheBattleFromTheDownloadedPackagesAndAfterTheLogoTheUnitsMove()
+    {
+        BattleMain main = OpenBattle();
+        UnitMain[] units = main.GetCharacterUnit();
+        Assert.Equal(new[] { "UNIT_001", "UNIT_002", "UNIT_004", "UNIT_003" }, Array.ConvertAll(units[..4], u => u.Unit.Code));
+        Assert.NotNull(units[0].transform.Find("MainData/Weapon").GetComponentInChildren<WeaponMain>());
+        Assert.Null(units[0].transform.Find("MainData/Weapon/WeaponDefault"));
+        Assert.Equal(new[] { "ENEMY_001", "ENEMY_002" }, Array.ConvertAll(main.GetEnemyUnit()[..2], u => u.Unit.Code));
+        Assert.StartsWith("STAGE_001", main.GetStage.name);
+        Assert.NotNull(Get(main, "m_Bless"));
+        Assert.Equal("Safe and sound.", ((BattleSpeech[])Get(main, "m_CharcterUnitSpeech"))[1].GetWord(BattleSpeech.TYPE.CLAER).Word);
+        Assert.Contains("BGM_04", (string[])Get(SoundManager.Instance, "m_CurrentBGM"));
+        Texture face = ((GameObject[])Get(UnityEngine.Object.FindObjectOfType<BattleTotalUI>().BattleUI.BattleWindow, "m_CharacterUnitIcon"))[0].GetComponent<UITexture>().mainTexture;
+        Assert.NotSame(PersistentAssetLoader.UNKNOWN_ICON, face);
+        Assert.Equal("UNIT_001", face.name);
+
+        Motion logo = (Motion)Get(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection");
+        logo.SendMessage("MotionStart");
+        logo.SendMessage("MotionEnd");
+        Login.Wait(() => Get(main, "m_Sequence").ToString() == "PLAY");
+        float[] at = Array.ConvertAll(units[..4], u => u.transform.position.x);
+        FrameLoop.Run(10);
+        for (int i = 0; i < 4; i++)
         {
-            TutorialProgress.CurrentPhaseNo.Value = phase;
+            Assert.True(units[i].transform.position.x > at[i], units[i].Unit.Code + " did not advance");
         }
+    }
+
+    [Fact]
+    public void ThePauseWindowShowsThePrincesssLineAndARetireReachesTheResult()
+    {
+        BattleMain main = OpenBattle();
+        BattleUIPause pause = UnityEngine.Object.FindObjectOfType<BattleTotalUI>().BattleUIPause;
+        SerifFrame serif = (SerifFrame)Get(pause, "m_SerifFrame");
+        TouchLayer touch = (TouchLayer)Get(serif, "m_touchLayerInFrame");
+        touch.gameObject.AddComponent<UIWidget>();
+        Set(touch, "m_frontPanels", new UIPanel[0]);
+
+        main.BattlePause();
+        Assert.True(((GameObject)Get(pause, "m_PauseWindow")).activeSelf);
+        Login.Wait(() => ((UILabel)Get(serif, "m_name")).text == BattleData.GetPrincess().Name);
+        pause.OnEndQuest();
+        Login.Wait(() => ((GameObject)Get(pause, "m_RerireWindow")).activeSelf);
+        pause.OnEndQuestYes();
+        EventDelegate.Execute(((UIButton)Get(serif, "m_skipButton")).onClick);
+        Login.Wait(() => Application.loadedLevelName == "Result");
+        Assert.True(BattleData.GetResultData().Retire);
     }
 }
