@@ -43,7 +43,7 @@ public static class Login
     {
         Start();
         Call<UserNewPlayResponse>(Server.Instance.UserNewPlay);
-        Call<UserRegistResponse>(cb => Server.Instance.UserRegist("Tester", "PRINCESS_01", "", cb, null));
+        Call<UserRegistResponse>(cb => Server.Instance.UserRegist("Tester", "PRI_000", "", cb, null));
         Call<MasterResponse>(cb => Server.Instance.Master(() => { }, cb));
     }
 }

@@ -41,7 +41,7 @@ public class MasterTableTests
         Assert.Equal("Slime", MstEnemy.FindByCode("ENEMY_001").Name);
         Assert.Equal("Chest", MstGimmick.FindByCode("GIMMICK_001").Name);
         Assert.Equal("Meadow", MstStage.FindByCode("STAGE_001").Name);
-        Assert.Equal("PT_DRESS_01", MstPrincess.FindByCode("PRINCESS_01").DressCode);
+        Assert.Equal("PT_DRESS_01", MstPrincess.FindByCode("PRI_000").DressCode);
         Assert.Equal("Welcome back!", MstPrincessWordDetail.FindByCode("WORD_LOGIN_01").Text);
         Assert.Equal(5, MstQuest.FindByCode("Q_1_1_1").FirstClearCrystal);
         Assert.Equal(5, MstShop.FindByCode("SHOP_STAMINA").Price);
@@ -76,10 +76,10 @@ public class MasterTableTests
         Assert.True(MstGacha.IsDuringEvent && MstGacha.IsDuringSpecial);
 
         Assert.Equal("WORD_TOUCH_01", Assert.Single(MstPrincessWord.FindByTouchPartAndFeeling(MstPrincessWord.TouchPartEnum.Mouth, MstPrincessWord.TouchFeelingEnum.Temper200)).Code);
-        MstPrincessWord.ImportTable(new[] { new MstPrincessWord("WORD_XMAS", 2, 0, 0, 0, "PRINCESS_01", "2016-12-24T00:00:00+09:00", "2016-12-26T00:00:00+09:00", 0, 0, 0, 0, null) }, null);
-        Assert.Equal("WORD_XMAS", MstPrincessWord.FindByDateTimeAndPrincessCode(new DateTime(2016, 12, 25, 12, 0, 0), "PRINCESS_01").Code);
-        Assert.Null(MstPrincessWord.FindByDateTimeAndPrincessCode(DateTime.Parse("2016-12-26T00:00:00+09:00"), "PRINCESS_01"));
-        Assert.Equal("Oh!", MstPrincessWordDetail.FindByWordAndPrincessCode("WORD_TOUCH_01", "PRINCESS_01").Text);
+        MstPrincessWord.ImportTable(new[] { new MstPrincessWord("WORD_XMAS", 2, 0, 0, 0, "PRI_000", "2016-12-24T00:00:00+09:00", "2016-12-26T00:00:00+09:00", 0, 0, 0, 0, null) }, null);
+        Assert.Equal("WORD_XMAS", MstPrincessWord.FindByDateTimeAndPrincessCode(new DateTime(2016, 12, 25, 12, 0, 0), "PRI_000").Code);
+        Assert.Null(MstPrincessWord.FindByDateTimeAndPrincessCode(DateTime.Parse("2016-12-26T00:00:00+09:00"), "PRI_000"));
+        Assert.Equal("Oh!", MstPrincessWordDetail.FindByWordAndPrincessCode("WORD_TOUCH_01", "PRI_000").Text);
 
         MstQuest.WithPrefetch(() => Assert.Null(MstQuest.FindByCode("Q_9_9_9")));
     }
@@ -88,7 +88,7 @@ public class MasterTableTests
     public void ThePrincessHasALoginLineAtEveryTimeOfDay()
     {
         LoadMasters();
-        var princess = new Princess(1, "PRINCESS_01", 1, 100, "", null, null, null, null, null, null, null, null, null);
+        var princess = new Princess(1, "PRI_000", 1, 100, "", null, null, null, null, null, null, null, null, null);
         try
         {
             foreach (int hour in new[] { 5, 11, 17, 23 })

@@ -39,7 +39,7 @@ public class ServerFaultTests
         try
         {
             Tuple<string, int> error = Login.Call<Tuple<string, int>>(cb =>
-                Server.Instance.UserRegist("Tester", "PRINCESS_01", "", res => cb(null), (msg, code) => cb(Tuple.Create(msg, code))));
+                Server.Instance.UserRegist("Tester", "PRI_000", "", res => cb(null), (msg, code) => cb(Tuple.Create(msg, code))));
             Assert.Equal(-1, error.Item2);
             var panel = (GameObject)typeof(Server).GetField("m_connecting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Server.Instance);
             Assert.False(panel.activeSelf);

@@ -15,7 +15,7 @@ public class UserTests
         Login.Start();
         Assert.True(Login.Call<UserNewPlayResponse>(Server.Instance.UserNewPlay).data.new_play);
         string token = ClientInfo.UserToken.Value;
-        Login.Call<UserRegistResponse>(cb => Server.Instance.UserRegist("Tester", "PRINCESS_02", "", cb, null));
+        Login.Call<UserRegistResponse>(cb => Server.Instance.UserRegist("Tester", "PRI_001", "", cb, null));
         ClientInfo.UserToken.Value = "";
         UserInitResponse init = Login.Call<UserInitResponse>(Server.Instance.UsersInit);
         Assert.False(init.data.new_play);
@@ -24,7 +24,7 @@ public class UserTests
 
         User user = Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
         Assert.Equal("Tester", user.Name);
-        Assert.Equal("PRINCESS_02", user.Princess.MstPrincessCode);
+        Assert.Equal("PRI_001", user.Princess.MstPrincessCode);
         Assert.Equal(3, user.PresentBoxCount);
         Assert.Equal(0, DataManager.Instance.GetTicketsCount("ITEM_GACHA_TICKET"));
 
@@ -38,7 +38,7 @@ public class UserTests
         Assert.Equal("Renamed", user.Name);
         Assert.Equal("Hello", user.Comment);
         Assert.Equal(4, user.PresentBoxCount);
-        Assert.Equal("PRINCESS_02", user.Princess.MstPrincessCode);
+        Assert.Equal("PRI_001", user.Princess.MstPrincessCode);
     }
 
     [Fact]
@@ -47,7 +47,7 @@ public class UserTests
         Login.Start();
         Login.Call<UserNewPlayResponse>(Server.Instance.UserNewPlay);
         Func<string, Tuple<string, int>> regist = name => Login.Call<Tuple<string, int>>(cb =>
-            Server.Instance.UserRegist(name, "PRINCESS_01", "", res => cb(null), (msg, code) => cb(Tuple.Create(msg, code))));
+            Server.Instance.UserRegist(name, "PRI_000", "", res => cb(null), (msg, code) => cb(Tuple.Create(msg, code))));
 
         Assert.Equal(400, regist("A name far too long").Item2);
         ClientInfo.UserToken.Value = "not-the-token";
@@ -111,9 +111,11 @@ public class UserTests
     {
         Login.Start();
         Login.Call<UserNewPlayResponse>(Server.Instance.UserNewPlay);
-        Login.Call<UserRegistResponse>(cb => Server.Instance.UserRegist("Tester", "PRINCESS_02", "", cb, null));
+        Login.Call<UserRegistResponse>(cb => Server.Instance.UserRegist("Tester", "PRI_001", "", cb, null));
         Login.Call<MasterResponse>(cb => Server.Instance.Master(() => { }, cb));
         Princess princess = Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb)).Princess;
+        // The battle's window and the stories pick the princess's icon and texts by this number.
+        Assert.Equal(1, princess.GetPrincessNumber());
         ClientInfo.LastPlayAt.Value = ServerDate.Now;
         var lines = new List<MstPrincessWordDetail> { princess.GetLoginWord(), princess.GetDressupWord(0) };
         foreach (MstPrincessWord.TouchPartEnum part in Enum.GetValues(typeof(MstPrincessWord.TouchPartEnum)))
@@ -122,7 +124,7 @@ public class UserTests
         }
         lines.AddRange(Enum.GetValues(typeof(MstPrincessWord.BattleTriggerEnum)).Cast<MstPrincessWord.BattleTriggerEnum>().Select(princess.GetBattleTriggerWord));
         lines.AddRange(Enum.GetValues(typeof(MstPrincessWord.CuratorEnum)).Cast<MstPrincessWord.CuratorEnum>().Select(princess.GetCurationWord));
-        Assert.All(lines, line => Assert.Equal("PRINCESS_02", line.MstPrincessCode));
+        Assert.All(lines, line => Assert.Equal("PRI_001", line.MstPrincessCode));
 
         bool done = false;
         PersistentAssetLoader.DownloadAsync(DownloadTests.ImportContentsList(), () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), false);

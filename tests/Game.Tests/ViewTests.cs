@@ -126,7 +126,7 @@ public class ViewTests
     public void EachPrincessHasHerTitleCall()
     {
         Login.Player();
-        foreach (string code in new[] { "PRINCESS_01", "PRINCESS_02" })
+        foreach (string code in new[] { "PRI_000", "PRI_001" })
         {
             MstPrincess princess = MstPrincess.FindByCode(code);
             Assert.NotNull(princess.GetTitleCall());
