@@ -152,4 +152,16 @@ public class QuestTests
         end = Login.Call<QuestEndResponse>(cb => Server.Instance.QuestsEnd(start.BattleHistoryId, true, true, false, false, 60, new[] { other.PlacementCode, null, null }, cb));
         Assert.Empty(end.data.rewards.drops);
     }
+
+    [Fact]
+    public void TheFirstQuestsGoldCampaignLeavesTheAPThatTheStartCharges()
+    {
+        Login.Player();
+        Login.Call<PeriodMasterResponse>(cb => Server.Instance.PeriodMaster(() => { }, cb));
+        Quest quest = Sections()[0].SubSections[0].Quests[0];
+        // The party and detail screens scale the AP by each ApDown campaign's percent.
+        MstQuestCampaign campaign = Assert.Single(quest.GetCampaignes());
+        Assert.Equal((int)MstQuestCampaign.Type.GoldUp, campaign.QuestCampaignType);
+        Assert.Equal(30 - quest.mstQuest.Cost, Start(quest.MstQuestCode).Data.Stamina);
+    }
 }
