@@ -137,10 +137,7 @@ public class BattleSceneTests : IDisposable
     static BattleMain OpenBattle()
     {
         Login.Player();
-        MstContent[] contents = DownloadTests.ImportContentsList();
-        bool downloaded = false;
-        PersistentAssetLoader.DownloadAsync(contents, () => downloaded = true, (t, p) => { }, () => Assert.Fail("download failed"), false);
-        Login.Wait(() => downloaded);
+        DownloadTests.DownloadAll();
         TutorialProgress.Finish();
         Party party = Login.Call<Party[]>(cb => DataManager.Instance.GetPartyList(cb))[0];
         QuestStartResponse res = Login.Call<QuestStartResponse>(cb => Server.Instance.QuestsStart("Q_1_1_1", 1, 2001, cb, null));

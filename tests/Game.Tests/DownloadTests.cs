@@ -15,7 +15,7 @@ public class DownloadTests
     static readonly string AssetDir = Path.Combine(Application.temporaryCachePath, "downloadAssetBundle");
 
     /// <summary>Steps frames until done holds; the unzip runs on a thread of its own, so this waits in real time.</summary>
-    internal static void Await(Func<bool> done)
+    static void Await(Func<bool> done)
     {
         Assert.True(SpinWait.SpinUntil(() => { FrameLoop.Step(); return done(); }, 10000), "timed out");
     }
@@ -34,6 +34,14 @@ public class DownloadTests
         MstContent.ImportTableFromCSV(Encoding.UTF8.GetString(Zip.Unzip(zip, EncryptedData.store.CsvPass)), p => { }, () => imported = true);
         Assert.True(imported);
         return MstContent.FindNewContents();
+    }
+
+    /// <summary>Downloads every package of the contents list, as the title does.</summary>
+    internal static void DownloadAll()
+    {
+        bool done = false;
+        PersistentAssetLoader.DownloadAsync(ImportContentsList(), () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), false);
+        Await(() => done);
     }
 
     [Fact]
@@ -136,10 +144,7 @@ public class DownloadTests
     public void AUnitPackageIsFoundInItsFamilyFolderAndItsBattleTextIsRead()
     {
         Login.Player();
-        MstContent[] contents = ImportContentsList();
-        bool done = false;
-        PersistentAssetLoader.DownloadAsync(contents, () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), false);
-        Await(() => done);
+        DownloadAll();
         Assert.NotNull(PersistentAssetLoader.GetCharacterUnit("UNIT_001"));
 
         var speech = new BattleSpeech();

@@ -28,17 +28,7 @@ public class Live2DTests : IDisposable
     static void PlayerWithPackages()
     {
         Login.Player();
-        LocalTableManager.Instance.DropAllTables();
-        LocalTableManager.Instance.CreateAllTables();
-        PersistentAssetLoader.DeleteAll();
-        byte[] zip = null;
-        SysLoad.Instance.DownloadBinary(ServerInfo.CDNHost + "contents.csv.zip", b => zip = b);
-        Login.Wait(() => zip != null);
-        bool imported = false, done = false;
-        MstContent.ImportTableFromCSV(Encoding.UTF8.GetString(Zip.Unzip(zip, EncryptedData.store.CsvPass)), p => { }, () => imported = true);
-        Login.Wait(() => imported);
-        PersistentAssetLoader.DownloadAsync(MstContent.FindNewContents(), () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), false);
-        Login.Wait(() => done);
+        DownloadTests.DownloadAll();
         Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
     }
 

@@ -126,9 +126,7 @@ public class UserTests
         lines.AddRange(Enum.GetValues(typeof(MstPrincessWord.CuratorEnum)).Cast<MstPrincessWord.CuratorEnum>().Select(princess.GetCurationWord));
         Assert.All(lines, line => Assert.Equal("PRI_001", line.MstPrincessCode));
 
-        bool done = false;
-        PersistentAssetLoader.DownloadAsync(DownloadTests.ImportContentsList(), () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), false);
-        DownloadTests.Await(() => done);
+        DownloadTests.DownloadAll();
         Assert.All(lines.Where(l => l.Voice != ""), line => Assert.NotNull(PersistentAssetLoader.GetVoice(line.Voice)));
     }
 }
