@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Text;
-using Belrador.System.Crypt;
 using UnityEngine;
 using Xunit;
 
