@@ -55,7 +55,7 @@ public class DownloadTests
     public void PackagesAreDownloadedStoredRecordedAndCheckedAgain()
     {
         MstContent[] contents = ImportContentsList();
-        Assert.Equal(8, contents.Length);
+        Assert.Equal(55, contents.Length);
         Assert.All(contents, c => Assert.EndsWith("_Android.zip", c.BundleName));
 
         bool done = false;

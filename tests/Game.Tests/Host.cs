@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using Belrador.System.Crypt;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The host's part for the screens, whose scenes are not written: each scene object built as the
+/// scene holds it (its component, with a child of the field's name holding what each serialized
+/// field takes), the common UI scene with its footer buttons wired to their scenes, the downloads
+/// the title makes, and a tap.
+/// </summary>
+static class Host
+{
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+    /// <summary>
+    /// An inactive object holding the root components and T, each of T's serialized fields that
+    /// takes an object holding a child of its name with that object; the caller activates it.
+    /// </summary>
+    public static T Object<T>(string name, params Type[] rootComponents) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        foreach (Type type in rootComponents)
+        {
+            go.AddComponent(type);
+        }
+        T main = go.AddComponent<T>();
+        for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(Fields))
+            {
+                bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField));
+                bool part = f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract;
+                if (serialized && part && f.GetValue(main) as UnityEngine.Object == null)
+                {
+                    GameObject child = new GameObject(f.Name);
+                    child.transform.SetParent(go.transform, false);
+                    f.SetValue(main, f.FieldType == typeof(GameObject) ? child : child.AddComponent(f.FieldType));
+                }
+            }
+        }
+        return main;
+    }
+
+    public static T Get<T>(object owner, string field)
+    {
+        return (T)Field(owner.GetType(), field).GetValue(owner);
+    }
+
+    public static void Set(object owner, string field, object value)
+    {
+        Field(owner.GetType(), field).SetValue(owner, value);
+    }
+
+    static FieldInfo Field(Type type, string name)
+    {
+        for (Type t = type; t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, Fields | BindingFlags.Static);
+            if (f != null)
+            {
+                return f;
+            }
+        }
+        throw new MissingFieldException(type.Name, name);
+    }
+
+    /// <summary>
+    /// The CommonUI scene's object, as the screens' additive load brings it: the footer buttons
+    /// open their scenes, the back button has its key binding, a touch effect is in the scene.
+    /// </summary>
+    public static CommonUIMain CommonUI()
+    {
+        CommonUIMain.IsSceneLoaded = false;
+        Set(typeof(CommonUIMain), "m_instance", null);
+        CommonUIMain common = Object<CommonUIMain>("CommonUI", typeof(UIRoot));
+        foreach ((string button, string scene) in new[] { ("m_homeButton", "OpenScene_Home"), ("m_gatchaButton", "OpenScene_Gacha"),
+            ("m_partyButton", "OpenScene_PartyMenu"), ("m_friendButton", "OpenScene_FriendMenu"), ("m_questButton", "OpenScene_Quest"),
+            ("m_messageBox", "OpenScene_MessageBox") })
+        {
+            UIButton b = Get<UIButton>(common, button);
+            b.onClick.Add(new EventDelegate(common, scene));
+            b.gameObject.AddComponent<ButtonToggler>();
+        }
+        Get<UIButton>(common, "m_backButton").gameObject.AddComponent<UIKeyBinding>();
+        Get<UILabel>(common, "m_apRemainLabel").text = "{0:mm:ss}";
+        TouchEffect.Create();
+        common.gameObject.SetActive(true);
+        return common;
+    }
+
+    static void Set(Type type, string field, object value)
+    {
+        Field(type, field).SetValue(null, value);
+    }
+
+    /// <summary>A tap on the button at path under view, as NGUI delivers it.</summary>
+    public static void Click(Component view, string path)
+    {
+        UIButton.current = view.transform.Find(path).GetComponent<UIButton>();
+        EventDelegate.Execute(UIButton.current.onClick);
+        UIButton.current = null;
+    }
+
+    /// <summary>The title's downloads: the bootstrap packages, then those that contents.csv lists.</summary>
+    public static void Download()
+    {
+        TestEnv.UseServer();
+        LocalTableManager.Instance.DropAllTables();
+        LocalTableManager.Instance.CreateAllTables();
+        PersistentAssetLoader.DeleteAll();
+        string json = null;
+        SysLoad.Instance.DownloadText(ServerInfo.CDNHost + "Bootstrap/Bootstrap.json", t => json = t);
+        Await(() => json != null);
+        List<MstContent> bootstrap = new List<MstContent>();
+        foreach (JsonElement row in JsonDocument.Parse(json).RootElement.GetProperty("download_list").EnumerateArray())
+        {
+            bootstrap.Add(new MstContent("dummy", row[0].GetInt32(), row[1].GetString(), 1, ServerInfo.CDNHost + row[2].GetString() + "_Android.zip", string.Empty, 0));
+        }
+        Fetch(bootstrap.ToArray(), true);
+
+        byte[] zip = null;
+        SysLoad.Instance.DownloadBinary(ServerInfo.CDNHost + "contents.csv.zip", b => zip = b);
+        Await(() => zip != null);
+        bool imported = false;
+        MstContent.ImportTableFromCSV(Encoding.UTF8.GetString(Zip.Unzip(zip, EncryptedData.store.CsvPass)), p => { }, () => imported = true);
+        Assert.True(imported);
+        Fetch(MstContent.FindNewContents(), false);
+    }
+
+    static void Fetch(MstContent[] contents, bool bootstrap)
+    {
+        bool done = false;
+        PersistentAssetLoader.DownloadAsync(contents, () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), bootstrap);
+        Await(() => done);
+    }
+
+    /// <summary>Steps frames until done holds; the unzip runs on a thread of its own, so this waits in real time.</summary>
+    static void Await(Func<bool> done)
+    {
+        Assert.True(SpinWait.SpinUntil(() => { FrameLoop.Step(); return done(); }, 20000), "timed out");
+    }
+}
