@@ -46,6 +46,7 @@ namespace UnityEngine
             {
                 o.DestroyNow();
             }
+            Input.EndFrame();
         }
 
         public static int Run(int maxFrames)
@@ -92,6 +93,7 @@ namespace UnityEngine
             Time.s_FrameCount = 0;
             Time.timeScale = 1f;
             PlayerPrefs.s_Data = null;
+            Input.EndFrame();
         }
 
         static List<MonoBehaviour> Behaviours()

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Input and Screen: no touches, no mouse; a fixed 1136x640 screen.
+// Stand-in for Unity's Input and Screen: no mouse; the touches are those the host sends, each seen
+// for one frame; a fixed 1136x640 screen.
 namespace UnityEngine
 {
     public enum TouchPhase
@@ -10,6 +11,12 @@ namespace UnityEngine
 
     public struct Touch
     {
+        internal Touch(TouchPhase phase, Vector2 position)
+        {
+            this.phase = phase;
+            this.position = position;
+        }
+
         public TouchPhase phase { get; }
 
         public Vector2 position { get; }
@@ -17,14 +24,31 @@ namespace UnityEngine
 
     public static class Input
     {
+        static Touch[] s_Touches = new Touch[0];
+
+        /// <summary>The host's touch: the next frame sees it, then it is gone.</summary>
+        public static void SendTouch(TouchPhase phase, Vector2 position)
+        {
+            s_Touches = new[] { new Touch(phase, position) };
+        }
+
+        internal static void EndFrame()
+        {
+            s_Touches = new Touch[0];
+        }
+
         public static Touch GetTouch(int index)
         {
-            throw new System.ArgumentException("Index out of bounds.");
+            if (index < 0 || index >= s_Touches.Length)
+            {
+                throw new System.ArgumentException("Index out of bounds.");
+            }
+            return s_Touches[index];
         }
 
         public static int touchCount
         {
-            get { return 0; }
+            get { return s_Touches.Length; }
         }
 
         public static Vector3 mousePosition

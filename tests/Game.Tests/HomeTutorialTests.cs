@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,30 +6,15 @@ using Xunit;
 /// Home as a player reaches it from the title, with the served packages: a new player's first
 /// tutorial phase over it, and its banner grid.
 /// </summary>
-public class HomeTutorialTests : IDisposable
+public class HomeTutorialTests : ScreenTests
 {
-    readonly int m_phase = TutorialProgress.CurrentPhaseNo.Value;
-    readonly bool m_registered = ClientInfo.IsRegisteredUser.Value;
-
-    public void Dispose()
-    {
-        TutorialProgress.CurrentPhaseNo.Value = m_phase;
-        ClientInfo.IsRegisteredUser.Value = m_registered;
-    }
-
     /// <summary>
-    /// A registered player with the title's downloads, at the given tutorial phase, on Home: the
-    /// Home scene's objects, with the common UI that its additive load brings; steps frames until
-    /// Home has finished its start.
+    /// A registered player at the given tutorial phase on Home: the Home scene's objects, with the
+    /// common UI that its additive load brings; steps frames until Home has finished its start.
     /// </summary>
     static HomeMain Home(int phase)
     {
-        Login.Player();
-        Host.Download();
-        // The user entry screen marks the player registered once the server has taken the name.
-        ClientInfo.IsRegisteredUser.Value = true;
-        Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
-        TutorialProgress.CurrentPhaseNo.Value = phase;
+        Host.Player(phase);
         Host.CommonUI();
         HomeMain home = Host.Object<HomeMain>("Home", typeof(UIRoot), typeof(UIPanel));
         GameObject grid = Host.Get<UIGrid>(home, "m_bannerGrid").gameObject;

@@ -31,21 +31,27 @@ static class Host
             go.AddComponent(type);
         }
         T main = go.AddComponent<T>();
-        for (Type t = typeof(T); t != typeof(MonoBehaviour); t = t.BaseType)
+        Fill(main);
+        return main;
+    }
+
+    /// <summary>Gives each of the part's serialized fields that takes an object and is unset a child of its name with that object.</summary>
+    public static void Fill(Component part)
+    {
+        for (Type t = part.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
         {
             foreach (FieldInfo f in t.GetFields(Fields))
             {
                 bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField));
-                bool part = f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract;
-                if (serialized && part && f.GetValue(main) as UnityEngine.Object == null)
+                bool takesObject = f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract;
+                if (serialized && takesObject && f.GetValue(part) as UnityEngine.Object == null)
                 {
                     GameObject child = new GameObject(f.Name);
-                    child.transform.SetParent(go.transform, false);
-                    f.SetValue(main, f.FieldType == typeof(GameObject) ? child : child.AddComponent(f.FieldType));
+                    child.transform.SetParent(part.transform, false);
+                    f.SetValue(part, f.FieldType == typeof(GameObject) ? child : child.AddComponent(f.FieldType));
                 }
             }
         }
-        return main;
     }
 
     public static T Get<T>(object owner, string field)
@@ -108,6 +114,27 @@ static class Host
         UIButton.current = null;
     }
 
+    /// <summary>
+    /// A registered player, as the title leaves one: the title's downloads done, the user loaded,
+    /// at the given tutorial phase.
+    /// </summary>
+    public static void Player(int phase)
+    {
+        Login.Player();
+        Download();
+        // The user entry screen marks the player registered once the server has taken the name.
+        ClientInfo.IsRegisteredUser.Value = true;
+        Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
+        TutorialProgress.CurrentPhaseNo.Value = phase;
+    }
+
+    /// <summary>A tap on the screen, as the host sends it to the next frame.</summary>
+    public static void Tap()
+    {
+        Input.SendTouch(TouchPhase.Ended, new Vector2(Screen.width / 2, Screen.height / 2));
+        FrameLoop.Step();
+    }
+
     /// <summary>The title's downloads: the bootstrap packages, then those that contents.csv lists.</summary>
     public static void Download()
     {
@@ -145,5 +172,19 @@ static class Host
     static void Await(Func<bool> done)
     {
         Assert.True(SpinWait.SpinUntil(() => { FrameLoop.Step(); return done(); }, 20000), "timed out");
+    }
+}
+
+/// <summary>Tests of screens on a registered player: the player's settings put back after each.</summary>
+public abstract class ScreenTests : IDisposable
+{
+    readonly int m_phase = TutorialProgress.CurrentPhaseNo.Value;
+    readonly bool m_registered = ClientInfo.IsRegisteredUser.Value;
+
+    public void Dispose()
+    {
+        TutorialProgress.CurrentPhaseNo.Value = m_phase;
+        ClientInfo.IsRegisteredUser.Value = m_registered;
+        CommonUIMain.CurrentParameter = null;
     }
 }
