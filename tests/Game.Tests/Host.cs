@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
+using Belrador.System.API;
 using Belrador.System.Crypt;
 using UnityEngine;
 using Xunit;
@@ -115,17 +116,24 @@ static class Host
     }
 
     /// <summary>
-    /// A registered player, as the title leaves one: the title's downloads done, the user loaded,
-    /// at the given tutorial phase.
+    /// A registered player, as the title leaves one: the period masters and the title's downloads
+    /// done, the user loaded, at the given tutorial phase.
     /// </summary>
     public static void Player(int phase)
     {
         Login.Player();
+        Login.Call<PeriodMasterResponse>(cb => Server.Instance.PeriodMaster(() => { }, cb));
         Download();
         // The user entry screen marks the player registered once the server has taken the name.
         ClientInfo.IsRegisteredUser.Value = true;
         Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
         TutorialProgress.CurrentPhaseNo.Value = phase;
+    }
+
+    /// <summary>Whether the sound manager plays the BGM of that code.</summary>
+    public static bool Playing(string bgm)
+    {
+        return Array.Exists(SoundManager.Instance.GetComponents<AudioSource>(), a => a.isPlaying && a.clip != null && a.clip.name == bgm);
     }
 
     /// <summary>A tap on the screen, as the host sends it to the next frame.</summary>
