@@ -56,6 +56,7 @@ public class GachaViewTests : ScreenTests
         Motion movie = null;
         // The movie starts on its opening motion.
         Login.Wait(() => (movie = UnityEngine.Object.FindObjectsOfType<Motion>().FirstOrDefault(m => m.name.StartsWith("Lot_Scout"))) != null && movie.GetStateNumber() != 0);
+        Assert.True(Host.Playing(SoundManager.BGM_08_GACHA));
         Assert.False(window.activeSelf);
 
         Host.Tap();
