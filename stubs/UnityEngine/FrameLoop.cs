@@ -1,5 +1,6 @@
 // Stand-in for the Unity player's main loop: steps frames, running Start, Update, coroutines,
-// LateUpdate, end of frame, scene loads and pending destroys. The start and the tests drive it.
+// LateUpdate, end of frame, scene loads and pending destroys, then drops the touches the host sent
+// for the frame. The start and the tests drive it.
 using System;
 using System.Collections;
 using System.Collections.Generic;

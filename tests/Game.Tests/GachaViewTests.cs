@@ -26,14 +26,13 @@ public class GachaViewTests : ScreenTests
         Assert.Equal("GACHA_UNIT_01", center.centeredObject.GetComponent<Banner>().GachaCode);
     }
 
-    [Fact]
-    public void ADrawPlaysItsMovieAndATapShowsThePrize()
+    /// <summary>
+    /// The Gacha scene's objects for the gacha that the menu passes on, its confirmation dialog
+    /// wired to the screen; steps frames until the screen shows the gacha's rates.
+    /// </summary>
+    static GachaMain Screen(string code)
     {
-        Host.Player(999);
-        PlayerState.SetCrystals(60);
-        Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
-        Host.CommonUI();
-        CommonUIMain.CurrentParameter = Gacha.CreateByCode("GACHA_UNIT_01");
+        CommonUIMain.CurrentParameter = Gacha.CreateByCode(code);
         GachaMain main = Host.Object<GachaMain>("Gacha", typeof(UIRoot));
         // The draw's confirmation is a dialog of the scene, wired to the screen.
         GachaDialog dialog = Host.Get<GachaDialog>(main, "m_CheckDialog");
@@ -42,13 +41,38 @@ public class GachaViewTests : ScreenTests
         Host.Set(dialog, "m_GachaMain", main);
         Host.Fill(dialog);
         Host.Get<OkDialog>(main, "m_Percentage").gameObject.AddComponent<UIRoot>();
-        GameObject window = Host.Get<GameObject>(main, "m_LotCheckWindow");
-        window.SetActive(false);
+        // The results' window shows only once a draw is done.
+        Host.Get<GameObject>(main, "m_LotCheckWindow").SetActive(false);
         main.gameObject.SetActive(true);
         UILabel rate = Host.Get<UILabel>(main, "m_SR_Label");
         Login.Wait(() => rate.text.EndsWith("％"));
-        Assert.Equal("GACHA_UNIT_01", Host.Get<GameObject>(main, "m_banner").GetComponentInChildren<Banner>().GachaCode);
-        Assert.NotNull(Host.Get<GameObject>(main, "m_textImage").GetComponentInChildren<UITexture>());
+        return main;
+    }
+
+    [Fact]
+    public void TheDrawScreenShowsEachGachasBannerAndText()
+    {
+        Host.Player(999);
+        Host.CommonUI();
+        foreach (MstGacha gacha in MstGacha.FindAvailables())
+        {
+            GachaMain main = Screen(gacha.Code);
+            Assert.Equal(gacha.Code, Host.Get<GameObject>(main, "m_banner").GetComponentInChildren<Banner>().GachaCode);
+            Assert.NotNull(Host.Get<GameObject>(main, "m_textImage").GetComponentInChildren<UITexture>());
+            UnityEngine.Object.DestroyImmediate(main.gameObject);
+        }
+    }
+
+    [Fact]
+    public void ADrawPlaysItsMovieAndATapShowsThePrize()
+    {
+        Host.Player(999);
+        PlayerState.SetCrystals(60);
+        Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
+        Host.CommonUI();
+        GachaMain main = Screen("GACHA_UNIT_01");
+        GachaDialog dialog = Host.Get<GachaDialog>(main, "m_CheckDialog");
+        GameObject window = Host.Get<GameObject>(main, "m_LotCheckWindow");
 
         // The draw button, then the dialog's yes.
         main.OnCheckDialog();
