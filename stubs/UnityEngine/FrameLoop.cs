@@ -1,5 +1,6 @@
 // Stand-in for the Unity player's main loop: steps frames, running Start, Update, coroutines,
-// LateUpdate, end of frame, scene loads and pending destroys. The start and the tests drive it.
+// LateUpdate, end of frame, scene loads and pending destroys, then drops the touches the host sent
+// for the frame. The start and the tests drive it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,6 +47,7 @@ namespace UnityEngine
             {
                 o.DestroyNow();
             }
+            Input.EndFrame();
         }
 
         public static int Run(int maxFrames)
@@ -92,6 +94,7 @@ namespace UnityEngine
             Time.s_FrameCount = 0;
             Time.timeScale = 1f;
             PlayerPrefs.s_Data = null;
+            Input.EndFrame();
         }
 
         static List<MonoBehaviour> Behaviours()
