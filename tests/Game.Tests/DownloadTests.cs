@@ -15,9 +15,9 @@ public class DownloadTests
     static readonly string AssetDir = Path.Combine(Application.temporaryCachePath, "downloadAssetBundle");
 
     /// <summary>Steps frames until done holds; the unzip runs on a thread of its own, so this waits in real time.</summary>
-    static void Await(Func<bool> done)
+    internal static void Await(Func<bool> done)
     {
-        Assert.True(SpinWait.SpinUntil(() => { FrameLoop.Step(); return done(); }, 10000), "timed out");
+        Assert.True(SpinWait.SpinUntil(() => { FrameLoop.Step(); return done(); }, 20000), "timed out");
     }
 
     /// <summary>Clears the downloads, then takes in contents.csv from the CDN as the title does (after the startup made the tables).</summary>

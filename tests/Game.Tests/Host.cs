@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
-using System.Threading;
 using Belrador.System.API;
-using Belrador.System.Crypt;
 using UnityEngine;
 using Xunit;
 
@@ -143,43 +140,21 @@ static class Host
         FrameLoop.Step();
     }
 
-    /// <summary>The title's downloads: the bootstrap packages, then those that contents.csv lists.</summary>
+    /// <summary>The title's downloads: those that contents.csv lists, and the bootstrap packages.</summary>
     public static void Download()
     {
-        TestEnv.UseServer();
-        LocalTableManager.Instance.DropAllTables();
-        LocalTableManager.Instance.CreateAllTables();
-        PersistentAssetLoader.DeleteAll();
+        DownloadTests.DownloadAll();
         string json = null;
         SysLoad.Instance.DownloadText(ServerInfo.CDNHost + "Bootstrap/Bootstrap.json", t => json = t);
-        Await(() => json != null);
+        DownloadTests.Await(() => json != null);
         List<MstContent> bootstrap = new List<MstContent>();
         foreach (JsonElement row in JsonDocument.Parse(json).RootElement.GetProperty("download_list").EnumerateArray())
         {
             bootstrap.Add(new MstContent("dummy", row[0].GetInt32(), row[1].GetString(), 1, ServerInfo.CDNHost + row[2].GetString() + "_Android.zip", string.Empty, 0));
         }
-        Fetch(bootstrap.ToArray(), true);
-
-        byte[] zip = null;
-        SysLoad.Instance.DownloadBinary(ServerInfo.CDNHost + "contents.csv.zip", b => zip = b);
-        Await(() => zip != null);
-        bool imported = false;
-        MstContent.ImportTableFromCSV(Encoding.UTF8.GetString(Zip.Unzip(zip, EncryptedData.store.CsvPass)), p => { }, () => imported = true);
-        Assert.True(imported);
-        Fetch(MstContent.FindNewContents(), false);
-    }
-
-    static void Fetch(MstContent[] contents, bool bootstrap)
-    {
         bool done = false;
-        PersistentAssetLoader.DownloadAsync(contents, () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), bootstrap);
-        Await(() => done);
-    }
-
-    /// <summary>Steps frames until done holds; the unzip runs on a thread of its own, so this waits in real time.</summary>
-    static void Await(Func<bool> done)
-    {
-        Assert.True(SpinWait.SpinUntil(() => { FrameLoop.Step(); return done(); }, 20000), "timed out");
+        PersistentAssetLoader.DownloadAsync(bootstrap.ToArray(), () => done = true, (t, p) => { }, () => Assert.Fail("download failed"), true);
+        DownloadTests.Await(() => done);
     }
 }
 

@@ -56,7 +56,7 @@ public class ResultDialogTests : ScreenTests
         Assert.NotNull(window.GetComponentInChildren<ItemIcon>());
     }
 
-    [Fact(Skip = "The dialog's Tweener takes a prefab in a field of type Object, which the view format does not give yet")]
+    [Fact]
     public void AfterTheRewardsATapOffersTheHelperAFriendRequest()
     {
         (Result result, OkDialog reward) = FirstClear();
@@ -70,7 +70,7 @@ public class ResultDialogTests : ScreenTests
         FriendRequestIsUp(request);
     }
 
-    [Fact(Skip = "The dialog's Tweener takes a prefab in a field of type Object, which the view format does not give yet")]
+    [Fact]
     public void TappingAHelperWhoIsNotAFriendInTheHistoryOffersAFriendRequest()
     {
         Host.Player(999);
