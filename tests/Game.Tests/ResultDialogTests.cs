@@ -13,14 +13,16 @@ public class ResultDialogTests : ScreenTests
     /// <summary>
     /// A first clear of Q_1_1_1 with helper 2002, who is not a friend: the quest started and its
     /// battle data loaded as the party select does, the battle won as BattleMain ends it, and the
-    /// Result scene's objects built; steps frames until the result's first dialog is up.
+    /// Result scene's objects built, with the enemies defeated; steps frames until the result's
+    /// first dialog is up.
     /// </summary>
-    static (Result, OkDialog) FirstClear()
+    static (Result, OkDialog) FirstClear(params string[] defeated)
     {
         Host.Player(999);
         Party party = Login.Call<Party[]>(cb => DataManager.Instance.GetPartyList(cb)).First(p => p.Index == ClientInfo.CurrentPartyIndex.Value);
         QuestStartResponse start = Login.Call<QuestStartResponse>(cb => Server.Instance.QuestsStart("Q_1_1_1", party.Index, 2002, cb, null));
         BattleDataLoader.LoardData(party, start);
+        Array.ForEach(defeated, BattleData.GetBattleInfo().AddEnemyCode);
         BattleData.GetResultData().SetResultData(BattleData.GetBattleInfo());
         SysLoad.SceneLoad("Result");
         Login.Wait(() => Application.loadedLevelName == "Result");
@@ -68,6 +70,19 @@ public class ResultDialogTests : ScreenTests
             return (request = UnityEngine.Object.FindObjectOfType<YesNoDialog>()) != null;
         });
         FriendRequestIsUp(request);
+    }
+
+    [Fact]
+    public void AWinWithTheDropAnnouncedForADefeatedEnemyGoesOnToTheItemResult()
+    {
+        (Result result, OkDialog reward) = FirstClear("P1");
+        Host.Click(reward, "OkButton");
+        Login.Wait(() =>
+        {
+            Host.Tap();
+            return Application.loadedLevelName == "ItemResult";
+        });
+        Assert.Single(BattleData.GetResultData().Drop);
     }
 
     [Fact]
