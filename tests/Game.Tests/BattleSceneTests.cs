@@ -10,19 +10,9 @@ using Xunit;
 /// own objects (loading screen, battle main, UI, common effects, camera) are built as the host
 /// would; the battle logo's animation events are sent as its clip would.
 /// </summary>
-public class BattleSceneTests : IDisposable
+public class BattleSceneTests : ScreenTests
 {
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-    static object Get(object o, string field)
-    {
-        return o.GetType().GetField(field, Fields).GetValue(o);
-    }
-
-    static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, Fields).SetValue(o, value);
-    }
 
     static GameObject Child(Component parent, string name)
     {
@@ -88,27 +78,27 @@ public class BattleSceneTests : IDisposable
 
         BattleTotalUI total = Scene<BattleTotalUI>("BattleTotalUI");
         BattleUI ui = Child(total, "BattleUI").AddComponent<BattleUI>();
-        Set(total, "m_BattleUI", ui);
-        Set(total, "m_BattleUIPause", Wire(Child(total, "BattleUIPause").AddComponent<BattleUIPause>()));
+        Host.Set(total, "m_BattleUI", ui);
+        Host.Set(total, "m_BattleUIPause", Wire(Child(total, "BattleUIPause").AddComponent<BattleUIPause>()));
         OperationPanel operation = Child(ui, "OperationPanel").AddComponent<OperationPanel>();
-        Set(operation, "m_UnitIconPanel", Array.ConvertAll(new int[5], i => Wire(Child(operation, "UnitIconPanel").AddComponent<UnitIconPanel>())));
-        Set(ui, "m_OperationPanel", Wire(operation));
+        Host.Set(operation, "m_UnitIconPanel", Array.ConvertAll(new int[5], i => Wire(Child(operation, "UnitIconPanel").AddComponent<UnitIconPanel>())));
+        Host.Set(ui, "m_OperationPanel", Wire(operation));
         OrderPanel order = Child(ui, "OrderPanel").AddComponent<OrderPanel>();
-        Set(order, "m_Commnad", Array.ConvertAll(new int[5], i => Child(order, "Command")));
-        Set(order, "m_CommnaSelect", Array.ConvertAll(new int[5], i => Child(order, "CommandSelect")));
-        Set(ui, "m_OrderPanel", Wire(order));
+        Host.Set(order, "m_Commnad", Array.ConvertAll(new int[5], i => Child(order, "Command")));
+        Host.Set(order, "m_CommnaSelect", Array.ConvertAll(new int[5], i => Child(order, "CommandSelect")));
+        Host.Set(ui, "m_OrderPanel", Wire(order));
         StageIcon stageIcon = Child(ui, "StageIcon").AddComponent<StageIcon>();
-        Set(stageIcon, "stagename", new[] { "001" });
-        Set(stageIcon, "stageicon", new[] { "stage_001" });
-        Set(stageIcon, "stagetimeicon", new[] { "morning" });
-        Set(stageIcon, "stageweathericon", new[] { "fine" });
-        Set(ui, "m_StageIcon", Wire(stageIcon));
+        Host.Set(stageIcon, "stagename", new[] { "001" });
+        Host.Set(stageIcon, "stageicon", new[] { "stage_001" });
+        Host.Set(stageIcon, "stagetimeicon", new[] { "morning" });
+        Host.Set(stageIcon, "stageweathericon", new[] { "fine" });
+        Host.Set(ui, "m_StageIcon", Wire(stageIcon));
         Wire(ui);
 
         BattleCommon common = Scene<BattleCommon>("BattleCommon");
         StatusIcon statusIcon = Child(common, "StatusIcon").AddComponent<StatusIcon>();
-        Set(statusIcon, "m_Balloon", Wire(Child(statusIcon, "Balloon").AddComponent<BalloonMotion>()).gameObject);
-        Set(common, "m_StatusIcon", statusIcon);
+        Host.Set(statusIcon, "m_Balloon", Wire(Child(statusIcon, "Balloon").AddComponent<BalloonMotion>()).gameObject);
+        Host.Set(common, "m_StatusIcon", statusIcon);
         foreach (string bar in new[] { "HPBar1", "HPBar2", "HPBar3" })
         {
             Child(Child(common, bar).transform, "Gauge");
@@ -120,13 +110,6 @@ public class BattleSceneTests : IDisposable
             root.gameObject.SetActive(true);
         }
         return main;
-    }
-
-    readonly int m_phase = TutorialProgress.CurrentPhaseNo.Value;
-
-    public void Dispose()
-    {
-        TutorialProgress.CurrentPhaseNo.Value = m_phase;
     }
 
     /// <summary>
@@ -148,12 +131,12 @@ public class BattleSceneTests : IDisposable
         SysLoad.SceneLoad("Battleloading");
         Login.Wait(() => Application.loadedLevelName == "Battleloading");
         Loading loading = Scene<Loading>("Loading");
-        Set(loading, "m_Buck", Child(loading, "Back"));
+        Host.Set(loading, "m_Buck", Child(loading, "Back"));
         loading.gameObject.SetActive(true);
         Login.Wait(() => Application.loadedLevelName == "BattleMain");
 
         BattleMain main = BattleScene();
-        Login.Wait(() => Get(main, "m_Sequence").ToString() == "START");
+        Login.Wait(() => Host.Get<object>(main, "m_Sequence").ToString() == "START");
         return main;
     }
 
@@ -167,17 +150,17 @@ public class BattleSceneTests : IDisposable
         Assert.Null(units[0].transform.Find("MainData/Weapon/WeaponDefault"));
         Assert.Equal(new[] { "ENEMY_001", "ENEMY_002" }, Array.ConvertAll(main.GetEnemyUnit()[..2], u => u.Unit.Code));
         Assert.StartsWith("STAGE_001", main.GetStage.name);
-        Assert.NotNull(Get(main, "m_Bless"));
-        Assert.Equal("Safe and sound.", ((BattleSpeech[])Get(main, "m_CharcterUnitSpeech"))[1].GetWord(BattleSpeech.TYPE.CLAER).Word);
-        Assert.Contains("BGM_04", (string[])Get(SoundManager.Instance, "m_CurrentBGM"));
-        Texture face = ((GameObject[])Get(UnityEngine.Object.FindObjectOfType<BattleTotalUI>().BattleUI.BattleWindow, "m_CharacterUnitIcon"))[0].GetComponent<UITexture>().mainTexture;
+        Assert.NotNull(Host.Get<object>(main, "m_Bless"));
+        Assert.Equal("Safe and sound.", Host.Get<BattleSpeech[]>(main, "m_CharcterUnitSpeech")[1].GetWord(BattleSpeech.TYPE.CLAER).Word);
+        Assert.Contains("BGM_04", Host.Get<string[]>(SoundManager.Instance, "m_CurrentBGM"));
+        Texture face = Host.Get<GameObject[]>(UnityEngine.Object.FindObjectOfType<BattleTotalUI>().BattleUI.BattleWindow, "m_CharacterUnitIcon")[0].GetComponent<UITexture>().mainTexture;
         Assert.NotSame(PersistentAssetLoader.UNKNOWN_ICON, face);
         Assert.Equal("UNIT_001", face.name);
 
-        Motion logo = (Motion)Get(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection");
+        Motion logo = Host.Get<Motion>(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection");
         logo.SendMessage("MotionStart");
         logo.SendMessage("MotionEnd");
-        Login.Wait(() => Get(main, "m_Sequence").ToString() == "PLAY");
+        Login.Wait(() => Host.Get<object>(main, "m_Sequence").ToString() == "PLAY");
         float[] at = Array.ConvertAll(units[..4], u => u.transform.position.x);
         FrameLoop.Run(10);
         for (int i = 0; i < 4; i++)
@@ -191,18 +174,18 @@ public class BattleSceneTests : IDisposable
     {
         BattleMain main = OpenBattle();
         BattleUIPause pause = UnityEngine.Object.FindObjectOfType<BattleTotalUI>().BattleUIPause;
-        SerifFrame serif = (SerifFrame)Get(pause, "m_SerifFrame");
-        TouchLayer touch = (TouchLayer)Get(serif, "m_touchLayerInFrame");
+        SerifFrame serif = Host.Get<SerifFrame>(pause, "m_SerifFrame");
+        TouchLayer touch = Host.Get<TouchLayer>(serif, "m_touchLayerInFrame");
         touch.gameObject.AddComponent<UIWidget>();
-        Set(touch, "m_frontPanels", new UIPanel[0]);
+        Host.Set(touch, "m_frontPanels", new UIPanel[0]);
 
         main.BattlePause();
-        Assert.True(((GameObject)Get(pause, "m_PauseWindow")).activeSelf);
-        Login.Wait(() => ((UILabel)Get(serif, "m_name")).text == BattleData.GetPrincess().Name);
+        Assert.True(Host.Get<GameObject>(pause, "m_PauseWindow").activeSelf);
+        Login.Wait(() => Host.Get<UILabel>(serif, "m_name").text == BattleData.GetPrincess().Name);
         pause.OnEndQuest();
-        Login.Wait(() => ((GameObject)Get(pause, "m_RerireWindow")).activeSelf);
+        Login.Wait(() => Host.Get<GameObject>(pause, "m_RerireWindow").activeSelf);
         pause.OnEndQuestYes();
-        EventDelegate.Execute(((UIButton)Get(serif, "m_skipButton")).onClick);
+        EventDelegate.Execute(Host.Get<UIButton>(serif, "m_skipButton").onClick);
         Login.Wait(() => Application.loadedLevelName == "Result");
         Assert.True(BattleData.GetResultData().Retire);
     }
