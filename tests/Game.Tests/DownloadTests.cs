@@ -63,7 +63,7 @@ public class DownloadTests
     public void PackagesAreDownloadedStoredRecordedAndCheckedAgain()
     {
         MstContent[] contents = ImportContentsList();
-        Assert.Equal(104, contents.Length);
+        Assert.Equal(137, contents.Length);
         Assert.All(contents, c => Assert.EndsWith("_Android.zip", c.BundleName));
 
         bool done = false;
