@@ -113,13 +113,15 @@ public class BattleSceneTests : ScreenTests
     }
 
     /// <summary>
-    /// After the title's download, a quest start of Q_1_1_1 with party 1 and a helper, opened as the
-    /// party screen and the loading screen open it, up to the battle's START. The tutorial is over
-    /// (an unfinished one plays the battle tutorial, whose scene is not here).
+    /// After the title's download and Home's user load, a quest start of Q_1_1_1 with party 1 and a
+    /// helper, opened as the party screen and the loading screen open it, up to the battle's START.
+    /// The tutorial is over (an unfinished one plays the battle tutorial, whose scene is not here).
     /// </summary>
     static BattleMain OpenBattle()
     {
         Login.Player();
+        // The user that Home loaded before the quest.
+        Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
         DownloadTests.DownloadAll();
         TutorialProgress.Finish();
         Party party = Login.Call<Party[]>(cb => DataManager.Instance.GetPartyList(cb))[0];
@@ -140,6 +142,15 @@ public class BattleSceneTests : ScreenTests
         return main;
     }
 
+    /// <summary>The battle logo's animation events, as its clip sends them, bring the battle to PLAY.</summary>
+    static void Play(BattleMain main)
+    {
+        Motion logo = Host.Get<Motion>(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection");
+        logo.SendMessage("MotionStart");
+        logo.SendMessage("MotionEnd");
+        Login.Wait(() => Host.Get<object>(main, "m_Sequence").ToString() == "PLAY");
+    }
+
     [Fact]
     public void AQuestStartLoadsTheBattleFromTheDownloadedPackagesAndAfterTheLogoTheUnitsMove()
     {
@@ -157,10 +168,8 @@ public class BattleSceneTests : ScreenTests
         Assert.NotSame(PersistentAssetLoader.UNKNOWN_ICON, face);
         Assert.Equal("UNIT_001", face.name);
 
-        Motion logo = Host.Get<Motion>(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection");
-        logo.SendMessage("MotionStart");
-        logo.SendMessage("MotionEnd");
-        Login.Wait(() => Host.Get<object>(main, "m_Sequence").ToString() == "PLAY");
+        Play(main);
+        Assert.Equal("Let us begin!", Host.Get<UILabel>(UnityEngine.Object.FindObjectOfType<BattleTotalUI>().BattleUI.BattleWindow, "m_WordLabel").text);
         float[] at = Array.ConvertAll(units[..4], u => u.transform.position.x);
         FrameLoop.Run(10);
         for (int i = 0; i < 4; i++)
@@ -188,5 +197,42 @@ public class BattleSceneTests : ScreenTests
         EventDelegate.Execute(Host.Get<UIButton>(serif, "m_skipButton").onClick);
         Login.Wait(() => Application.loadedLevelName == "Result");
         Assert.True(BattleData.GetResultData().Retire);
+    }
+
+    [Fact]
+    public void TheBlessButtonPausesLoadsThePrincessPlaysHerLineAndItsEndHitsTheEnemiesAndResumes()
+    {
+        BattleMain main = OpenBattle();
+        Play(main);
+        // The battle shop's gauge items fill it; the next update marks it full.
+        for (int i = 0; i < 6; i++)
+        {
+            main.ItemBlessGauge();
+        }
+        Login.Wait(() => Host.Get<bool>(main, "m_BlessOK"));
+        UnitMain[] enemies = Array.FindAll(main.GetEnemyUnit(), e => e != null && e.gameObject.activeSelf);
+        int[] hp = Array.ConvertAll(enemies, e => e.Unit.NowStatus.HitPoint);
+        string[] voices = Host.Get<string[]>(SoundManager.Instance, "m_CurrentVoice");
+        Array.Clear(voices);
+
+        UnityEngine.Object.FindObjectOfType<BattleTotalUI>().BattleUI.BlessStart();
+        Assert.True(main.GetPause);
+        Assert.Contains(SoundManager.SE_01, Host.Get<string[]>(SoundManager.Instance, "m_CurrentSe"));
+        Bless bless = Host.Get<Bless>(main, "m_Bless");
+        Assert.True(bless.gameObject.activeSelf);
+        Login.Wait(() => Host.Get<Action>(bless, "m_state") != null);
+        Assert.True(bless.GetComponentInChildren<L2DPrincessController>().IsInitialized);
+        Assert.Contains("VO_PRI_000", voices);
+
+        // The bless clip's animation events on its three motions.
+        foreach (string motion in new[] { "Base", "Camera", "Princess/Base" })
+        {
+            bless.transform.Find(motion).SendMessage("MotionStart");
+            bless.transform.Find(motion).SendMessage("MotionEnd");
+        }
+        Login.Wait(() => !main.GetPause);
+        Assert.False(bless.gameObject.activeSelf);
+        Assert.NotEmpty(enemies);
+        Login.Wait(() => Array.TrueForAll(enemies, e => e.Unit.NowStatus.HitPoint < hp[Array.IndexOf(enemies, e)]));
     }
 }

@@ -62,10 +62,20 @@ public class HomeTutorialTests : ScreenTests
     }
 
     [Fact]
-    public void AStoryPhasePlaysItsStoryThenItsLastPageOpensTheLoginBonus()
+    public void AStoryPhaseShowsThePrincesssLineAndAfterTheTapOnTheFrameItsLastPageOpensTheLoginBonus()
     {
         // The story page turns only when its story ends, so the last page is reached through it.
         Home(18);
+        SerifFrame serif = null;
+        Login.Wait(() => (serif = UnityEngine.Object.FindObjectOfType<SerifFrame>()) != null);
+        Login.Wait(() => Host.Get<bool>(serif, "m_textFinished"));
+        Assert.Equal("Come back every day and I will have something for you.", Host.Get<UILabel>(serif, "m_serifLabel").text);
+        Assert.Equal("Rose", Host.Get<UILabel>(serif, "m_name").text);
+        Assert.True(UnityEngine.Object.FindObjectOfType<TutorialStory>().GetComponentInChildren<L2DPrincessController>().IsInitialized);
+        Assert.Equal(18, TutorialProgress.CurrentPhaseNo.Value);
+
+        // The click that NGUI's camera sends to the frame's touch layer on a tap.
+        Host.Get<TouchLayer>(serif, "m_touchLayerInFrame").SendMessage("OnClick");
         Login.Wait(() => Application.loadedLevelName == CommonUIMain.SCENE_LOGIN_BONUS);
         Assert.Equal(19, TutorialProgress.CurrentPhaseNo.Value);
     }
