@@ -113,17 +113,13 @@ public class BattleSceneTests : ScreenTests
     }
 
     /// <summary>
-    /// After the title's download and Home's user load, a quest start of Q_1_1_1 with party 1 and a
-    /// helper, opened as the party screen and the loading screen open it, up to the battle's START.
-    /// The tutorial is over (an unfinished one plays the battle tutorial, whose scene is not here).
+    /// A player as the title leaves one, past the tutorial (an unfinished one plays the battle
+    /// tutorial, whose scene is not here), then a quest start of Q_1_1_1 with party 1 and a helper,
+    /// opened as the party screen and the loading screen open it, up to the battle's START.
     /// </summary>
     static BattleMain OpenBattle()
     {
-        Login.Player();
-        // The user that Home loaded before the quest.
-        Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
-        DownloadTests.DownloadAll();
-        TutorialProgress.Finish();
+        Host.Player(999);
         Party party = Login.Call<Party[]>(cb => DataManager.Instance.GetPartyList(cb))[0];
         QuestStartResponse res = Login.Call<QuestStartResponse>(cb => Server.Instance.QuestsStart("Q_1_1_1", 1, 2001, cb, null));
         // What the party screen does with the answer.
