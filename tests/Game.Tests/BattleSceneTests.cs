@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Belrador.System.API;
 using UnityEngine;
@@ -88,9 +89,9 @@ public class BattleSceneTests : ScreenTests
         Host.Set(order, "m_CommnaSelect", Array.ConvertAll(new int[5], i => Child(order, "CommandSelect")));
         Host.Set(ui, "m_OrderPanel", Wire(order));
         StageIcon stageIcon = Child(ui, "StageIcon").AddComponent<StageIcon>();
-        Host.Set(stageIcon, "stagename", new[] { "001" });
-        Host.Set(stageIcon, "stageicon", new[] { "stage_001" });
-        Host.Set(stageIcon, "stagetimeicon", new[] { "morning" });
+        Host.Set(stageIcon, "stagename", new[] { "001", "002" });
+        Host.Set(stageIcon, "stageicon", new[] { "stage_001", "stage_002" });
+        Host.Set(stageIcon, "stagetimeicon", new[] { "morning", "noon" });
         Host.Set(stageIcon, "stageweathericon", new[] { "fine" });
         Host.Set(ui, "m_StageIcon", Wire(stageIcon));
         Wire(ui);
@@ -99,6 +100,13 @@ public class BattleSceneTests : ScreenTests
         StatusIcon statusIcon = Child(common, "StatusIcon").AddComponent<StatusIcon>();
         Host.Set(statusIcon, "m_Balloon", Wire(Child(statusIcon, "Balloon").AddComponent<BalloonMotion>()).gameObject);
         Host.Set(common, "m_StatusIcon", statusIcon);
+        Host.Set(common, "m_DamageObj", Child(common, "DamageObj").AddComponent<DamageFont>().gameObject);
+        // The finish and hit effects are prefabs that the battle clones, not in the scene itself.
+        GameObject effect = Child(common, "Effect");
+        effect.SetActive(false);
+        effect.AddComponent<BattleParticle>();
+        Host.Set(common, "m_FinishEffect", effect);
+        Host.Set(common, "m_HitEffect", Array.ConvertAll(new int[4], i => effect));
         foreach (string bar in new[] { "HPBar1", "HPBar2", "HPBar3" })
         {
             Child(Child(common, bar).transform, "Gauge");
@@ -114,14 +122,16 @@ public class BattleSceneTests : ScreenTests
 
     /// <summary>
     /// A player as the title leaves one, past the tutorial (an unfinished one plays the battle
-    /// tutorial, whose scene is not here), then a quest start of Q_1_1_1 with party 1 and a helper,
-    /// opened as the party screen and the loading screen open it, up to the battle's START.
+    /// tutorial, whose scene is not here), then a quest start of Q_1_1_1 (or the given quest, with
+    /// every quest opened) with party 1 and a helper, opened as the party screen and the loading
+    /// screen open it, up to the battle's START (or the given step).
     /// </summary>
-    static BattleMain OpenBattle()
+    static BattleMain OpenBattle(string quest = "Q_1_1_1", string until = "START")
     {
         Host.Player(999);
+        Login.Call<DebugOpenAllQuestsResponse>(cb => Server.Instance.DebugOpenAllQuests(1, cb));
         Party party = Login.Call<Party[]>(cb => DataManager.Instance.GetPartyList(cb))[0];
-        QuestStartResponse res = Login.Call<QuestStartResponse>(cb => Server.Instance.QuestsStart("Q_1_1_1", 1, 2001, cb, null));
+        QuestStartResponse res = Login.Call<QuestStartResponse>(cb => Server.Instance.QuestsStart(quest, 1, 2001, cb, null));
         // What the party screen does with the answer.
         AssetBundleManager.UnloadAll();
         PersistentAssetLoader.DeleteOnDemandUnzipCache();
@@ -134,17 +144,39 @@ public class BattleSceneTests : ScreenTests
         Login.Wait(() => Application.loadedLevelName == "BattleMain");
 
         BattleMain main = BattleScene();
-        Login.Wait(() => Host.Get<object>(main, "m_Sequence").ToString() == "START");
+        Wait(main, until);
         return main;
     }
 
-    /// <summary>The battle logo's animation events, as its clip sends them, bring the battle to PLAY.</summary>
+    static void Wait(BattleMain main, string sequence)
+    {
+        Login.Wait(() => Host.Get<object>(main, "m_Sequence").ToString() == sequence);
+    }
+
+    /// <summary>The animation events that a motion's clip sends at its start and its end.</summary>
+    static void Clip(Component motion)
+    {
+        motion.SendMessage("MotionStart");
+        motion.SendMessage("MotionEnd");
+    }
+
+    /// <summary>The battle logo's clip brings the battle to PLAY.</summary>
     static void Play(BattleMain main)
     {
-        Motion logo = Host.Get<Motion>(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection");
-        logo.SendMessage("MotionStart");
-        logo.SendMessage("MotionEnd");
-        Login.Wait(() => Host.Get<object>(main, "m_Sequence").ToString() == "PLAY");
+        Clip(Host.Get<Motion>(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection"));
+        Wait(main, "PLAY");
+    }
+
+    /// <summary>
+    /// The attacker's attack skill, set on its attack line as its attack sets it, handed on to the
+    /// target's HitReceive as the line's collision does.
+    /// </summary>
+    static void Hit(UnitMain attacker, UnitMain target)
+    {
+        UnitAttackCollsion line = attacker.transform.Find("MainData/AttackLine").GetComponent<UnitAttackCollsion>();
+        attacker.Unit.NowStatus.NowSkill = attacker.Unit.NowStatus.AttackSkill;
+        line.SendMessage("SetDamageSkill", attacker.Unit.NowStatus.NowSkill);
+        target.HitReceive(Host.Get<DamageInfo>(line, "m_DamageInfo"));
     }
 
     [Fact]
@@ -219,16 +251,87 @@ public class BattleSceneTests : ScreenTests
         Login.Wait(() => Host.Get<Action>(bless, "m_state") != null);
         Assert.True(bless.GetComponentInChildren<L2DPrincessController>().IsInitialized);
         Assert.Contains("VO_PRI_000", voices);
+        UILabel[] frame = bless.transform.Find("Window").GetComponentsInChildren<UILabel>();
+        Assert.Equal(new[] { "Rose", "Be blessed!" }, Array.ConvertAll(frame, l => l.text));
 
-        // The bless clip's animation events on its three motions.
+        // The bless clip's animation events on its three motions, and her bless motion.
+        bless.transform.Find("Princess/Base").SendMessage("PlayMotionBless");
+        Assert.Equal((int)MstPrincess.Motions.Bless, bless.GetComponentInChildren<L2DPrincessController>().Live2DModel.CurrentMotionIndex);
         foreach (string motion in new[] { "Base", "Camera", "Princess/Base" })
         {
-            bless.transform.Find(motion).SendMessage("MotionStart");
-            bless.transform.Find(motion).SendMessage("MotionEnd");
+            Clip(bless.transform.Find(motion));
         }
         Login.Wait(() => !main.GetPause);
         Assert.False(bless.gameObject.activeSelf);
         Assert.NotEmpty(enemies);
         Login.Wait(() => Array.TrueForAll(enemies, e => e.Unit.NowStatus.HitPoint < hp[Array.IndexOf(enemies, e)]));
+    }
+
+    [Fact]
+    public void AUnitsAttackLowersTheEnemysHitPointsAndAnEnemysAUnits()
+    {
+        BattleMain main = OpenBattle();
+        Play(main);
+        UnitMain leader = main.GetCharacterUnit()[0];
+        UnitMain enemy = Array.Find(main.GetEnemyUnit(), e => e != null && e.gameObject.activeSelf);
+        int leaderHp = leader.Unit.NowStatus.HitPoint, enemyHp = enemy.Unit.NowStatus.HitPoint;
+
+        Hit(leader, enemy);
+        Hit(enemy, leader);
+        Login.Wait(() => enemy.Unit.NowStatus.HitPoint < enemyHp && leader.Unit.NowStatus.HitPoint < leaderHp);
+    }
+
+    /// <summary>
+    /// The battle story's clip: its text starts and shows the first line, her SD model takes its
+    /// last motion (7), then the clip ends.
+    /// </summary>
+    static void Story()
+    {
+        BattleShortStory story = UnityEngine.Object.FindObjectOfType<BattleShortStory>();
+        story.SendMessage("StartTextMotion");
+        story.SendMessage("Pri000Motion_NoblePoze");
+        Assert.Equal(7, Host.Get<Live2DModel>(story, "m_Princess").CurrentMotionIndex);
+        SerifFrame serif = story.GetComponentInChildren<SerifFrame>();
+        Login.Wait(() => Host.Get<UILabel>(serif, "m_name").text == "Ruru");
+        story.SendMessage("EndTextMotion");
+    }
+
+    [Fact]
+    public void TheQuestsBattleStoryPlaysBeforeStartAndAfterTheWinThenTheResultOpens()
+    {
+        BattleMain main = OpenBattle("Q_1_2_1", "SHORT_STORY");
+        Story();
+        Wait(main, "START");
+        Play(main);
+
+        // Each enemy, worn down to its last point, takes the leader's hit and lands; its down motion
+        // and the leader skills' cut-ins that come up meanwhile play to their end.
+        Collision ground = new Collision();
+        Host.Set(ground, "<collider>k__BackingField", new GameObject("Ground").AddComponent<TerrainCollider>());
+        UnitMain[] enemies = Array.FindAll(main.GetEnemyUnit(), e => e != null);
+        foreach (UnitMain enemy in enemies)
+        {
+            enemy.Unit.NowStatus.HitPoint = 1;
+            Hit(main.GetCharacterUnit()[0], enemy);
+            enemy.SendMessage("OnCollisionEnter", ground);
+        }
+        BattleCommon common = UnityEngine.Object.FindObjectOfType<BattleCommon>();
+        Login.Wait(() =>
+        {
+            List<Component> ending = Array.FindAll(enemies, e => e != null && Host.Get<object>(e, "m_ActionNowNo").ToString() == "DOWN" && Host.Get<int>(e, "m_ActionFlow") == 1)
+                .Select(e => (Component)e.transform.Find("Motion")).ToList();
+            if (Host.Get<object>(main, "m_Sequence").ToString() == "CUTIN")
+            {
+                ending.AddRange(new[] { Host.Get<Motion>(common, "m_CutInMotion"), Host.Get<Motion>(common, "m_CutInHelperMotion") });
+            }
+            ending.ForEach(Clip);
+            return Array.TrueForAll(enemies, e => e == null);
+        });
+        Wait(main, "CLEAR");
+        Clip(Host.Get<Motion>(common, "m_QuestLogoDirection"));
+        Wait(main, "AFTER_SHORT_STORY_END");
+        Story();
+        Login.Wait(() => Application.loadedLevelName == "Result");
+        Assert.False(BattleData.GetResultData().Lose);
     }
 }

@@ -63,7 +63,7 @@ public class DownloadTests
     public void PackagesAreDownloadedStoredRecordedAndCheckedAgain()
     {
         MstContent[] contents = ImportContentsList();
-        Assert.Equal(137, contents.Length);
+        Assert.Equal(138, contents.Length);
         Assert.All(contents, c => Assert.EndsWith("_Android.zip", c.BundleName));
 
         bool done = false;
@@ -133,6 +133,8 @@ public class DownloadTests
             });
             Assert.NotNull(PersistentAssetLoader.GetTutorial("tutorial"));
             Assert.NotNull(PersistentAssetLoader.GetBGM("bgm_title"));
+            // The entry screen's dialogs sound before the contents download.
+            Assert.NotNull(PersistentAssetLoader.GetSE(SoundManager.SE_02));
         }
         finally
         {
