@@ -153,17 +153,10 @@ public class BattleSceneTests : ScreenTests
         Login.Wait(() => Host.Get<object>(main, "m_Sequence").ToString() == sequence);
     }
 
-    /// <summary>The animation events that a motion's clip sends at its start and its end.</summary>
-    static void Clip(Component motion)
-    {
-        motion.SendMessage("MotionStart");
-        motion.SendMessage("MotionEnd");
-    }
-
     /// <summary>The battle logo's clip brings the battle to PLAY.</summary>
     static void Play(BattleMain main)
     {
-        Clip(Host.Get<Motion>(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection"));
+        Host.Clip(Host.Get<Motion>(UnityEngine.Object.FindObjectOfType<BattleCommon>(), "m_QuestLogoDirection"));
         Wait(main, "PLAY");
     }
 
@@ -259,7 +252,7 @@ public class BattleSceneTests : ScreenTests
         Assert.Equal((int)MstPrincess.Motions.Bless, bless.GetComponentInChildren<L2DPrincessController>().Live2DModel.CurrentMotionIndex);
         foreach (string motion in new[] { "Base", "Camera", "Princess/Base" })
         {
-            Clip(bless.transform.Find(motion));
+            Host.Clip(bless.transform.Find(motion));
         }
         Login.Wait(() => !main.GetPause);
         Assert.False(bless.gameObject.activeSelf);
@@ -324,11 +317,11 @@ public class BattleSceneTests : ScreenTests
             {
                 ending.AddRange(new[] { Host.Get<Motion>(common, "m_CutInMotion"), Host.Get<Motion>(common, "m_CutInHelperMotion") });
             }
-            ending.ForEach(Clip);
+            ending.ForEach(Host.Clip);
             return Array.TrueForAll(enemies, e => e == null);
         });
         Wait(main, "CLEAR");
-        Clip(Host.Get<Motion>(common, "m_QuestLogoDirection"));
+        Host.Clip(Host.Get<Motion>(common, "m_QuestLogoDirection"));
         Wait(main, "AFTER_SHORT_STORY_END");
         Story();
         Login.Wait(() => Application.loadedLevelName == "Result");

@@ -133,6 +133,13 @@ static class Host
         return Array.Exists(SoundManager.Instance.GetComponents<AudioSource>(), a => a.isPlaying && a.clip != null && a.clip.name == bgm);
     }
 
+    /// <summary>The animation events that a motion's clip sends at its start and its end.</summary>
+    public static void Clip(Component motion)
+    {
+        motion.SendMessage("MotionStart");
+        motion.SendMessage("MotionEnd");
+    }
+
     /// <summary>A tap on the screen, as the host sends it to the next frame.</summary>
     public static void Tap()
     {

@@ -172,8 +172,7 @@ public class PartyViewTests : IDisposable
         Motion motion = powerUp.GetComponentInChildren<Motion>();
         Login.Wait(() =>
         {
-            motion.SendMessage("MotionStart");
-            motion.SendMessage("MotionEnd");
+            Host.Clip(motion);
             return counted;
         });
 
