@@ -161,15 +161,15 @@ public class BattleSceneTests : ScreenTests
     }
 
     /// <summary>
-    /// The attacker's attack skill, set on its attack line as its attack sets it, handed on to the
-    /// target's HitReceive as the line's collision does.
+    /// The attacker's attack skill, set on its attack line as its attack sets it; the physics host
+    /// then hands the line the target's MainData collider that it overlaps.
     /// </summary>
     static void Hit(UnitMain attacker, UnitMain target)
     {
         UnitAttackCollsion line = attacker.transform.Find("MainData/AttackLine").GetComponent<UnitAttackCollsion>();
         attacker.Unit.NowStatus.NowSkill = attacker.Unit.NowStatus.AttackSkill;
         line.SendMessage("SetDamageSkill", attacker.Unit.NowStatus.NowSkill);
-        target.HitReceive(Host.Get<DamageInfo>(line, "m_DamageInfo"));
+        line.SendMessage("OnTriggerStay", target.transform.Find("MainData").GetComponent<Collider>());
     }
 
     [Fact]
