@@ -90,6 +90,7 @@ public class AssetDownloaderTest : MonoBehaviour {
 		Debug.Log ("assetBundlePath: " + assetBundlePath);
 		var assetBundle = AssetBundle.CreateFromFile(assetBundlePath);
 		var obj = assetBundle.Load(name, typeof(T));
+		assetBundle.Unload(false);
 		return obj as T;
 	}
 }
