@@ -167,7 +167,11 @@ public class BalloonMotion : Motion
 	// 全削除
 	public void DeleteIconAll()
 	{
-		// Drops the entries only; the icon objects stay parented under m_Parent.
+		// Drops the entries and hides the icon shown now; the icon objects stay parented under m_Parent.
+		if( null != m_NowActiveObj )
+		{
+			m_NowActiveObj.SetActive( false );
+		}
 		m_IconObj.RemoveRange( 0, m_IconObj.Count );
 		m_Time = 0.0f;
 		m_Count = 0;
@@ -297,7 +301,7 @@ public class BalloonMotion : Motion
 	//バフアイコン削除
 	public void DelectGoodIcon( int no )
 	{
-		// Unknown codes fall back to REGEN, so they remove a listed regen icon.
+		// Unknown codes remove nothing.
 		ICON_LIST nowIcon = ICON_LIST.REGEN;
 
 		switch( no )
@@ -337,6 +341,9 @@ public class BalloonMotion : Motion
 			case 9:
 				nowIcon = ICON_LIST.COVER;
 				break;
+
+			default:
+				return;
 		}
 
 		// リストにあるのか調べて、削除
@@ -539,6 +546,10 @@ public class BalloonMotion : Motion
 		case 11:
 			nowIcon = ICON_LIST.DELAY;
 			break;
+
+		default:
+			// エフェクト無し
+			return;
 		}
 		
 		// リストにあるのか調べて、削除
