@@ -69,9 +69,8 @@ namespace Belrador.System.API
 
 			public override string ToString ()
 			{
-				// Includes the password in plain text, so anything that logs this output records
-				// it.
-				return string.Format ("[RequestData: transfer_code={0}, password={1}]", transfer_code, password);
+				// Masks the password, so logging this output does not record it.
+				return string.Format ("[RequestData: transfer_code={0}, password=***]", transfer_code);
 			}
 
 		}
