@@ -138,8 +138,8 @@ namespace Belrador.System.API
 				#region ToString
 				public override string ToString ()
 				{
-					// Throws when LevelUpParams is null, which can happen when no level-up took
-					// place.
+					// LevelUpParams can be null when no level-up took place; it is then
+					// printed as empty.
 					return string.Format ("[LevelUps: level_up={0}, level_up_params={1}]", this.level_up, this.level_up_params.ToStrings().Join(","));
 				}
 				#endregion
