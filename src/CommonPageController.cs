@@ -120,6 +120,14 @@ public class CommonPageController {
         }
         int currentPage = m_currentPage;
         m_currentPage--;
+        if (currentPage > m_lastPage) {
+            // Past the last page, nothing slides out and only the last page slides back in.
+            PrepareTweenPage();
+            TweenManager.PlayTween(m_pages[m_currentPage - 1], m_tweenSlideOutLeft, false, onFinished: () => {
+                m_exclusive.Unlock(); // NOTE: Completed event, the exclusive-action must be unlocked.
+            });
+            return true;
+        }
         // The previous page number is kept so the outgoing page is animated while m_currentPage
         // already points at the new one.
         TweenManager.PlayTween(m_pages[currentPage - 1], m_tweenSlideInLeft, false, onFinished: () => {
@@ -134,7 +142,7 @@ public class CommonPageController {
     public bool OnNextClick() {
         // With canSwipeLastPage set, a forward move from the last page slides it out and shows no
         // page after it.
-        if (m_currentPage >= m_lastPage && !m_canSwipeLastPage) {
+        if ((m_currentPage >= m_lastPage && !m_canSwipeLastPage) || m_currentPage > m_lastPage) {
             m_exclusive.Unlock(); // NOTE: No handled event, the exclusive-action should be unlocked.
             return false;
         }
