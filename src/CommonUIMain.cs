@@ -196,12 +196,12 @@ public class CommonUIMain : BelradorUI
 	                               System.Object parameter = null, 
 	                               Action<BelradorUIMain> afterBack = null)
 	{
-		// A Home request with today's login bonus still unclaimed also loads the login bonus
-		// scene, then carries on with the normal fade to Home below.
+		// A Home request with today's login bonus still unclaimed is sent to the login bonus
+		// scene instead, through the normal fade below.
 		if(SCENE_HOME == sceneName && TutorialProgress.IsFinished && User.TodaysLoginBonusReceived == false)
 		{
 			//ログインボーナス画面が初回ログインボーナスのケースもあり
-			SysLoad.SceneLoad(SCENE_LOGIN_BONUS);
+			sceneName = SCENE_LOGIN_BONUS;
 		}
 
 		// Once the bonus is claimed, a request for the login bonus scene is sent to the daily word
@@ -955,6 +955,7 @@ public class CommonUIMain : BelradorUI
 		{
             m_apRemainBase.gameObject.SetActive(true);
             var remain = userData.NextRecoverTime - ServerDate.Now;
+            if (remain < TimeSpan.Zero) remain = TimeSpan.Zero;
 			m_apRemainLabel.text = m_apBalloonFormat.FormatWith(new DateTime(0).Add(remain));
 		}
 		else
