@@ -250,13 +250,13 @@ public class DataManager : MonoBehaviour
     {
         Server.Instance.UnitList(
             (res) => {
-                m_unitsWithWeaponCache = res.Data.UnitList.ToUnits();
+                Unit[] units = res.Data.UnitList.ToUnits();
                 Server.Instance.WeaponsEquippedList(
                     (equippedRes) => {
                         GetPartyInfo(
                             (partyInfo) =>
                             {
-                                foreach (var unit in m_unitsWithWeaponCache)
+                                foreach (var unit in units)
                                 {
                                     var weaponInfo = Array.Find(equippedRes.Data.Weapons, (w) => w.UnitId == unit.ID);
                                     if (weaponInfo != null)
@@ -267,10 +267,11 @@ public class DataManager : MonoBehaviour
                                 // its effect of resolving party members against the cached units.
                                 partyInfo.ToParties((partyUnitId) =>
                                     {
-                                        return Array.Find(m_unitsWithWeaponCache, (u) => u.ID == partyUnitId);
+                                        return Array.Find(units, (u) => u.ID == partyUnitId);
                                     });
 
-                                callback(m_unitsWithWeaponCache);
+                                m_unitsWithWeaponCache = units;
+                                callback(units);
                             }, abortFunc
                         );
                     }, abortFunc
