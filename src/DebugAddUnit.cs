@@ -351,8 +351,11 @@ public class DebugAddUnit : MonoBehaviour {
             Array.Resize(ref m_myUnitIndex, m_myUnitSize);
             for (int i = 0; i < m_myUnitSize; i++) {
                 mstUnitList[i] = lists.Data.UnitList[i].MstUnit;
-                DebugAPI.InstantiateWithName("MyUnitLabel", Index(i) + "_MyUnitLabel");
                 GameObject obj2 = GameObject.Find(Index(i) + "_MyUnitLabel");
+                if (obj2 == null) {
+                    DebugAPI.InstantiateWithName("MyUnitLabel", Index(i) + "_MyUnitLabel");
+                    obj2 = GameObject.Find(Index(i) + "_MyUnitLabel");
+                }
                 obj2.transform.parent = gridObj.transform;
                 obj2.transform.localPosition = Vector3.zero;
                 obj2.transform.localScale = Vector3.one;
