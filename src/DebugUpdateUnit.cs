@@ -116,10 +116,13 @@ public class DebugUpdateUnit : MonoBehaviour {
 
 	/// <summary>
 	/// Needs a unit selected first, since m_currentUnit is null until a row is clicked. The level
-	/// text is sent without validate.
+	/// text is checked with validate before it is sent.
 	/// </summary>
 	public void Submit()
 	{
+		if( m_currentUnit == null || !validate( m_unitLevel, "レベル" ) )
+			return;
+
 		int unitId = m_currentUnit.Id;
 		int level = m_unitLevel.value.ToInteger();
 		Debug.Log( string.Format( "id: {0}, lv: {1}", unitId, level ) );
