@@ -24,7 +24,7 @@ public class EncryptedData
     /// <summary>開発者用StoreObject取得</summary>
     public static EncryptedDataStore GetDevelopment()
     {
-        var path = Application.dataPath + "/Resources/Config/EncryptedDataStore.asset";
+        var path = "Assets/Resources/Config/EncryptedDataStore.asset";
         // Loads by a path under the project's Assets folder, so it is usable only in the editor.
         var obj  = Resources.LoadAssetAtPath(path,typeof(EncryptedDataStore));
         return obj as EncryptedDataStore;
@@ -35,7 +35,7 @@ public class EncryptedData
     {
         // Unity上でしかEditor側スクリプトではリソースパスを扱えないので暗号化データ格納場所を
         // ハードコードする。
-        var path = Application.dataPath + "/Editor/EncryptSetting/Production/EncryptedDataStore.asset";
+        var path = "Assets/Editor/EncryptSetting/Production/EncryptedDataStore.asset";
         var obj  = Resources.LoadAssetAtPath<EncryptedDataStore>(path);
  
         return obj;
