@@ -113,6 +113,7 @@ public class EquipMain : BelradorUIMain
 					{
 						// Debug用
 						Debug.Log("*** 装備解除");
+						m_EquipMemberSelect.ChangeUnitList(res.Data.Unit.ToUnit());
 						Server.Instance.UnitEquip
 						(
 							m_UnitData.ID,
@@ -247,7 +248,10 @@ public class EquipMain : BelradorUIMain
 							}
 						);
 					},
-					null
+					// Objectが揃わなかったとき
+					() => {
+						CommonUIMain.Instance.ShowCommonUI(true, true, true, false);
+					}
 				);
 			}
 			else
