@@ -142,6 +142,7 @@ public class EquipWeaponSelect : MonoBehaviour
         DestoryIcon();
 
         int begin_no = page * WEAPON_DISP_MAX;
+        m_WeaponListMax.text = string.Format( "{0}", m_WeaponList.Count );
         if ( begin_no >= m_WeaponList.Count ) return;
 
 		int end_no = begin_no + WEAPON_DISP_MAX;
