@@ -16,10 +16,11 @@ public class ExclusiveAction
     public void InvokeWrappedAction(Action action)
     {
         var method = action.Method;
-        // Wrappers are cached per MethodInfo, so two lambdas compiled from the same method share
-        // one wrapper, and with it the first procedure captured.
+        // Wrappers are cached per MethodInfo; a cached wrapper is rebuilt on each call so it holds
+        // the procedure captured by the current lambda.
         if(m_methodCache.ContainsKey(method))
         {
+            m_methodCache[method] = WrapAction(action);
             m_methodCache[method].Invoke();
         }else
         {
