@@ -277,9 +277,9 @@ public class GachaMenu : BelradorUIMain
 		
 		foreach(GameObject o in m_BannerObj)
 		{
-			// Compares magnitudes only, so positions left and right of the centre at the same
-			// distance are treated alike.
-			num = Mathf.Abs(o.transform.localPosition.x) - Mathf.Abs(grid);
+			// Distance of the banner from the centre of the view, taking the scroll offset's sign
+			// into account.
+			num = o.transform.localPosition.x + grid;
 			num = Mathf.Abs(num);
 		
 			if(minNum > num)
