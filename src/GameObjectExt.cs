@@ -6,15 +6,14 @@ using UnityEngine;
 public static class GameObjectExt
 {
 	/// <summary>
-	/// 指定したゲームオブジェクトと直下の子のレイヤーを変更します。
+	/// 指定したゲームオブジェクトとその子孫すべてのレイヤーを変更します。
 	/// </summary>
 	public static void SetLayerRecursively(this GameObject go, int layer)
 	{
         Debug.Log("set layer : " + layer);
-		// Only the object and its direct children change; grandchildren keep their layer despite
-		// the method name.
+		// The object and all of its descendants change layer.
 		go.layer = layer;
-		foreach (Transform t in go.transform)
+		foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
 		{
 			t.gameObject.layer = layer;
 		}
