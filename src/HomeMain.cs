@@ -281,10 +281,10 @@ public class HomeMain: BelradorUIMain
 		m_state = null;
 		DataManager.Instance.GetFriendOffers(delegate(FriendsOfferedsResponse.ResponseData[]offers) {
 			CommonUIMain.Instance.FriendOfferCount = offers.GetNewOfferCount();
-			// On failure the empty callback never sets m_state, so the chain stops and the common
-			// UI is not shown.
+			// On failure the chain still moves on to State_Finish, so the common
+			// UI is shown.
 			m_state = State_Finish;
-		}, () => {}
+		}, () => { m_state = State_Finish; }
 		);
 	}
 
