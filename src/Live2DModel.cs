@@ -10,7 +10,6 @@ using Belrador.System.Exception;
 /// Live2Dの1モデルを制御するクラス
 /// </summary>
 [RequireComponent(typeof(AudioSource))]
-[RequireComponent(typeof(Live2DModel.Live2DModelData))]
 public class Live2DModel : MonoBehaviour
 {
 	/// <summary>
@@ -531,10 +530,27 @@ public class Live2DModel : MonoBehaviour
 	/// </summary>
 	public void ForceRedraw()
 	{
-		// This reloads the model data, but motion manager state and applied parts are rebuilt from
-		// scratch; the following Update then runs whatever state is current.
+		// This reloads the model data and applies the current parts and motion again; the regular
+		// Update then runs whatever state is current.
 		Initialize();
-		Update();
+		if (m_partsInitialized)
+		{
+			if (m_currentHairStyle != null)
+			{
+				ShowParts(m_currentHairStyle.HairStylePartsIDs);
+				HideParts(m_hairPartsIDs.Except(m_currentHairStyle.HairStylePartsIDs).ToList());
+			}
+			SetAccessories(GetAccessories());
+			if (m_motion != null)
+			{
+				m_motionManager.startMotion(m_motion, false);
+			}
+			PartsToggleByMotion(m_currentMotionIndex);
+			if (m_currentDress != null)
+			{
+				SetDress(m_modelData.Dresses.IndexOf(m_currentDress));
+			}
+		}
 	}
 
 	/// <summary>
@@ -872,6 +888,7 @@ public class Live2DModel : MonoBehaviour
 			// lookup.
 			return; // Neutral
 		}
+		m_currentHairStyle = m_modelData.HairStyles[hairStyleIndex];
 		List<string> showParts = m_modelData.HairStyles[hairStyleIndex].HairStylePartsIDs;
 		List<string> hideParts = m_hairPartsIDs.Except(showParts).ToList();
 
