@@ -187,7 +187,7 @@ public class LoginBonusMain : BelradorUIMain
 			m_currentState = null;
 			
 		}else{
-			m_currentState = State_OpenNextScene;
+			m_currentState = State_OpenCycleDialog;
 		}
 	}
 	
