@@ -464,6 +464,16 @@ public class LongRangeAttack : MonoBehaviour
 			// パーティクルの場合はカウント以外は何もしない
 			if( AttachLongRange.LONGRANGE_TYPE.HYDRO_PRESSURE == m_InstanceType[i] )
 			{
+				m_InstanceTime[i] -= delta;
+				if( 0.0f > m_InstanceTime[i] )
+				{
+					if( null != m_InstanceObject[i].particleSystem )
+					{
+						m_InstanceObject[i].particleSystem.Clear();
+					}
+
+					Destroy( m_InstanceObject[i] );
+				}
 				continue;
 			}
 
