@@ -118,7 +118,7 @@ public class MstQuestCampaign
                 mst.MstQuestCode,
                 mst.Name,
                 mst.QuestCampaignType,
-                mst.CampaignValue.ToString(),
+                mst.CampaignValue.ToString(System.Globalization.CultureInfo.InvariantCulture),
                 mst.MstQuestClearRewardSeqId,
                 mst.Wday,
                 mst.PeriodStartAt,
