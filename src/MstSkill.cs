@@ -213,14 +213,14 @@ public class MstSkill : UnityAssetBundleBase
 
 	/// <summary>
 	/// Duration, Probability and CondValue are passed as strings from double.ToString(), unlike the
-	/// int fields, which go in as numbers. That text follows the current culture, so a locale with
-	/// a comma decimal mark writes 1.5 as "1,5".
+	/// int fields, which go in as numbers. That text uses the invariant culture, so 1.5 is written
+	/// as "1.5" whatever the device locale.
 	/// </summary>
 	public static void ImportTable(MstSkill[] masterData, Action<float> progressFunc)
 	{
 		m_table.ImportTable(masterData, mst => new object[]{
-			mst.Code, mst.Name, mst.Description, mst.SkillType, mst.Level, mst.BindSkillCode, mst.EffectType, mst.AddEffectType, mst.Duration.ToString(), mst.Probability.ToString(), mst.Target,
-			mst.MstSkillSpecialCode, mst.CondWho, mst.CondWhat, mst.CondValue.ToString(), mst.CondCompare, mst.CondReserve, mst.ParamType1, mst.ParamValue1, mst.ParamType2, mst.ParamValue2, mst.ParamType3, mst.ParamValue3, mst.ParamType4, mst.ParamValue4, mst.ParamType5, mst.ParamValue5, mst.ParamType6, mst.ParamValue6,
+			mst.Code, mst.Name, mst.Description, mst.SkillType, mst.Level, mst.BindSkillCode, mst.EffectType, mst.AddEffectType, mst.Duration.ToString(System.Globalization.CultureInfo.InvariantCulture), mst.Probability.ToString(System.Globalization.CultureInfo.InvariantCulture), mst.Target,
+			mst.MstSkillSpecialCode, mst.CondWho, mst.CondWhat, mst.CondValue.ToString(System.Globalization.CultureInfo.InvariantCulture), mst.CondCompare, mst.CondReserve, mst.ParamType1, mst.ParamValue1, mst.ParamType2, mst.ParamValue2, mst.ParamType3, mst.ParamValue3, mst.ParamType4, mst.ParamValue4, mst.ParamType5, mst.ParamValue5, mst.ParamType6, mst.ParamValue6,
 			mst.BundleCategory, mst.BundleName, mst.BundleVersion, mst.BundleUrl,
 		}, progressFunc);
 	}
