@@ -158,8 +158,8 @@ public class OopartsPanelMain : MonoBehaviour
                 (i) => { return i.MstItemCode == pageItem.MstItemCode; }
             );
             frame.SetOoparts(pageItem, owned);
-            // Needs EquippedOoparts to be non-null; with nothing equipped this line throws.
-            frame.IsSelected = this.m_equippedOoparts.MstItemCode == pageItem.MstItemCode;
+            // With nothing equipped, no frame is selected.
+            frame.IsSelected = this.m_equippedOoparts != null && this.m_equippedOoparts.MstItemCode == pageItem.MstItemCode;
             // Only owned frames open the detail panel; unowned ones have their handler cleared so
             // reused prefabs stay inert.
             if (owned)
