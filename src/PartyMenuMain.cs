@@ -550,6 +550,7 @@ public class PartyMenuMain : BelradorUIMain
         }
         else
         {
+            m_PartyUnits = new Unit[3];
             m_LeaderMember.gameObject.SetActive(false);
             m_Empty1.SetActive(true);
             m_PartyMember2.gameObject.SetActive(false);
@@ -1475,7 +1476,7 @@ public class PartyMenuMain : BelradorUIMain
             Destroy(m_InsOrganizationicon[i]);
         }
 
-        // m_PartyUnits stays null until a party with members has been shown. Until then, no
+        // m_PartyUnits stays null until a party has been shown. Until then, no
         // markers are drawn.
         if (m_PartyUnits == null)
         {
