@@ -321,8 +321,7 @@ public class Princess
     }
 
     /// <summary>
-    /// Unlike the other word getters this does not check for an empty candidate list, so
-    /// PickRandomWord would index an empty array and word.Code would then fail.
+    /// Like the other word getters this returns null when the candidate list is empty.
     /// </summary>
     public MstPrincessWordDetail GetLoginWord()
     {
@@ -330,6 +329,7 @@ public class Princess
         MstPrincessWord.TimeSlotEnum  timeSlot  = MstPrincessWord.GetTimeSlot();
 
         MstPrincessWord[] wordCandidates = MstPrincessWord.FindByLastLoginAndTimeSlot(lastLogin, timeSlot);
+        if (wordCandidates.Length==0) { return null; }
         MstPrincessWord   word           = this.PickRandomWord(wordCandidates);
 
         return MstPrincessWordDetail.FindByWordAndPrincessCode(word.Code, this.MstPrincessCode);
