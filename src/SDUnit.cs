@@ -47,12 +47,11 @@ public class SDUnit : MonoBehaviour
 	private void DrawCharSD()
 	{
 		{
-			var e = transform.GetEnumerator();
-			while (e.MoveNext())
+			for (int i = transform.childCount - 1; i >= 0; i--)
 			{
-				Transform t = e.Current as Transform;
+				Transform t = transform.GetChild(i);
 				// The child is detached before Destroy because Destroy is delayed to the end of
-				// the frame; it also keeps the enumerator valid.
+				// the frame.
 				t.parent = null;
 				if (Application.isPlaying)
 				{
