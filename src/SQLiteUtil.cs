@@ -61,9 +61,12 @@ public class SQLiteUtil
 	public static void Execute (SQLiteDB db, string sqlStatement, object[] bindings = null)
 	{
 		var qr = new SQLiteQuery (db, sqlStatement);
+		try {
 		BindParams (qr, bindings);
 		qr.Step ();
+		} finally {
 		qr.Release ();
+		}
 	}
 
 	/// <summary>
@@ -72,7 +75,7 @@ public class SQLiteUtil
 	public static void WithTransaction (Action<SQLiteDB> callback)
 	{
 		// The transaction is committed only if the callback completes; on an exception a ROLLBACK
-		// is issued and the exception does not propagate to the caller.
+		// is issued and the exception is rethrown to the caller.
 		OpenDB ((db) => {
             try {
                 Execute (db, "BEGIN TRANSACTION");
@@ -85,7 +88,7 @@ public class SQLiteUtil
             } catch {
                 UnityEngine.Debug.Log ("rollback");
                 Execute (db, "ROLLBACK");
-
+                throw;
             }
             
 		});
@@ -130,23 +133,25 @@ public class SQLiteUtil
 		object[] bindings, 
 		Func< SQLiteQuery, T > func)
 	{
-		// The connection stays open while the caller enumerates and is closed only after the last
-		// row, so the result must be enumerated to the end.
+		// The connection stays open while the caller enumerates and is closed after the last
+		// row or when the enumeration is disposed early.
 		SQLiteDB db = new SQLiteDB ();
 		db.Open (writableDatabase);
 
 		var qr = new SQLiteQuery (db, sqlStatement);
 		BindParams(qr, bindings);
 
+		try {
 		while (qr.Step ()) {
 
 			T record = func(qr);
 			yield return record;
 		}
-
+		} finally {
 		qr.Release ();
 
 		db.Close ();
+		}
 	}
 
 	#endregion
@@ -162,9 +167,11 @@ public class SQLiteUtil
         SQLiteDB db = new SQLiteDB ();
 		db.Open (writableDatabase);
 
+        try {
         procedure (db);
-
+        } finally {
         db.Close ();
+        }
     }
 
 	/// <summary>
