@@ -172,9 +172,15 @@ public class SerifFrame : MonoBehaviour
 			return;
 		}
 
-		// Stopping here skips finishFunc and the SE stop at the end; OnDisable stops the looping
-		// SE only if it is still playing.
+		// Stopping here skips finishFunc and the SE stop at the end, so the looping SE is stopped
+		// here instead.
 		StopCoroutine(m_Coroutine);
+
+		if (!string.IsNullOrEmpty(m_playingSEName))
+		{
+			SoundManager.Instance.StopSE( m_playingSEName );
+			m_playingSEName = null;
+		}
 	}
 
 	/// <summary>
