@@ -41,18 +41,16 @@ public class ShortStorySDUnit : MonoBehaviour
         GameObject prefab = MstUnit.FindByCode(edit_unitCode).GetUICharacterPrefab();
         GameObject obj = Instantiate(prefab) as GameObject;
         Transform t = obj.transform;
-        // Parented under this slot before the weapon change, because the lookup below searches
-        // this object's children.
+        // Parented under this slot before the weapon change is applied.
         t.parent = this.transform;
         t.localScale = Vector3.one;
         t.localPosition = Vector3.zero;
         
         if (weaponCode != null)
         {
-            // Searches the whole slot, not just the new object. If an older character still sits
-            // here, the first one found is changed. Destroy in StartShortShory is deferred to the
-            // end of the frame, so an old character can still be present.
-            UICharacterMain character = this.GetComponentInChildren<UICharacterMain>();
+            // Searches only the new object, not the whole slot. Destroy in StartShortShory is
+            // deferred to the end of the frame, so an old character can still be present.
+            UICharacterMain character = obj.GetComponentInChildren<UICharacterMain>();
             character.ChangeWeapon(weaponCode);
         }
         
