@@ -307,8 +307,9 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	public void StopBGM()
 	{
-		// Clearing the fade slot also stops a running fade coroutine from reaching the source it
-		// was fading out.
+		// A running fade coroutine is stopped and both fade slots are cleared.
+		StopCoroutine("BgmFadeout");
+		m_BgmFadeIn = -1;
 		for (int i = 0; i < BGM_SAME_MAX; ++i)
 		{
 			m_BgmSource[i].Stop();
@@ -416,10 +417,13 @@ public class SoundManager : MonoBehaviour
 			yield return null;
 		}
 
-		// The fade slot is read again after the wait, so it must still point at the source being
-		// watched.
-		m_CurrentBGM[m_BgmFadeOut] = null;
-		m_BgmFadeOut = -1;
+		// The fade slot is read again after the wait and cleared only if it still points at the
+		// source being watched.
+		if (0 <= m_BgmFadeOut && m_BgmSource[m_BgmFadeOut] == audioSource)
+		{
+			m_CurrentBGM[m_BgmFadeOut] = null;
+			m_BgmFadeOut = -1;
+		}
 		callback();
 	}
 
@@ -576,11 +580,12 @@ public class SoundManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stops every voice slot and forgets the slot now sounding; any fade in progress then finds
-	/// nothing to fade out.
+	/// Stops every voice slot and forgets the slot now sounding; any fade in progress is stopped.
 	/// </summary>
 	public void StopVoice()
 	{
+		StopCoroutine("VoiceFadeout");
+		m_VoiceFadeIn = -1;
 		for (int i = 0; i < VOICE_SAME_MAX; ++i)
 		{
 			m_VoiceSource[i].Stop();

@@ -23,6 +23,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Root;
+        internal string m_Name;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal float m_WakeTime;

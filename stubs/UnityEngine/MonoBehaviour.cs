@@ -19,7 +19,12 @@ namespace UnityEngine
         {
             MethodInfo m = Lifecycle.Find(GetType(), methodName);
             object r = m == null ? null : Lifecycle.Run(this, m, m.GetParameters().Length == 0 ? null : new[] { value });
-            return r is IEnumerator e ? FrameLoop.StartCoroutine(this, e) : null;
+            Coroutine c = r is IEnumerator e ? FrameLoop.StartCoroutine(this, e) : null;
+            if (c != null)
+            {
+                c.m_Name = methodName;
+            }
+            return c;
         }
 
         public static void print(object message)
@@ -30,6 +35,11 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             FrameLoop.StopCoroutines(this, c => c.m_Root == routine);
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            FrameLoop.StopCoroutines(this, c => c.m_Name == methodName);
         }
     }
 
