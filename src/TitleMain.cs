@@ -752,6 +752,18 @@ public class TitleMain : BelradorUIMain
         }, () => 
 			{
                 Debug.LogError("Download contents.csv error.");
+				ErrorDialog.OpenRetryOrAbortDialog(
+					gameObject,
+					"ダウンロードエラー",
+					"ファイルのダウンロードに失敗しました。",
+					() =>
+					{
+						DownloadContentsCSV(nextState);
+					},
+					() =>
+					{
+						CommonUIMain.GotoNextScene (TitleMain.SceneName, true);
+					});
 			}, 
 		                              2, 1.0f);
 	}
