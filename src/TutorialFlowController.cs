@@ -144,6 +144,7 @@ public class TutorialFlowController : BelradorUIPopup, ITutorialController
 		if( setting.SkipInResume ) {
 			// 強制修了が有効な場合
 			if( TutorialProgress.IsResuming || m_forceResume) {
+				m_isBusy = false;
 				OnNext();
 				return;
 			}
@@ -364,6 +365,7 @@ public class TutorialFlowController : BelradorUIPopup, ITutorialController
 			return;
 		}
 		
+		m_pageController.Reset();
 		m_currentPageIndex = c;
 		m_currentState = State_drawPage;
 		// None stops the after-story re-init from firing on the skipped-to page.
