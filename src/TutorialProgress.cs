@@ -509,6 +509,8 @@ public class TutorialStory : BelradorUI
 
         var part = m_storyParts[m_partIndex];
         var prevPart = (0 < m_partIndex) ? m_storyParts[m_partIndex - 1] : null;
+        var prevCharLeft = (prevPart != null) ? prevPart.CharLeft : null;
+        var prevCharRight = (prevPart != null) ? prevPart.CharRight : null;
         GameObject charLeft = null;
 
         #region キャラクター読み込み(左)
@@ -520,7 +522,7 @@ public class TutorialStory : BelradorUI
 
         // Rebuilt only when the character differs from the previous part, so an unchanged princess
         // keeps its model and is not reloaded.
-        if (prevPart == null || !part.CharLeft.IsSame(prevPart.CharLeft))
+        if (prevPart == null || !part.CharLeft.IsSame(prevCharLeft))
         {
             for (int i = 0; i < m_charLeftPos.transform.childCount; i++)
             {
@@ -565,7 +567,7 @@ public class TutorialStory : BelradorUI
             part.CharRight.princess = this.Princess;
         }
 
-        if (prevPart == null || !part.CharRight.IsSame(prevPart.CharRight))
+        if (prevPart == null || !part.CharRight.IsSame(prevCharRight))
         {
             for (int i = 0; i < m_charRightPos.transform.childCount; i++)
             {
