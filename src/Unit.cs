@@ -246,8 +246,8 @@ public class Unit : IEnhanceable, IIconSource, IIconTexture, ISortable
 
     /// <summary>
     /// Swaps the definition data in place. The battle status is not rebuilt, so call SetParam
-    /// afterwards for the change to apply in battle, and the cached m_mstUnit is not refreshed for
-    /// the new code.
+    /// afterwards for the change to apply in battle. The cached m_mstUnit is cleared so it is
+    /// looked up again for the new code.
     /// </summary>
     public void Override(
         string firstName, string lastName, string loadName, string code, string aiCode
@@ -263,6 +263,7 @@ public class Unit : IEnhanceable, IIconSource, IIconTexture, ISortable
         m_EntrySkill = entrySkill;
         m_Attribute = attribute;
         m_Parameter = parameter;
+        m_mstUnit = null;
     }
 
     private string m_FirstName;     // 固有名称.
