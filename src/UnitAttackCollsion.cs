@@ -150,8 +150,8 @@ public class UnitAttackCollsion : MonoBehaviour {
 		}
 		//上
 		else if( multi == 6 ){
-			// Code 6 yields (0, -value, 0).
-			vecter.Set( 0,-value,0 );
+			// Code 6 yields (0, value, 0).
+			vecter.Set( 0,value,0 );
 		}
 		return vecter;
 	}
