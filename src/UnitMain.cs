@@ -2067,7 +2067,7 @@ public class UnitMain : MonoBehaviour {
         if (Status.LOOK.LEFT == m_Unit.NowStatus.Look)
         {
             //値が正数
-            if (v2.x > v.x&& 0.0f  < v.x)
+            if (v2.x > v.x)
             {
                 //値が正数
                 if (0 < vec.x)
@@ -2082,7 +2082,7 @@ public class UnitMain : MonoBehaviour {
         else if (Status.LOOK.RIGHT == m_Unit.NowStatus.Look)
         {
             //値が負数
-            if (v2.x < v.x && 0.0f > v.x )
+            if (v2.x < v.x)
             {
                 //値が負数
                 if (0 > vec.x)
