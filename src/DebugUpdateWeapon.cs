@@ -114,8 +114,11 @@ public class DebugUpdateWeapon : MonoBehaviour {
 
 	public void Submit()
 	{
-		// Sends ItemId, not a row index, and needs a weapon selected first. The level text is not
-		// validated.
+		// Sends ItemId, not a row index, and needs a weapon selected first. The level text is
+		// checked with validate before it is sent.
+		if( m_currentWeapon == null || !validate( m_weaponLevel, "レベル" ) )
+			return;
+
 		int weaponItemId = m_currentWeapon.ItemId;
 		int level = m_weaponLevel.value.ToInteger();
 		Debug.Log( string.Format( "id: {0}, lv: {1}", weaponItemId, level ) );
