@@ -93,8 +93,8 @@ public class MstGachaCampaign
 		columns.Add(new SQLiteTableUtil<MstGachaCampaign>.ColumnInfo {Name = "price", 					 ColumnType = SQLiteTableUtil<MstGachaCampaign>.ColType.Integer});
 		columns.Add(new SQLiteTableUtil<MstGachaCampaign>.ColumnInfo {Name = "chain_price", 			 ColumnType = SQLiteTableUtil<MstGachaCampaign>.ColType.Integer});
 		columns.Add(new SQLiteTableUtil<MstGachaCampaign>.ColumnInfo {Name = "rarity", 			 ColumnType = SQLiteTableUtil<MstGachaCampaign>.ColType.Integer});
-		// Declared Double, yet ImportTable writes the value as a string from ToString(), so the
-		// stored text follows the current culture's number format.
+		// Declared Double; ImportTable writes the value as invariant-culture text, which the REAL
+		// column stores as a number.
 		columns.Add(new SQLiteTableUtil<MstGachaCampaign>.ColumnInfo {Name = "rate_scale", 				 ColumnType = SQLiteTableUtil<MstGachaCampaign>.ColType.Double});
 		columns.Add(new SQLiteTableUtil<MstGachaCampaign>.ColumnInfo {Name = "chain_count", 			 ColumnType = SQLiteTableUtil<MstGachaCampaign>.ColType.Integer});
 		columns.Add(new SQLiteTableUtil<MstGachaCampaign>.ColumnInfo {Name = "wday", 							 ColumnType = SQLiteTableUtil<MstGachaCampaign>.ColType.Integer});
@@ -283,7 +283,7 @@ public class MstGachaCampaign
 		m_table.ImportTable(masterData, (mst) => {
 			// RateScale goes in as text, for example 1.5 becomes "1.5", and it is read back with
 			// GetDouble.
-			return new object[] { mst.MstGachaCode, mst.SequentialId, SQLiteTableUtil<MstGachaCampaign>.BoolToInt(mst.Available),mst.Name, mst.GachaCampaignType, mst.Price, mst.ChainPrice, mst.Rarity, mst.RateScale.ToString(), mst.ChainCount, mst.Wday, mst.PeriodStartAt, mst.PeriodEndAt, mst.TimeSlotStartHour, mst.TimeSlotEndHour, mst.Lot_count, mst.Lot_times };
+			return new object[] { mst.MstGachaCode, mst.SequentialId, SQLiteTableUtil<MstGachaCampaign>.BoolToInt(mst.Available),mst.Name, mst.GachaCampaignType, mst.Price, mst.ChainPrice, mst.Rarity, mst.RateScale.ToString(System.Globalization.CultureInfo.InvariantCulture), mst.ChainCount, mst.Wday, mst.PeriodStartAt, mst.PeriodEndAt, mst.TimeSlotStartHour, mst.TimeSlotEndHour, mst.Lot_count, mst.Lot_times };
 		}, progressFunc);
 	}
 
