@@ -357,7 +357,7 @@ public class DressupPanelMain: BelradorUIPanel {
         equipment.Dress = m_equippedItems.Dress.Id;
       }
       // OOPartsを設定する
-      equipment.Oparts = DataManager.Instance.User.Princess.Ooparts.ItemId;
+      if (DataManager.Instance.User.Princess.Ooparts != null) equipment.Oparts = DataManager.Instance.User.Princess.Ooparts.ItemId;
 
       Server.Instance.PrincessesEquip(equipment,
         (res) => {

@@ -450,11 +450,11 @@ public class PrincessRoomMain : BelradorUIMain
         OopartsPanelMain oopartsPanel = this.m_oopartsPanel.GetComponent<OopartsPanelMain>();
         oopartsPanel.Items = m_princessItems;
         oopartsPanel.CurrentEquipment = new PrincessEquipment(m_princess);
-        // Null if the equipped item id is not in the storehouse; OopartsPanelMain then throws when
-        // it draws a page.
+        // Null if nothing is equipped or the item is not in the storehouse; the panel then shows
+        // no frame as selected.
         oopartsPanel.EquippedOoparts = Array.Find<Item>(
             m_princessItems, 
-            (i) => { return i.Id == m_princess.Ooparts.ItemId; }
+            (i) => { return m_princess.Ooparts != null && i.Id == m_princess.Ooparts.ItemId; }
         );
         Debug.Log("*** ooparts : " + oopartsPanel.EquippedOoparts);
 
