@@ -185,14 +185,14 @@ public class DataManager : MonoBehaviour
     /// The callback is always asynchronous. A cache hit is deferred through CallLater, and a server
     /// fetch does not fill the cache.
     /// </summary>
-    public void GetPrincessStorehouse(Action<PrincessesStorehouseResponse.PrincessItemInfo[]> callback)
+    public void GetPrincessStorehouse(Action<PrincessesStorehouseResponse.PrincessItemInfo[]> callback, Action abortFunc = null)
     {
         if( m_princessStorehouseCache == null )
         {
             Server.Instance.PrincessesStorehouse(
                 (res) => {
                     callback(res.Data);
-                }, null
+                }, abortFunc
             );
         }
         else

@@ -243,7 +243,7 @@ public class HomeMain: BelradorUIMain
 			m_princessIconNormal.gameObject.SetActive(!containsNew);
 			m_princessIconNew.gameObject.SetActive(containsNew);
 			m_state = State_ReceiveParty;
-		});
+		}, () => { m_state = State_ReceiveParty; });
 	}
 
 	public void State_ReceiveParty()
@@ -273,7 +273,7 @@ public class HomeMain: BelradorUIMain
 				}
 			}
 			m_state = State_FriendOffers;
-		});
+		}, () => { m_state = State_FriendOffers; });
 	}
 
 	private void State_FriendOffers()

@@ -81,7 +81,7 @@ public class LoginBonusMain : BelradorUIMain
 		// Whatever this response contains, the flow continues to the bonus fetch.
 		Server.Instance.PrincessTemper(cause, 1, delegate(PrincessesTemperResponse res) {
 			m_currentState = State_ShowItems;
-		}, null);
+		}, () => { m_currentState = State_ShowItems; });
 	}
 	
 	void State_ShowItems()
@@ -120,7 +120,7 @@ public class LoginBonusMain : BelradorUIMain
 				m_currentState = State_OpenNextScene;
 			}
 			
-		}, null);
+		}, () => CommonUIMain.GotoNextScene("Title"));
 	}
 	
 	void State_ShowRecentStamps()
