@@ -274,6 +274,58 @@ public class BattleSceneTests : ScreenTests
         Login.Wait(() => enemy.Unit.NowStatus.HitPoint < enemyHp && leader.Unit.NowStatus.HitPoint < leaderHp);
     }
 
+    [Fact]
+    public void AUnitFacingLeftTurnsRightToAttackTheEnemyOnItsRightThoughItStandsLeftOfTheCentre()
+    {
+        BattleMain main = OpenBattle();
+        Play(main);
+        UnitMain unit = main.GetCharacterUnit()[3];
+        UnitMain enemy = Array.Find(main.GetEnemyUnit(), e => e != null && e.gameObject.activeSelf);
+        unit.ChangeLook(Status.LOOK.LEFT);
+        Assert.InRange(unit.GetPos().x, float.MinValue, Math.Min(0f, enemy.GetPos().x));
+
+        // What the unit's AI does once its attack search has picked the enemy (AIAttack); its attack
+        // runs next frame.
+        unit.SendMessage("SetAction", UnitMain.ACTION_KIND.ATTACK);
+        Host.Set(unit, "m_ApointObject", enemy.transform.Find("MainData").gameObject);
+        FrameLoop.Step();
+        Assert.Equal(Status.LOOK.RIGHT, unit.Unit.NowStatus.Look);
+        Assert.True(unit.transform.localScale.x < 0);
+    }
+
+    [Fact]
+    public void AnEnemysWaterPressureShotExpiresAfterItsTimeSoNoShotIsLeftInFlight()
+    {
+        BattleMain main = OpenBattle();
+        Play(main);
+        UnitMain enemy = Array.Find(main.GetEnemyUnit(), e => e != null && e.gameObject.activeSelf);
+        // A ranged attack on the enemy whose shot is a water jet (a plain template, stored
+        // inactive); the attack clip's event sets m_Start.
+        AttachLongRange range = Child(enemy, "LongRange").AddComponent<AttachLongRange>();
+        range.m_Type = AttachLongRange.LONGRANGE_TYPE.HYDRO_PRESSURE;
+        range.m_Number = 1;
+        range.m_Object = Child(range, "Shot");
+        range.m_Object.SetActive(false);
+        LongRangeAttack shots = range.GetComponent<LongRangeAttack>();
+        FrameLoop.Step();
+        range.m_Start = true;
+        FrameLoop.Run(2);
+        Assert.True(shots.GetActiveMove());
+
+        // Every shot lives at most 3 seconds of battle time; the leader skills' cut-ins that pause
+        // the battle meanwhile play to their end.
+        BattleCommon common = UnityEngine.Object.FindObjectOfType<BattleCommon>();
+        Login.Wait(() =>
+        {
+            if (Host.Get<object>(main, "m_Sequence").ToString() == "CUTIN")
+            {
+                Host.Clip(Host.Get<Motion>(common, "m_CutInMotion"));
+                Host.Clip(Host.Get<Motion>(common, "m_CutInHelperMotion"));
+            }
+            return !shots.GetActiveMove();
+        });
+    }
+
     /// <summary>
     /// The battle story's clip: its text starts and shows the first line, her SD model takes its
     /// last motion (7), then the clip ends.
