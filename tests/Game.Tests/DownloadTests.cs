@@ -143,6 +143,31 @@ public class DownloadTests
     }
 
     [Fact]
+    public void AContentsListThatCannotBeDownloadedAsksToRetryAndTheRetryGoesOnToThePackages()
+    {
+        ClientStateTests.StartGame();
+        TitleMain title = ClientStateTests.Inactive<TitleMain>();
+        FieldInfo state = typeof(TitleMain).GetField("m_downloadState", BindingFlags.Instance | BindingFlags.NonPublic);
+        try
+        {
+            ServerInfo.CDNHost = TestEnv.Host + "/none/";
+            typeof(TitleMain).GetMethod("DownloadState_DownloadContentsCSV", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(title, null);
+            YesNoDialog dialog = null;
+            Await(() => (dialog = UnityEngine.Object.FindObjectOfType<YesNoDialog>()) != null);
+
+            // The dialog's Yes button, once the CDN answers again.
+            ServerInfo.CDNHost = TestEnv.Host + "/";
+            EventDelegate.Execute(Host.Get<UIButton>(dialog, "m_yesButton").onClick);
+            Await(() => state.GetValue(title) != null);
+            Assert.Equal("DownloadState_DownloadContents", ((Action)state.GetValue(title)).Method.Name);
+        }
+        finally
+        {
+            TestEnv.UseServer();
+        }
+    }
+
+    [Fact]
     public void AUnitPackageIsFoundInItsFamilyFolderAndItsBattleTextIsRead()
     {
         Login.Player();

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -88,6 +89,41 @@ public class HomeTutorialTests : ScreenTests
         Assert.Equal(new[] { SmallBanner.BannerTypeEnum.Gacha, SmallBanner.BannerTypeEnum.Quest }, banners.Select(b => b.BannerType));
         Assert.Equal("GACHA_UNIT_01", banners[0].Code);
         Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialFlowController>());
+    }
+
+    [Fact]
+    public void GoingHomeWithTodaysLoginBonusUnclaimedEndsOnTheLoginBonus()
+    {
+        Login.Player();
+        Host.CommonUI();
+        TutorialProgress.CurrentPhaseNo.Value = 999;
+        ClientInfo.LoginBonusReceivedAt.Delete();
+        CommonUIMain.GotoNextScene(CommonUIMain.SCENE_HOME, true);
+        TestEnv.RunUntil(Fade.FadeEnd);
+        Assert.Equal(CommonUIMain.SCENE_LOGIN_BONUS, Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void AFriendOfferRequestThatFailsAndIsAbortedStillGivesTheScreenBack()
+    {
+        HomeMain home = Home(999);
+        L2DPrincessSDController princess = Host.Get<L2DPrincessSDController>(home, "m_princess");
+        // Home's start again, at its friend offers step, with the server unreachable.
+        princess.Disable = true;
+        DataManager.Instance.ClearFriendOfferCache();
+        ServerInfo.APIHost = TestEnv.Host + "/down";
+        try
+        {
+            typeof(HomeMain).GetMethod("State_FriendOffers", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(home, null);
+            YesNoDialog dialog = null;
+            Login.Wait(() => (dialog = UnityEngine.Object.FindObjectOfType<YesNoDialog>()) != null);
+            EventDelegate.Execute(Host.Get<UIButton>(dialog, "m_noButton").onClick);
+            Login.Wait(() => !princess.Disable);
+        }
+        finally
+        {
+            TestEnv.UseServer();
+        }
     }
 
     [Fact]

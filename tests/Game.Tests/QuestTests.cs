@@ -114,12 +114,9 @@ public class QuestTests
         Login.Wait(() => noCrystal && noStamina);
     }
 
-    [Fact]
-    public void AfterAStartTheStatusPanelCountsDownToTheNextStaminaPoint()
+    /// <summary>The status panel's countdown to the next stamina point once it shows the user.</summary>
+    static string StaminaCountdown(User user)
     {
-        Login.Player();
-        Start("Q_1_1_1");
-        User user = Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
         var fields = new System.Collections.Generic.List<object> { "m_apBalloonFormat", "{0:mm:ss}" };
         foreach (string name in new[] { "m_userName", "m_level", "m_crystal", "m_currentStamina", "m_maxStamina", "m_gold", "m_apRemainBase", "m_apRemainLabel" })
         {
@@ -127,11 +124,43 @@ public class QuestTests
         }
         fields.AddRange(new object[] { "m_staminaGauge", new GameObject().AddComponent<UISprite>(), "m_levelGuage", new GameObject().AddComponent<UISprite>() });
         CommonUIMain status = ClientStateTests.Inactive<CommonUIMain>(fields.ToArray());
+        try
+        {
+            typeof(CommonUIMain).GetMethod("SetUserStatus", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(status, new object[] { user, false });
+            return ((UILabel)fields[fields.IndexOf("m_apRemainLabel") + 1]).text;
+        }
+        finally
+        {
+            UnityEngine.Object.Destroy(status.gameObject);
+        }
+    }
 
-        typeof(CommonUIMain).GetMethod("SetUserStatus", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(status, new object[] { user, false });
-        UILabel remain = (UILabel)fields[fields.IndexOf("m_apRemainLabel") + 1];
-        Assert.InRange(TimeSpan.ParseExact(remain.text, @"mm\:ss", null), TimeSpan.FromMinutes(4), TimeSpan.FromMinutes(5));
-        UnityEngine.Object.Destroy(status.gameObject);
+    [Fact]
+    public void AfterAStartTheStatusPanelCountsDownToTheNextStaminaPoint()
+    {
+        Login.Player();
+        Start("Q_1_1_1");
+        User user = Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
+        Assert.InRange(TimeSpan.ParseExact(StaminaCountdown(user), @"mm\:ss", null), TimeSpan.FromMinutes(4), TimeSpan.FromMinutes(5));
+    }
+
+    [Fact]
+    public void OnceTheNextStaminaPointIsPastTheStatusPanelShowsZero()
+    {
+        Login.Player();
+        Start("Q_1_1_1");
+        User user = Login.Call<User>(cb => DataManager.Instance.ReloadUser(cb));
+        TimeSpan offset = ServerDate.Instance.Adjuster;
+        try
+        {
+            // The panel redraws each second from the user it last loaded; six minutes on, that point is past.
+            ServerDate.Instance.Adjust(DateTime.Now + offset + TimeSpan.FromMinutes(6));
+            Assert.Equal("00:00", StaminaCountdown(user));
+        }
+        finally
+        {
+            ServerDate.Instance.Adjust(DateTime.Now + offset);
+        }
     }
 
     [Fact]
