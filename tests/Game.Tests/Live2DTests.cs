@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Belrador.System.API;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +91,37 @@ public class Live2DTests : IDisposable
         Assert.Same(princess.transform, model.transform.parent);
         Assert.Equal(1, model.CurrentMotionIndex);
         Assert.Equal("PT_DRESS_01", ((Live2DModel.Live2DModelData.DressInfo)typeof(Live2DModel).GetField("m_currentDress", Private).GetValue(model)).Code);
+    }
+
+    [Fact]
+    public void ThePrincessRoomOpensTheOopartsListWithNoneEquipped()
+    {
+        PlayerWithPackages();
+        PrincessEquipment equipment = new PrincessEquipment(DataManager.Instance.User.Princess) { Oparts = null };
+        Login.Call<PrincessesEquipResponse>(cb => Server.Instance.PrincessesEquip(equipment, cb));
+        CommonUI();
+        PrincessRoomMain room = Host.Object<PrincessRoomMain>("PrincessRoom", typeof(UIRoot));
+        m_objects.Add(room.gameObject);
+        room.DisableReloadUser = true;
+        SerifFrame serif = SerifFrame.CreateInstance(room.gameObject);
+        // The frame hides through its tween before the list opens.
+        serif.gameObject.AddComponent<TweenScale>();
+        Host.Set(room, "m_serifFrame", serif);
+        // The list's panel with its frame prefab, as the scene holds them.
+        OopartsPanelMain panel = Host.Get<UIPanel>(room, "m_oopartsPanel").gameObject.AddComponent<OopartsPanelMain>();
+        Host.Fill(panel);
+        GameObject prefab = Part("OopartsFrame", room.transform, typeof(UIButton), typeof(OopartsFrameController));
+        prefab.SetActive(false);
+        Host.Fill(prefab.GetComponent<OopartsFrameController>());
+        Host.Set(panel, "m_oopartsPrefab", prefab);
+        room.gameObject.SetActive(true);
+        Login.Wait(() => Host.Get<UILabel>(serif, "m_name").text == "Rose");
+
+        room.OnOopartsCollection();
+        Login.Wait(() => Host.Get<UILabel>(panel, "m_pageLabel").text == "1/1");
+        OopartsFrameController[] frames = Host.Get<UIGrid>(panel, "m_oopartsGrid").GetComponentsInChildren<OopartsFrameController>(true);
+        Assert.Equal(MstItem.FindAllOoparts().Length, frames.Length);
+        Assert.All(frames, f => Assert.False(f.IsSelected));
     }
 
     [Fact]

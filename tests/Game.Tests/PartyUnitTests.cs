@@ -31,6 +31,19 @@ public class PartyUnitTests
     }
 
     [Fact]
+    public void UnitsWithWeaponsArriveThoughTheUnitCacheIsClearedWhileTheyLoad()
+    {
+        Login.Player();
+        DataManager.Instance.ClearUnitListCache();
+        Unit[] units = null;
+        DataManager.Instance.GetUnitsWithWeaponList(u => units = u);
+        // Other screens' server callbacks clear the cache while the weapon and party requests are pending.
+        Login.Wait(() => { DataManager.Instance.ClearUnitListCache(); return units != null; });
+        Assert.Equal(3, units.Length);
+        Assert.Equal("WP_SWORD_01", units.Single(u => u.Code == "UNIT_001").Weapon.Code);
+    }
+
+    [Fact]
     public void UnitsEquipEnhanceEvolveProtectAndRetire()
     {
         Login.Player();

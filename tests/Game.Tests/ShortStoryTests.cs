@@ -32,4 +32,21 @@ public class ShortStoryTests : ScreenTests
         Assert.True(Host.Playing(SoundManager.BGM_02_MAIN));
         Assert.False(backdrop.activeSelf);
     }
+
+    [Fact]
+    public void TheBattlesTrackKeepsPlayingWhenTheStoryEndsDuringItsBgmCrossfade()
+    {
+        Host.Player(999);
+        SoundManager sound = SoundManager.Instance;
+        sound.StopBGM();
+        sound.PlayBGM(SoundManager.BGM_12_HOME, true);
+        // The story's BGM fades in over the screen's; the story ends (StopBGM) before the fade does.
+        sound.PlayBGM(SoundManager.BGM_02_MAIN, true);
+        FrameLoop.Step();
+        sound.StopBGM();
+        sound.PlayBGM(SoundManager.BGM_04_RUMOR_BATTLE, true);
+        // Past the half second that the stopped crossfade took.
+        FrameLoop.Run(40);
+        Assert.True(Host.Playing(SoundManager.BGM_04_RUMOR_BATTLE));
+    }
 }
