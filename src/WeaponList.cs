@@ -88,20 +88,18 @@ public class WeaponList : BelradorUIMain
             DestoryIcon();
 
             //時短の為、参照アイテム数を絞る
-            int stop = page * WEAPON_DISP_MAX;
+            int begin = page * WEAPON_DISP_MAX;
             // A page past the end shows an empty grid, since old icons are already destroyed.
-            if( stop >= m_WeaponList.Length ) return;
+            if( begin >= m_WeaponList.Length ) return;
 
-            // Despite the names, stop is the first index and start is one past the last index of
-            // the page.
-            int start = stop + WEAPON_DISP_MAX;
-            if (start >= m_WeaponList.Length ) 
+            int end = begin + WEAPON_DISP_MAX;
+            if (end >= m_WeaponList.Length ) 
             {
-                start = m_WeaponList.Length;
+                end = m_WeaponList.Length;
             }
 
             m_DispWeaponList.Clear();
-            for ( int count = stop; count < start; ++count )
+            for ( int count = begin; count < end; ++count )
             {
 				if( count >= m_WeaponList.Length ) break;
                 m_DispWeaponList.Add(m_WeaponList[count]);
