@@ -1258,10 +1258,10 @@ public class UnitMain : MonoBehaviour {
         {
             // STRONGBODY is checked before GoodStatus applies it, so a unit that already had it
             // does not get the heal that comes with a new STRONGBODY.
-            bool gugl = false;
+            bool hadStrongBody = false;
             if (m_Unit.NowStatus.GetGoodState(Status.GOODDTATUS.STRONGBODY))
             {
-                gugl = true;
+                hadStrongBody = true;
             }
             if (BattleMath.GoodStatus(info.DamageInfo.SkillData, m_Unit))
             {
@@ -1273,7 +1273,7 @@ public class UnitMain : MonoBehaviour {
                     case (int)Status.GOODDTATUS.STRONGBODY:
                         //移動スピードアップ立ち上げ
                         m_Motion.SpeedChange(m_BattleMain.GetBattleSpeed + m_Unit.NowStatus.ActionSpeed - 1.0f);
-                        if (false == gugl)
+                        if (false == hadStrongBody)
                         {
                             int heal = BattleMath.Healing(info.DamageInfo.Unit, m_Unit, info.DamageInfo.SkillData);
                             //ダメージ
@@ -4303,9 +4303,9 @@ public class UnitMain : MonoBehaviour {
                 Vector2 tergetPoint = new Vector2(GetPos().x + mx, GetPos().z + mz);
 
                 //アタック対象との距離を求める
-                float abc = Vector2.Distance(tergetPoint, new Vector2(vec.x, vec.z));
+                float distanceToTarget = Vector2.Distance(tergetPoint, new Vector2(vec.x, vec.z));
                 // The target object itself needs a CapsuleCollider.
-                if (abc > m_ApointObject.GetComponent<CapsuleCollider>().radius)
+                if (distanceToTarget > m_ApointObject.GetComponent<CapsuleCollider>().radius)
                 {
                     //移動
                     Move(new Vector3(mx, 0.0f, mz));
@@ -4361,8 +4361,8 @@ public class UnitMain : MonoBehaviour {
                 Vector2 tergetPoint = new Vector2(GetPos().x + mx, GetPos().z + mz);
 
                 //アタック対象との距離を求める
-                float abc = Vector2.Distance(tergetPoint, new Vector2(vec.x, vec.z));
-                if (abc > m_ApointObject.GetComponent<CapsuleCollider>().radius)
+                float distanceToTarget = Vector2.Distance(tergetPoint, new Vector2(vec.x, vec.z));
+                if (distanceToTarget > m_ApointObject.GetComponent<CapsuleCollider>().radius)
                 {
                     //移動
                     Move(new Vector3(mx, 0.0f, mz));
@@ -4526,8 +4526,8 @@ public class UnitMain : MonoBehaviour {
                 Vector2 tergetPoint = new Vector2(GetPos().x + mx, GetPos().z + mz);
 
                 //アタック対象との距離を求める
-                float abc = Vector2.Distance(tergetPoint, new Vector2(vec.x, vec.z));
-                if (abc > m_ApointObject.GetComponent<CapsuleCollider>().radius)
+                float distanceToTarget = Vector2.Distance(tergetPoint, new Vector2(vec.x, vec.z));
+                if (distanceToTarget > m_ApointObject.GetComponent<CapsuleCollider>().radius)
                 {
                     //移動
                     Move(new Vector3(mx, 0.0f, mz));
