@@ -261,7 +261,7 @@ public class BattleSceneTests : ScreenTests
     }
 
     [Fact]
-    public void AUnitsAttackLowersTheEnemysHitPointsAndAnEnemysAUnits()
+    public void AUnitsAttackLowersTheEnemysHitPointsAndAnEnemysAttackLowersTheUnits()
     {
         BattleMain main = OpenBattle();
         Play(main);
