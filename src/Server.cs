@@ -1647,8 +1647,7 @@ public class Server : MonoBehaviour
         {
             using (HttpWebResponse response = (HttpWebResponse)req.GetResponse())
             {
-                string strRst = ((int)response.StatusCode).ToString();
-                int errorStatus = strRst.ToInteger();
+                int errorStatus = (int)response.StatusCode;
                 Debug.Log("HTTP status code: " + errorStatus);
 
                 return errorStatus;
@@ -1660,8 +1659,7 @@ public class Server : MonoBehaviour
             {
                 var response = ex.Response as HttpWebResponse;
 
-                string strRst = ((int)response.StatusCode).ToString();
-                int errorStatus = strRst.ToInteger();
+                int errorStatus = (int)response.StatusCode;
                 Debug.Log("HTTP exception http status: " + errorStatus);
 
                 return errorStatus;
