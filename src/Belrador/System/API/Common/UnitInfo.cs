@@ -61,7 +61,7 @@ namespace Belrador.System.API.Common
 		{
 			var skill = new EntrySkill(MstUnit.AttackSkillCodes.Default, MstUnit.AttackSkillCodes.Combo, MstUnit.AttackSkillCodes.Run,
 			                           MstUnit.DefenseSkillCodes.Default, MstUnit.DefenseSkillCodes.Cure, job_skill_code, leader_skill_code);
-			var param = new Parameter(lv, MstUnit.Cost, attack, defense, hp, speed, (float)MstUnit.SpGauge);
+			var param = new Parameter(lv, MstUnit.Cost, attack, defense, hp, speed, MstUnit.SpGauge);
 			var attr = new AttributeData(MstUnit.MstJob.Id, 8, 10, MstUnit.Rarity, MstUnit.ElementType, element_lv, 1);
 
 			var unit = new Unit(MstUnit.FirstName, MstUnit.LastName, MstUnit.BundleName, mst_unit_code, WeaponInfo.MstItemCode,
