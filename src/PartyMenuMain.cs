@@ -550,7 +550,7 @@ public class PartyMenuMain : BelradorUIMain
         }
         else
         {
-            m_PartyUnits = new Unit[3];
+            m_PartyUnits = new Unit[ClientInfo.PARTY_MEMBER_MAX];
             m_LeaderMember.gameObject.SetActive(false);
             m_Empty1.SetActive(true);
             m_PartyMember2.gameObject.SetActive(false);
