@@ -111,7 +111,7 @@ namespace Belrador.System.API
 
 				public override string ToString ()
 				{
-					// Throws if either array is null. Both must be set before this is logged.
+					// A null array is printed as empty.
 					return string.Format ("[LimitBreaks: ext_lv_count={0}, ext_lv={1}]", ext_lv_count.ToStrings().Join(","), ext_lv.ToStrings().Join(","));
 				}
 			}
