@@ -130,10 +130,9 @@ static class Extensions
     /// </summary>
     public static int ToInteger(this string target)
     {
-        // A value that counts as numeric here but is not a plain integer, such as "1.5", gives
-        // 0.
+        // A value that is numeric but not a plain integer, such as "1.5", gives 0.
         int result;
-        return IsNumeric(target) && int.TryParse(target, out result) ? result : 0;
+        return int.TryParse(target, out result) ? result : 0;
     }
 
     /// <summary>
