@@ -160,6 +160,12 @@ public class BattleSceneTests : ScreenTests
         Wait(main, "PLAY");
     }
 
+    /// <summary>The first enemy on the field.</summary>
+    static UnitMain FirstEnemy(BattleMain main)
+    {
+        return Array.Find(main.GetEnemyUnit(), e => e != null && e.gameObject.activeSelf);
+    }
+
     /// <summary>
     /// The attacker's attack skill, set on its attack line as its attack sets it; the physics host
     /// then hands the line the target's MainData collider that it overlaps.
@@ -266,7 +272,7 @@ public class BattleSceneTests : ScreenTests
         BattleMain main = OpenBattle();
         Play(main);
         UnitMain leader = main.GetCharacterUnit()[0];
-        UnitMain enemy = Array.Find(main.GetEnemyUnit(), e => e != null && e.gameObject.activeSelf);
+        UnitMain enemy = FirstEnemy(main);
         int leaderHp = leader.Unit.NowStatus.HitPoint, enemyHp = enemy.Unit.NowStatus.HitPoint;
 
         Hit(leader, enemy);
@@ -280,7 +286,7 @@ public class BattleSceneTests : ScreenTests
         BattleMain main = OpenBattle();
         Play(main);
         UnitMain unit = main.GetCharacterUnit()[3];
-        UnitMain enemy = Array.Find(main.GetEnemyUnit(), e => e != null && e.gameObject.activeSelf);
+        UnitMain enemy = FirstEnemy(main);
         unit.ChangeLook(Status.LOOK.LEFT);
         Assert.InRange(unit.GetPos().x, float.MinValue, Math.Min(0f, enemy.GetPos().x));
 
@@ -298,7 +304,7 @@ public class BattleSceneTests : ScreenTests
     {
         BattleMain main = OpenBattle();
         Play(main);
-        UnitMain enemy = Array.Find(main.GetEnemyUnit(), e => e != null && e.gameObject.activeSelf);
+        UnitMain enemy = FirstEnemy(main);
         // A ranged attack on the enemy whose shot is a water jet (a plain template, stored
         // inactive); the attack clip's event sets m_Start.
         AttachLongRange range = Child(enemy, "LongRange").AddComponent<AttachLongRange>();
