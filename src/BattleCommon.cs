@@ -365,10 +365,10 @@ public class BattleCommon : MonoBehaviour {
 	{
 		if( true == QuestDirectionIsPlay() )
 		{
-			// The callback runs before m_state is cleared, so a QuestDirection with callback
-			// started inside it is cleared here too.
-			m_callback();
+			// m_state is cleared before the callback runs, so a QuestDirection with callback
+			// started inside it stays pending.
 			m_state = null;
+			m_callback();
 		}
 
 	}

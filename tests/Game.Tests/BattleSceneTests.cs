@@ -385,4 +385,20 @@ public class BattleSceneTests : ScreenTests
         Login.Wait(() => Application.loadedLevelName == "Result");
         Assert.False(BattleData.GetResultData().Lose);
     }
+
+    [Fact]
+    public void AQuestDirectionStartedInAnotherDirectionsCallbackCallsItsOwnCallback()
+    {
+        BattleMain main = OpenBattle();
+        Play(main);
+        BattleCommon common = UnityEngine.Object.FindObjectOfType<BattleCommon>();
+        Motion logo = Host.Get<Motion>(common, "m_QuestLogoDirection");
+        bool chained = false;
+        common.QuestDirection(4, () => common.QuestDirection(4, () => chained = true));
+        Host.Clip(logo);
+        FrameLoop.Step();
+        Host.Clip(logo);
+        FrameLoop.Step();
+        Assert.True(chained);
+    }
 }
