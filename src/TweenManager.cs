@@ -88,9 +88,9 @@ public class TweenManager:MonoBehaviour
     {
       var copyTween = GameObjectUtil.CopyComponent<UITweener>(i, target);
       copyTween.SetOnFinished(() => {
-                // The caller's callback runs when the first copied tween finishes, not the last
-                // one, and it is guarded so it runs only once.
-                if (onFinished != null && !isCallbackFinished) 
+                // The caller's callback runs when the last copied tween finishes, and it is
+                // guarded so it runs only once.
+                if (onFinished != null && !isCallbackFinished && count + 1 >= tweeners.Length) 
                 {
                     onFinished();
                     isCallbackFinished = true;

@@ -100,6 +100,25 @@ public class ViewTests
     }
 
     [Fact]
+    public void ATweenSourcesCallbackRunsOnceAfterEveryTweenOfItHasFinished()
+    {
+        Login.Start();
+        GameObject panel = new GameObject("Panel");
+        panel.AddComponent<UIPanel>();
+        int calls = 0;
+        int playing = -1;
+        TweenManager.PlayTween(panel, TweenManager.TWEEN_PANEL_ZOOM_FADE_OUT, true, false, () =>
+        {
+            calls++;
+            playing = Array.FindAll(panel.GetComponents<UITweener>(), t => t.enabled).Length;
+        });
+        Login.Wait(() => calls > 0);
+        FrameLoop.Step();
+        Assert.Equal(1, calls);
+        Assert.Equal(0, playing);
+    }
+
+    [Fact]
     public void TheNameFilterKeepsWhatTheFontHolds()
     {
         Login.Start();
