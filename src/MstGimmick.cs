@@ -109,8 +109,8 @@ public class MstGimmick : UnityAssetBundleBase
 	 */
 	public static MstGimmick FindByCode(string code)
 	{
-		// Taking [0] throws when no row has the code, so callers must pass a code known to exist;
-		// the comment above, about a 0-length array, does not hold for this return type.
+		// SQLiteTableUtil.FindByCode throws MasterRecordNotFoundError when no row has the code, so
+		// [0] always finds a row; the comment above, about a 0-length array, does not hold here.
 		return m_table.FindByCode(code, (qr) => {
 			return new MstGimmick(
 
