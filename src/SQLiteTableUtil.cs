@@ -232,10 +232,9 @@ public class SQLiteTableUtil<T>
 
 		/***** create column *****/
 		sb.Append (m_columns.ToArray ().ToStrings ().Join(","));
-		// With auto-increment the key is inline in the column declaration, so no table-level
-		// PRIMARY KEY clause is added; otherwise one is always added, and with no key columns it
-		// becomes an empty "PRIMARY KEY ()".
-		if (isAutoIncrement) {
+		// With auto-increment the key is inline in the column declaration, and with no key columns
+		// there is no key, so no table-level PRIMARY KEY clause is added; otherwise one is added.
+		if (isAutoIncrement || primaryKeys.Length == 0) {
 			sb.Append (");");
 		} else {
 			sb.Append (", PRIMARY KEY (");

@@ -198,6 +198,13 @@ public class SQLiteUtil
 
 				} else if (bindings [i] is byte[]) {
 					query.BindAt ((byte[])bindings [i], index);
+
+				} else if (bindings [i] is double || bindings [i] is float) {
+					query.BindAt (Convert.ToDouble (bindings [i]), index);
+
+				} else if (bindings [i] is bool) {
+					// Stored as 0/1, as BoolToInt writes and GetBoolean reads.
+					query.BindAt ((bool)bindings [i] ? 1 : 0, index);
 				}
 			}
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Belrador.System.API;
 using UnityEngine;
@@ -28,6 +29,32 @@ public class ServerFaultTests
         Assert.True(SQLiteUtil.IsExists(sql, "index_fault_index_a"));
         Assert.True(SQLiteUtil.IsExists(sql, "index_fault_index_a_b"));
         table.DropTable();
+    }
+
+    [Fact]
+    public void ATableWithNoKeyColumnIsCreated()
+    {
+        var table = new SQLiteTableUtil<object>("fault_keyless",
+            new List<SQLiteTableUtil<object>.ColumnInfo>
+            {
+                new SQLiteTableUtil<object>.ColumnInfo { Name = "a", ColumnType = SQLiteTableUtil<object>.ColType.Integer },
+            });
+        table.DropTable();
+        table.CreateTable();
+        Assert.True(table.IsTableExists());
+        table.DropTable();
+    }
+
+    [Fact]
+    public void DoubleAndBoolValuesAreBoundAsTheyAre()
+    {
+        SQLiteUtil.Execute("DROP TABLE IF EXISTS fault_bind");
+        SQLiteUtil.Execute("CREATE TABLE fault_bind (d REAL, b INTEGER)");
+        SQLiteUtil.Execute("INSERT INTO fault_bind (d, b) VALUES (?, ?)", 1.5, true);
+        var rows = SQLiteUtil.Find("SELECT * FROM fault_bind", null,
+            qr => Tuple.Create(SQLiteTableUtil<object>.GetDouble(qr, "d"), SQLiteTableUtil<object>.GetBoolean(qr, "b"))).ToArray();
+        SQLiteUtil.Execute("DROP TABLE fault_bind");
+        Assert.Equal(new[] { Tuple.Create(1.5, true) }, rows);
     }
 
     [Fact]

@@ -34,6 +34,11 @@ public class SQLiteQuery
         Check(raw.sqlite3_bind_int(m_stmt, index, value));
     }
 
+    public void BindAt(double value, int index)
+    {
+        Check(raw.sqlite3_bind_double(m_stmt, index, value));
+    }
+
     public void BindAt(string value, int index)
     {
         Check(raw.sqlite3_bind_text(m_stmt, index, value));
