@@ -1486,7 +1486,14 @@ public class Server : MonoBehaviour
                     errorCount++;
                     errorMsg = www.error;
                     
-                    int http_error_status = GetHttpErrorStatus(www);
+                    // The status request blocks, so it runs on a worker thread while frames go on.
+                    int http_error_status = 0;
+                    bool statusDone = false;
+                    Loom.RunAsync(() => { http_error_status = GetHttpErrorStatus(www); statusDone = true; });
+                    while (!statusDone)
+                    {
+                        yield return null;
+                    }
                     if (http_error_status == 599)
                     {
                         CommonUIMain.GotoNextScene("Maintenance");

@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using Belrador.System.API;
 using UnityEngine;
 using Xunit;
@@ -73,6 +77,63 @@ public class ServerFaultTests
         }
         finally
         {
+            TestEnv.UseServer();
+        }
+    }
+
+    [Fact]
+    public void FramesGoOnWhileTheStatusCheckAfterANetworkFailureWaits()
+    {
+        Login.Start();
+        Login.Call<UserNewPlayResponse>(Server.Instance.UserNewPlay);
+        // An API host whose calls fail and whose alive check answers after two seconds.
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        HttpListener host = new HttpListener();
+        host.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        host.Start();
+        bool aliveAsked = false;
+        new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext ctx = host.GetContext();
+                    if (ctx.Request.Url.AbsolutePath.EndsWith("/alive"))
+                    {
+                        aliveAsked = true;
+                        Thread.Sleep(2000);
+                    }
+                    ctx.Response.StatusCode = 500;
+                    ctx.Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }) { IsBackground = true }.Start();
+        ServerInfo.APIHost = "http://127.0.0.1:" + port;
+        try
+        {
+            Server.Instance.UserRegist("Tester", "PRI_000", "", res => { }, (msg, code) => { });
+            long longest = 0;
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!aliveAsked && clock.ElapsedMilliseconds < 20000)
+            {
+                Stopwatch frame = Stopwatch.StartNew();
+                FrameLoop.Step();
+                longest = Math.Max(longest, frame.ElapsedMilliseconds);
+                Thread.Sleep(1);
+            }
+            Assert.True(aliveAsked);
+            Assert.True(longest < 1000, "a frame waited " + longest + " ms");
+        }
+        finally
+        {
+            host.Stop();
             TestEnv.UseServer();
         }
     }
