@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Belrador.System.API;
@@ -87,10 +86,7 @@ public class ServerFaultTests
         Login.Start();
         Login.Call<UserNewPlayResponse>(Server.Instance.UserNewPlay);
         // An API host whose calls fail and whose alive check answers after two seconds.
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = TestEnv.FreePort();
         HttpListener host = new HttpListener();
         host.Prefixes.Add("http://127.0.0.1:" + port + "/");
         host.Start();

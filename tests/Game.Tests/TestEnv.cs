@@ -28,14 +28,21 @@ public static class TestEnv
         Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dir);
     }
 
+    /// <summary>A port on this machine that nothing listens on.</summary>
+    public static int FreePort()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
     public static void UseServer()
     {
         if (s_port == 0)
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            s_port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            s_port = FreePort();
             MethodInfo main = Assembly.Load("GameServer").GetType("GameServer")
                 .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
             new Thread(() => main.Invoke(null, new object[] { new[] { s_port.ToString() } })) { IsBackground = true }.Start();
